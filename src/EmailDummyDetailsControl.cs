@@ -1,0 +1,15 @@
+using Lanralin.Core;
+using Lanralin.CoreClient;
+
+namespace Solvelin.Ace.UI
+{
+    [PermanentControl()]
+    [MziControl("פרטים לנייר", "הצגת פרטים לנייר ", "__DetailsIcon.png", MziControlUsage.None, "מידע לנייר בודד")]
+    public class EmailDummyDetailsControl : LTRTDetails
+    {
+        public EmailDummyDetailsControl()
+            : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+namespace Solvelin.Ace.UI
+{
+    /// <summary>
+    /// Auto sits beside the two fixed display choices.
+    /// </summary>
+    public enum TheoreticPointDisplay
+    {
+        Auto,
+        NoTheoretic,
+        All
+    }
+
+    public delegate void TorenOrderChangedHandler(object sender, EventArgs e);
+
+    internal enum TreeButtonType
+    {
+        Minus,
+        Plus
+    }
+
+    public enum UpdateOn
+    {
+        SelectionChanged,
+        DoubleClick
+    }
+}

@@ -1,0 +1,3 @@
+using System.Reflection;
+
+[assembly: AssemblyVersion("4.7004.7473.25957")]
