@@ -1,0 +1,33 @@
+using System;
+using System.Configuration;
+using System.Windows.Forms;
+
+namespace Solvelin.Ace.UI
+{
+	/// <summary>The program's start: connects to the market-data core (starting its stand-in on this machine
+	/// when nothing answers there) and opens the shell window.
+	/// Arguments: --open &lt;ClassName&gt; [--item &lt;security number&gt;] opens one control directly.</summary>
+	public static class Program
+	{
+		public static string CoreHost { get { return ConfigurationManager.AppSettings["CoreHost"] ?? "127.0.0.1"; } }
+		public static int CorePort { get { return int.Parse(ConfigurationManager.AppSettings["CorePort"] ?? "7780"); } }
+
+		[STAThread]
+		public static int Main(string[] args)
+		{
+			string open = null, item = null;
+			for (int i = 0; i + 1 < args.Length; i++)
+			{
+				if (args[i] == "--open") open = args[++i];
+				else if (args[i] == "--item") item = args[++i];
+			}
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			var shell = new ShellForm();
+			if (open != null)
+				shell.Shown += delegate { shell.OpenControl(open, item); };
+			Application.Run(shell);
+			return 0;
+		}
+	}
+}
