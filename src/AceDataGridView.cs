@@ -33,5 +33,13 @@ namespace Solvelin.Ace.UI
             e.Handled = true;
             base.OnRowDividerDoubleClick(e);
         }
+
+        /// <summary>The pixel adjustment the owner keeps per column index (a user's width beyond whole characters).</summary>
+        public System.Collections.Generic.Dictionary<int, int> ColumnWidthAdjustments { get; private set; } = new System.Collections.Generic.Dictionary<int, int>();
+
+        public void UpdateColumnWidthAdjustments(System.Collections.Generic.Dictionary<int, int> adjustments)
+        {
+            ColumnWidthAdjustments = new System.Collections.Generic.Dictionary<int, int>(adjustments);
+        }
     }
 }

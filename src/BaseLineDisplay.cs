@@ -2,8 +2,8 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using Lanralin;
-using Lanralin.Core;
+using Aoc;
+using Aoc.Core;
 using Solvelin.Ace;
 
 namespace Solvelin.Ace.UI

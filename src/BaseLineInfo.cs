@@ -2,8 +2,8 @@ using System;
 using System.Xml.Serialization;
 using System.Xml.Linq;
 
-using Lanralin;
-using Lanralin.Core;
+using Aoc;
+using Aoc.Core;
 using Solvelin.Ace;
 using Solvelin.Ace.UI.SuperAnalyst;
 

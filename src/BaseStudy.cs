@@ -4,8 +4,8 @@ using System.Drawing;
 using System.Xml.Serialization;
 using Easychart.Finance;
 
-using Lanralin;
-using Lanralin.Core;
+using Aoc;
+using Aoc.Core;
 
 namespace Solvelin.Ace.UI
 {

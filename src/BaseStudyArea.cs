@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using Easychart.Finance;
 
-using Lanralin;
+using Aoc;
 
 namespace Solvelin.Ace.UI
 {
@@ -312,7 +312,7 @@ namespace Solvelin.Ace.UI
             return index;
         }            
 
-        public Boolean ItemExist(Lanralin.Core.Item item)
+        public Boolean ItemExist(Aoc.Core.Item item)
         {
             Int32 index = this.ItemStudyIndex(item);
 
@@ -323,7 +323,7 @@ namespace Solvelin.Ace.UI
         /// A compare study matches the item when its first parameter equals the item symbol. The
         /// first match wins, and null gives IdxNull.
         /// </summary>
-        public Int32 ItemStudyIndex(Lanralin.Core.Item item)
+        public Int32 ItemStudyIndex(Aoc.Core.Item item)
         {
             if (item == null)
             {

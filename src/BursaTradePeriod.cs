@@ -10,6 +10,7 @@ namespace Solvelin.Ace.UI
         public enum ItemExchangeType
         {
             ISR,
+            Israel = ISR,
             US,
             Unknown
         }

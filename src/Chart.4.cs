@@ -775,7 +775,7 @@ namespace Solvelin.Ace.UI
        {
            if (chdc >= ChartDataCycle.DAY)
                return ChartCycleKind.Historical;
-           if (period == ChartPeriodOption.Auto || period < ChartPeriodOption.Period1Week)
+           if (period == ChartPeriodOption.Auto || period < ChartPeriodOption.Days5)
                return ChartCycleKind.Intraday;
            else
                return ChartCycleKind.MultiIntraday;

@@ -16,6 +16,7 @@ using Aoc.CoreClient;
 
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
+using CycleBase = Easychart.Finance.DataCycleBase;
 using Solvelin.GlobalRes.Staff;
 using Solvelin.GlobalRes.Core;
 using System.ComponentModel;

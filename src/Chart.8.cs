@@ -11,8 +11,8 @@ using Easychart.Finance.DataProvider;
 using Easychart.Finance.Objects;
 using Easychart.Finance.Win;
 using System.Text.RegularExpressions;
-using Lanralin.Core;
-using Lanralin.CoreClient;
+using Aoc.Core;
+using Aoc.CoreClient;
 using Lanralin.Mzi;
 using Solvelin.Ace.Commands;
 using System.Xml.Serialization;
@@ -127,7 +127,7 @@ namespace Solvelin.Ace.UI
                 // The Y axis format is re-derived from the main item and the data kind. MainItem
                 // may be null when the item list is empty, and NaN is passed as the value
                 // argument.
-                int numFmt = BursaTradePeriod.GetRecommendRateFormat(MainItem, sql_dk, double.NaN);
+                string numFmt = BursaTradePeriod.GetRecommendRateFormat(MainItem, sql_dk, double.NaN);
                 AxisYFormat = numFmt;
 
                 UpdateDataKindToolStrip();

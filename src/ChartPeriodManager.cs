@@ -982,7 +982,7 @@ namespace Solvelin.Ace.UI
                 case ChartPeriodOption.Year:
                 case ChartPeriodOption.AllYear:
                     {
-                        if (cycle >= ChartDataCycle.DAY && cycle < ChartDataCycle.QUARTERLY)
+                        if (cycle >= ChartDataCycle.DAY && cycle < ChartDataCycle.MONTH3)
                             return true;
                         return false;
                     }

@@ -135,3 +135,13 @@ namespace Solvelin.Ace
 		public AceBridgeType Type { get; private set; }
 	}
 }
+
+namespace Mzi
+{
+	/// <summary>The same attribute under its Mzi name (OptMaofGrid.2.cs).</summary>
+	public class MziControlAttribute : Solvelin.Ace.UI.MziControlAttribute
+	{
+		public MziControlAttribute(string caption, string description, string imageName, Solvelin.Ace.UI.MziControlUsage usage, string category, bool multiInstance)
+			: base(caption, description, imageName, usage, category, multiInstance) { }
+	}
+}

@@ -1,5 +1,5 @@
-using Lanralin.Core;
-using Lanralin.CoreClient;
+using Aoc.Core;
+using Aoc.CoreClient;
 
 namespace Solvelin.Ace.UI
 {

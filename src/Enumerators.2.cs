@@ -9,7 +9,8 @@ namespace Solvelin.Ace.UI
     {
         Auto,
         NoTheoretic,
-        All
+        All,
+        None
     }
 
     public delegate void TorenOrderChangedHandler(object sender, EventArgs e);

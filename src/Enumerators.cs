@@ -28,5 +28,7 @@ namespace Solvelin.Ace.UI
         Normal,
         [EnumDisplayName("מדורג")]
         Stairs,
+        [EnumDisplayName("מקביל")]
+        Parallel,
     }
 }

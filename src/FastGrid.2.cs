@@ -91,6 +91,7 @@ namespace Solvelin.Ace.UI
                 /// <summary>
         /// Indicates that a header field has been selected
         /// </summary>
+        EventHandler co;
         public event EventHandler SelectedColumnChanged
                 {
                     // Handlers are added and removed with a compare-and-swap loop, so concurrent
@@ -795,9 +796,9 @@ namespace Solvelin.Ace.UI
                     }
                     this.MakeRowVisible(selIndex);
                     this.SetSelectedRow(selIndex);
-                    if ((cn != null))
+                    if ((SelectedRowChanged != null))
                     {
-                        cn(this, System.EventArgs.Empty);
+                        SelectedRowChanged(this, System.EventArgs.Empty);
                     }
                     e.Handled = true;
                 }

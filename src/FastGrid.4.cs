@@ -12,6 +12,7 @@ using Solvelin.Ace;
 using Solvelin.Ace.Ref;
 using Solvelin.Ace.CoreObjects;
 using Solvelin.Ace.Util;
+using Solvelin.Web;
 
 namespace Solvelin.Ace.UI
 {

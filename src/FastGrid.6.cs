@@ -230,9 +230,9 @@ namespace Solvelin.Ace.UI
 				if (Context == null || !AceBase.TradeHelper.Connected) return false;
 				// Iterates over a clone so the column list can change during the scan.
 				var tabCols = TabColumns.Clone() as FieldInfoList;
-				foreach (var field in tabCols)
+				foreach (var @field in tabCols)
 				{
-					if (field.NameSpace == "trade")
+					if (@field.NameSpace == "trade")
 						return true;
 				}
 				return false;

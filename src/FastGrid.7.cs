@@ -35,7 +35,7 @@ namespace Solvelin.Ace.UI {
         [Flags]
         enum SelectedType { None = 0, Row = 0x01, Column = 0x02 }
 
-        public enum ExportMode { HotFull = 1, Snapshot = 2 }
+        public enum ExportMode { HotFull = 1, Snapshot = 2, CurrentState = HotFull }
 
         /// <summary>
         /// Static, so this list is shared by every grid instance.

@@ -1,5 +1,5 @@
 using Solvelin.Ace;
-using Lanralin;
+using Aoc;
 using Solvelin.Ace.UI;
 
 namespace Solvelin.Ace.UI
@@ -20,6 +20,7 @@ namespace Solvelin.Ace.UI
         PERatio,
         PBVRatio,
         NavRate,
-        RedemptionRate
+        RedemptionRate,
+        NotHistData
     }
 }

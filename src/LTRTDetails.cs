@@ -3,7 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 
-using Lanralin.Core;
+using Aoc.Core;
+using FieldInfo = Aoc.Core.FieldInfo;
 
 namespace Solvelin.Ace.UI
 {

@@ -3,9 +3,9 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Lanralin;
-using Lanralin.Core;
-using Lanralin.CoreClient;
+using Aoc;
+using Aoc.Core;
+using Aoc.CoreClient;
 
 namespace Solvelin.Ace.UI
 {

@@ -19,9 +19,6 @@ using TASE.ClientLib.AFManagers;
 
 namespace Solvelin.Ace.UI
 {
-    [MziControl("פרטים לנייר", "הצגת פרטים לנייר ",
-        "__DetailsIcon.png", MziControlUsage.SingleInstance)]
-    [ToolBarLayout("מאפיינים", true, Edge.Left)]
     public partial class LTRTDetailsContinuous : LTRTDetailsBase
     {
         /// <summary>

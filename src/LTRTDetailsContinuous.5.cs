@@ -4,7 +4,6 @@ using System;
 using System.Windows.Forms;
 using Solvelin.Ace.UI;
 using Aoc.Core;
-using Solvelin.Ace.UI.View;
 using Solvelin.Ace.UI.ViewModel;
 using Aoe.Setup;
 using AocBase;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Aoc.Core;
 using Easychart.Finance;
 using Solvelin.Ace.CL.DragDrop;
-using Janus.Windows.GridEX;
 
 namespace Solvelin.Ace.UI
 {

@@ -9,7 +9,6 @@ using Solvelin.Ace.UI.Dialogs;
 
 namespace Solvelin.Ace.UI
 {
-    [MziControl("פרטים לנגזרים", "הצגת פרטים לנייר מסוג נגזרים ", "__DetailsIcon.png", MziControlUsage.Regular)]
     public partial class LTRTDetailsOptions : LTRTDetailsBase
     {
         /// <summary>
@@ -398,8 +397,8 @@ namespace Solvelin.Ace.UI
         {
             // Subscriptions are stored in ek, so adding and removing a handler goes through that
             // member.
-            add { ek += value; }
-            remove { ek -= value; }
+            add { minimizeClickHandler += value; }
+            remove { minimizeClickHandler -= value; }
         }
     }
 }

@@ -6,7 +6,6 @@ using Solvelin.Ace.Facade.Types;
 
 namespace Solvelin.Ace.UI
 {
-    [MziControl("פרטים לנגזרים", @"הצגת פרטים לנייר מסוג נגזרים ", @"__DetailsIcon.png", MziControlUsage.DynamicControl)]
     public partial class LTRTDetailsOptions : LTRTDetailsBase
     {
         /// <summary>

@@ -1,6 +1,5 @@
 using Solvelin.Ace.Commands;
 using Solvelin.Ace.DataSource;
-using Solvelin.Ace.UI.Util;
 using Aoc;
 using Aoc.Core;
 using Infragistics.Win.UltraWinEditors;

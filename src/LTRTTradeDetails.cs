@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Solvelin.Ace.Application;
-using Solvelin.Ace.Application.Styles;
 using Solvelin.Ace.Core;
 using Solvelin.Ace.Rt.Client;
 using Solvelin.Ace.UI.Panels;

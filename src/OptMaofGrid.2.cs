@@ -11,9 +11,7 @@ using Aoc.Core;
 using Aoc.CoreClient;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
-using Janus.Windows.GridEX;
 using System.Data;
-using Solvelin.Ace.UI.FastGrid;
 using Solvelin.Ace;
 
 

@@ -14,7 +14,7 @@ namespace Solvelin.Ace.UI
 	using Easychart.Finance.DataProvider;
 	using Easychart.Finance.UI;
 	using Solvelin.Ace.UI;
-	using Lanralin.Core;
+	using Aoc.Core;
 
     /// <summary>
     /// Order side and order type picker. A side change raises TorenOrderChanged and a type change

@@ -21,6 +21,7 @@ namespace Solvelin.Ace.UI
 				if (args[i] == "--open") open = args[++i];
 				else if (args[i] == "--item") item = args[++i];
 			}
+			ConnectCore();
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
 			var shell = new ShellForm();
@@ -28,6 +29,17 @@ namespace Solvelin.Ace.UI
 				shell.Shown += delegate { shell.OpenControl(open, item); };
 			Application.Run(shell);
 			return 0;
+		}
+
+		/// <summary>Connects the core client; on this machine, starts the core's stand-in when nothing answers.</summary>
+		public static bool ConnectCore()
+		{
+			if (Aoc.CoreClient.CoreClient.Instance.Connect(CoreHost, CorePort))
+				return true;
+			if (CoreHost != "127.0.0.1" && CoreHost != "localhost")
+				return false;
+			Stubs.CoreServer.CoreStandIn.Start(CorePort);
+			return Aoc.CoreClient.CoreClient.Instance.Connect(CoreHost, CorePort);
 		}
 	}
 }

@@ -10,32 +10,6 @@ using System.IO;
 namespace Solvelin.Ace.UI
 {
 	/// <summary>
-	/// Sections a statement can show; Undefined is what SaConvert.ToReportSection returns for an
-	/// unknown label.
-	/// </summary>
-	public enum ReportSection
-	{
-		Balance,
-		Capital,
-		Cashflow,
-		ProfitAndLoss,
-		Ratios,
-		Summary,
-		Undefined
-	}
-
-	/// <summary>
-	/// Quarter scales flow ratios by the column's month; CalcQuarter always scales by 4 and
-	/// CalcYearly by 1, see MonthToMult.
-	/// </summary>
-	public enum PeriodKind
-	{
-		Quarter,
-		CalcQuarter,
-		CalcYearly
-	}
-
-	/// <summary>
 	/// Builds the display tables for one company from its balance rows, one row per balance date,
 	/// using the field definitions and hierarchy loaded at construction.
 	/// </summary>
@@ -229,8 +203,8 @@ namespace Solvelin.Ace.UI
                             drNew[dc.ColumnName] = "";
                             continue;
                         }
-                        double fromVal = Misc.ConvertToDouble(dr[dc.ColumnName]);
-                        double fromCol = Misc.ConvertToDouble(dr[subCol]);
+                        double fromVal = Aoc.Misc.Misc.ConvertToDouble(dr[dc.ColumnName]);
+                        double fromCol = Aoc.Misc.Misc.ConvertToDouble(dr[subCol]);
                         object val = "";
                         // If either value is not a number the cell is an empty string rather than
                         // a partial result.
@@ -286,7 +260,7 @@ namespace Solvelin.Ace.UI
 					}
 
 					// Stete the current value
-					double ttt = Misc.ConvertToDouble(dr[dc.ColumnName]);
+					double ttt = Aoc.Misc.Misc.ConvertToDouble(dr[dc.ColumnName]);
 					// A non-numeric current value gives DBNull, not an empty string as in
 					// CalcQuarterdata.
 					if (double.IsNaN(ttt))
@@ -321,12 +295,12 @@ namespace Solvelin.Ace.UI
 					double currColV = Double.NaN;
 					if (quartersTable.Columns.IndexOf(lastCol) >= 0)
 					{
-						lastYearV = Misc.ConvertToDouble(dr[lastCol]);
+						lastYearV = Aoc.Misc.Misc.ConvertToDouble(dr[lastCol]);
 					}
 
 					if (quartersTable.Columns.IndexOf(currCol) >= 0)
 					{
-						currColV = Misc.ConvertToDouble(dr[currCol]);
+						currColV = Aoc.Misc.Misc.ConvertToDouble(dr[currCol]);
 					}
 
 					if ((double.IsNaN(lastYearV) || double.IsNaN(currColV)))
@@ -715,7 +689,7 @@ namespace Solvelin.Ace.UI
 			DataRow dr = table.Rows[rIndex];
 			try
 			{
-				return Misc.ConvertToDouble(dr[colName]);
+				return Aoc.Misc.Misc.ConvertToDouble(dr[colName]);
 			}
 			catch
 			{

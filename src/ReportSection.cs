@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-using Lanralin;
+using Aoc;
 using Solvelin.Ace;
 using Solvelin.Ace.UI.SuperAnalyst;
 using System.Windows.Forms;

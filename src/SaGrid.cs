@@ -875,7 +875,7 @@ namespace Solvelin.Ace.UI
             // The raw value is shown only in the base view (shekels, gross method, quarterly). Any
             // other combination shows CalculatedValue, with the percent formatter in the two
             // percent modes.
-            if (saGrid.DisplayMode != Ace.UI.DisplayMode.Shekels || saGrid.AmortMethod != Ace.UI.AmortMethod.Gross || saGrid.PeriodMode != Ace.UI.PeriodKind.Quarterly)
+            if (saGrid.DisplayMode != Ace.UI.DisplayMode.Shekels || saGrid.AmortMethod != Ace.UI.AmortMethod.Gross || saGrid.PeriodMode != Ace.UI.PeriodKind.Accumulated)
             {
                 if (saGrid.DisplayMode == DisplayMode.InternalPercent || saGrid.DisplayMode == DisplayMode.RelativePercent)
                 {

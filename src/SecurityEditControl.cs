@@ -4,7 +4,7 @@ namespace Solvelin.Ace.UI
 	using System.Windows.Forms;
 	using System.ComponentModel;
 	using Solvelin.Ace.Core;
-	using Lanralin.Core;
+	using Aoc.Core;
 	using AceControls3;
 	using Lanralin.Mos.RIL;
 	using Js2.Framework;

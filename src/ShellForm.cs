@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
+using Aoc;
+using Aoc.Core;
 
 namespace Solvelin.Ace.UI
 {
@@ -37,9 +40,20 @@ namespace Solvelin.Ace.UI
 					Open(entry, null);
 			};
 			m_Tabs.Dock = DockStyle.Fill;
+			m_Tabs.SelectedIndexChanged += delegate { Activate(m_Tabs.SelectedTab); };
+			var menu = new MenuStrip();
+			menu.Items.Add("שמירת סביבה", null, delegate { SaveLayout(LayoutFile); });
+			menu.Items.Add("טעינת סביבה", null, delegate { LoadLayout(LayoutFile); });
+			menu.Items.Add("סגירת חלון", null, delegate { if (m_Tabs.SelectedTab != null) Close(m_Tabs.SelectedTab); });
 			Controls.Add(m_Tabs);
 			Controls.Add(m_Catalogue);
+			Controls.Add(menu);
+			MainMenuStrip = menu;
+			AceRTControlBase.OpenChooser = delegate(AceRTControlBase control, string tool, object preset) { RunChooser(control, tool, preset); };
 		}
+
+		/// <summary>The user file that the layout is saved to.</summary>
+		public const string LayoutFile = "layout.xml";
 
 		public IList<CatalogueEntry> Entries { get { return m_Entries; } }
 
@@ -55,15 +69,119 @@ namespace Solvelin.Ace.UI
 			return Open(entry, item);
 		}
 
+		/// <summary>Creates the control, hands it what its [NeededTool]s ask for (the security given, else the
+		/// choosers'; a scripted open with a security skips the other choosers), connects and activates it.</summary>
 		public Control Open(CatalogueEntry entry, string item)
 		{
-			var control = (Control)Activator.CreateInstance(entry.Type);
+			Control control = Host(entry.Type, entry.Caption, null);
+			var rt = control as AceRTControlBase;
+			if (rt == null)
+				return control;
+			string[] tools = entry.NeededTools;
+			if (item != null)
+				rt.SetItem(Aoc.CoreClient.CoreClient.Instance.GetItem(item));
+			else
+				foreach (string tool in new[] { "Solvelin.Ace.UI.ItemChooser", "Solvelin.Ace.UI.FieldChooser" })
+					if (tools.Contains(tool))
+						RunChooser(rt, tool, null);
+			return control;
+		}
+
+		/// <summary>Shows a control in a new tab, restores its saved layout when given, connects it to the core
+		/// and activates it.</summary>
+		private Control Host(Type type, string caption, XmlElement layout)
+		{
+			var control = (Control)Activator.CreateInstance(type);
 			control.Dock = DockStyle.Fill;
-			var page = new TabPage(entry.Caption);
+			var page = new TabPage(caption);
 			page.Controls.Add(control);
 			m_Tabs.TabPages.Add(page);
+			var rt = control as AceRTControlBase;
+			if (rt != null)
+			{
+				rt.CaptionChanged += delegate { if (!string.IsNullOrEmpty(rt.Caption)) page.Text = rt.Caption; };
+				if (layout != null)
+					rt.LoadFromXmlElement(layout);
+				rt.ConnectToCore();
+			}
 			m_Tabs.SelectedTab = page;
+			Activate(page);
 			return control;
+		}
+
+		private void Activate(TabPage selected)
+		{
+			foreach (TabPage page in m_Tabs.TabPages)
+			{
+				var rt = page.Controls.Count > 0 ? page.Controls[0] as AceRTControlBase : null;
+				if (rt != null)
+					rt.ActiveStatus = page == selected;
+			}
+		}
+
+		private void Close(TabPage page)
+		{
+			m_Tabs.TabPages.Remove(page);
+			foreach (Control c in page.Controls)
+				c.Dispose();
+		}
+
+		/// <summary>Opens the chooser a control asks for and hands it the result.</summary>
+		public void RunChooser(AceRTControlBase control, string tool, object preset)
+		{
+			if (tool == "Solvelin.Ace.UI.ItemChooser")
+			{
+				Item item = ItemChooser.Choose(this, preset as string);
+				if ((object)item != null)
+					control.ChooserResult(null, item);
+			}
+			else if (tool == "Solvelin.Ace.UI.FieldChooser")
+			{
+				var previous = preset is string ? Aoc.CoreClient.CoreClient.Instance.GetField((string)preset) : preset as Field;
+				foreach (FieldInfo field in FieldChooser.Choose(this, previous == null ? null : previous.FullSymbol))
+				{
+					control.ChooserResult(previous, field);
+					previous = null;
+				}
+			}
+		}
+
+		/// <summary>Saves the open controls' layout ([Saveable] state, cluster, context) to a user file.</summary>
+		public bool SaveLayout(string name)
+		{
+			var doc = new XmlDocument();
+			XmlElement root = doc.CreateElement("Layout");
+			doc.AppendChild(root);
+			foreach (TabPage page in m_Tabs.TabPages)
+			{
+				var rt = page.Controls.Count > 0 ? page.Controls[0] as AceRTControlBase : null;
+				if (rt == null) continue;
+				XmlElement el = rt.GetXmlElement(doc);
+				el.SetAttribute("Caption", page.Text);
+				root.AppendChild(el);
+			}
+			return AceFile.Instance.TryWriteUserFile(this, name, doc.OuterXml, null);
+		}
+
+		/// <summary>Closes the open controls and opens the saved ones with their state.</summary>
+		public void LoadLayout(string name)
+		{
+			var doc = new XmlDocument();
+			if (!AceFile.Instance.TryReadUserXmlFile(this, doc, name)) return;
+			while (m_Tabs.TabPages.Count > 0)
+				Close(m_Tabs.TabPages[0]);
+			foreach (XmlElement el in doc.DocumentElement.ChildNodes.OfType<XmlElement>())
+			{
+				Type type = typeof(ShellForm).Assembly.GetType(el.GetAttribute("Type"));
+				if (type != null)
+					Host(type, el.GetAttribute("Caption"), el);
+			}
+		}
+
+		/// <summary>The controls open in the shell, in tab order.</summary>
+		public IEnumerable<Control> OpenControls
+		{
+			get { return m_Tabs.TabPages.Cast<TabPage>().Where(p => p.Controls.Count > 0).Select(p => p.Controls[0]); }
 		}
 	}
 }

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using Infragistics.Win.UltraWinGrid;
 using System.Drawing;
 using CardTypes.UI;
-using Solvelin.Ace.UI.Chart;
-using Solvelin.Ace.UI.Chart.Studies;
 using Solvelin.Ace.Util;
 
 namespace Solvelin.Ace.UI {

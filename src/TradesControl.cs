@@ -8,10 +8,10 @@ using System.Windows.Forms;
 using Solvelin.Ace;
 using Solvelin.Ace.UI;
 using Solvelin.Ace.Util;
-using Lanralin;
-using Lanralin.Core;
-using Lanralin.CoreClient;
-using Lanralin.Misc;
+using Aoc;
+using Aoc.Core;
+using Aoc.CoreClient;
+using Aoc.Misc;
 
 namespace Solvelin.Ace.UI
 {
@@ -523,25 +523,25 @@ namespace Solvelin.Ace.UI
 		{
 			m_DateTimeFormatter = GetFieldFormatter("UpdateTime");
 			if(null == m_DateTimeFormatter)
-				m_DateTimeFormatter = new Lanralin.Core.Formatter("HH:mm:ss");
+				m_DateTimeFormatter = new Aoc.Core.Formatter("HH:mm:ss");
 
 			m_IntegerFormatter = GetFieldFormatter("TradesCount");
 			if(null == m_IntegerFormatter)
-				m_IntegerFormatter = Lanralin.Core.Formatter.GetDefault(typeof(int));
+				m_IntegerFormatter = Aoc.Core.Formatter.GetDefault(typeof(int));
 
 			m_NumberFormatter = GetFieldFormatter("Last");
 			if(null == m_NumberFormatter)
-				m_NumberFormatter = new Lanralin.Core.Formatter("0.####");
+				m_NumberFormatter = new Aoc.Core.Formatter("0.####");
 
 			m_PercentFormatter = GetFieldFormatter("PercentChange");
 			if(null == m_PercentFormatter)
-				m_PercentFormatter = new Lanralin.Core.Formatter("+0.00%;-0.00%;");
+				m_PercentFormatter = new Aoc.Core.Formatter("+0.00%;-0.00%;");
 		}
 
 		string GetFormattedValue(Formatter formatter, object val, int width)
 		{
 			if (null == formatter)
-				formatter = new Lanralin.Core.Formatter();
+				formatter = new Aoc.Core.Formatter();
 			return formatter.ToString(val, val.GetType(), width);
 		}
 

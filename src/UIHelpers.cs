@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using Janus.Windows.GridEX;
 
-using Lanralin;
+using Aoc;
 using Solvelin.Ace;
 
 namespace Solvelin.Ace.UI

@@ -5,7 +5,7 @@ using System.Data;
 using System.IO;
 using System.Windows.Forms.DataVisualization.Charting;
 
-using Lanralin;
+using Aoc;
 
 namespace Solvelin.Ace.UI
 {

@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Aoc.Core;
+
+namespace Solvelin.Ace.UI
+{
+	/// <summary>The shell's choosers, named by a control's [NeededTool]: a list of the core's catalogue with a
+	/// filter box; the user picks rows and confirms. ItemChooser gives a security or a list, FieldChooser fields,
+	/// AccountChooser an account.</summary>
+	public class ChooserForm : Form
+	{
+		private readonly TextBox m_Filter = new TextBox { Dock = DockStyle.Top };
+		private readonly ListView m_List = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HideSelection = false };
+		private readonly List<ListViewItem> m_All;
+
+		public ChooserForm(string caption, bool multiSelect, string[] columns, IEnumerable<KeyValuePair<object, string[]>> rows)
+		{
+			Text = caption;
+			RightToLeft = RightToLeft.Yes;
+			RightToLeftLayout = true;
+			Size = new Size(520, 600);
+			StartPosition = FormStartPosition.CenterParent;
+			m_List.MultiSelect = multiSelect;
+			foreach (string c in columns)
+				m_List.Columns.Add(c, 160);
+			m_All = rows.Select(r => new ListViewItem(r.Value) { Tag = r.Key }).ToList();
+			m_List.Items.AddRange(m_All.ToArray());
+			m_Filter.TextChanged += delegate
+			{
+				m_List.BeginUpdate();
+				m_List.Items.Clear();
+				m_List.Items.AddRange(m_All.Where(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>()
+					.Any(s => s.Text.IndexOf(m_Filter.Text, StringComparison.OrdinalIgnoreCase) >= 0)).ToArray());
+				m_List.EndUpdate();
+			};
+			var ok = new Button { Text = "אישור", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+			m_List.DoubleClick += delegate { DialogResult = DialogResult.OK; };
+			AcceptButton = ok;
+			Controls.Add(m_List);
+			Controls.Add(m_Filter);
+			Controls.Add(ok);
+		}
+
+		/// <summary>The chosen rows' keys.</summary>
+		public IEnumerable<object> Selected { get { return m_List.SelectedItems.Cast<ListViewItem>().Select(i => i.Tag); } }
+
+		/// <summary>Selects the row whose key is key (a preset).</summary>
+		public void Preset(object key)
+		{
+			foreach (ListViewItem i in m_List.Items)
+				if (Equals(i.Tag, key)) { i.Selected = true; i.EnsureVisible(); }
+		}
+
+		protected static object[] Show(IWin32Window owner, ChooserForm form, object preset)
+		{
+			using (form)
+			{
+				form.Preset(preset);
+				return form.ShowDialog(owner) == DialogResult.OK ? form.Selected.ToArray() : new object[0];
+			}
+		}
+	}
+
+	public class ItemChooser : ChooserForm
+	{
+		public ItemChooser() : base("בחירת נייר", false, new[] { "מספר", "שם", "סוג" },
+			Aoc.CoreClient.CoreClient.Instance.CatalogueItems.OrderBy(i => !i.IsChain).ThenBy(i => i.Name)
+				.Select(i => new KeyValuePair<object, string[]>(i.Symbol, new[] { i.Symbol, i.Name, i.IsChain ? "רשימה" : i.ItemType.ToString() }))) { }
+
+		/// <summary>A security or list chosen by the user (null: none).</summary>
+		public static Item Choose(IWin32Window owner, string preset)
+		{
+			string symbol = Show(owner, new ItemChooser(), preset).Cast<string>().FirstOrDefault();
+			return symbol == null ? null : Aoc.CoreClient.CoreClient.Instance.GetItem(symbol);
+		}
+	}
+
+	public class FieldChooser : ChooserForm
+	{
+		public FieldChooser() : base("בחירת שדות", true, new[] { "שדה", "כותרת" },
+			Aoc.CoreClient.CoreClient.Instance.CatalogueFields.Where(f => !f.IsInternal).OrderBy(f => f.Header)
+				.Select(f => new KeyValuePair<object, string[]>(f.FullSymbol, new[] { f.FullSymbol, f.Header }))) { }
+
+		/// <summary>The fields chosen by the user, in catalogue order.</summary>
+		public static FieldInfoList Choose(IWin32Window owner, string preset)
+		{
+			var list = new FieldInfoList();
+			foreach (string symbol in Show(owner, new FieldChooser(), preset))
+				list.Add(Aoc.CoreClient.CoreClient.Instance.GetFieldInfo(symbol));
+			return list;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Solvelin.Ace.UI
+{
+	/// <summary>Shows a security's note (NoteDialog): the text, read-only, wrapped and scrolled.</summary>
+	public class NoteControl : TextBox
+	{
+		public NoteControl(string noteText)
+		{
+			Multiline = true;
+			ReadOnly = true;
+			WordWrap = true;
+			ScrollBars = ScrollBars.Vertical;
+			RightToLeft = RightToLeft.Yes;
+			Text = noteText ?? "";
+			Size = new Size(320, 160);
+		}
+	}
+}
