@@ -185,7 +185,7 @@ namespace Solvelin.Ace.UI
 	}
 
 	/// <summary>AceBase.X in the files is AcePageBase.X.</summary>
-	public class AceBase : AcePageBase { }
+	public partial class AceBase : AcePageBase { }
 
 	public enum TradingModeOptions { NotIncluded, Included }
 

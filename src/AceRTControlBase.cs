@@ -69,6 +69,25 @@ namespace Solvelin.Ace.UI
 			lock (s_Open) s_Open.Add(this);
 		}
 
+		/// <summary>When the core client (re)connects, every open control connects again (on its own thread).</summary>
+		static AceRTControlBase()
+		{
+			Aoc.CoreClient.CoreClient.Instance.RegisterCoreClientUser(new CoreUser());
+		}
+
+		sealed class CoreUser : ICoreClientBase
+		{
+			public void OnConnected() { ForOpen(c => c.ConnectToCore()); }
+			public void OnPermissions() { ForOpen(c => c.OnPermissions()); }
+
+			static void ForOpen(Action<AceRTControlBase> a)
+			{
+				foreach (AceRTControlBase c in OpenControls)
+					if (!c.IsDisposed && c.IsHandleCreated)
+						c.BeginInvoke(a, c);
+			}
+		}
+
 		/// <summary>The controls open now.</summary>
 		public static IEnumerable<AceRTControlBase> OpenControls { get { lock (s_Open) return s_Open.ToArray(); } }
 
@@ -138,6 +157,27 @@ namespace Solvelin.Ace.UI
 		{
 			string acc = m_Context == null ? null : m_Context["account"];
 			return string.IsNullOrEmpty(acc) ? "" : "(חשבון " + acc + ")";
+		}
+
+		/// <summary>With an account context, a Portfolio control shows the account's holdings: its rows are the
+		/// source {holding:all,account:N}# (as orders and executions are {order:...}# and {trade:...}#); a
+		/// DynamicProfile (or None) control keeps the rows it was given.</summary>
+		protected void FixClusterFromContextType(Solvelin.Web.ContextClusterType type)
+		{
+			string acc = m_Context == null ? null : m_Context["account"];
+			string source = string.IsNullOrEmpty(acc) ? null : "{holding:all,account:" + acc + "}#";
+			bool holdings = Cluster.Elements.Count == 1 && Cluster.Elements[0].Symbol.StartsWith("{holding:");
+			if (type == Solvelin.Web.ContextClusterType.Portfolio && source != null)
+			{
+				if (holdings && Cluster.Elements[0].Symbol == source) return;
+				Cluster.Clear();
+				Cluster.Elements.Add(new ClusterElement(ClusterElementKind.Item, source));
+			}
+			else if (holdings)
+				Cluster.Clear();
+			else
+				return;
+			Cluster.GetNewClusterId(true);
 		}
 
 		/// <summary>Replaces the query (CQL) and tells OnClusterChanged.</summary>
@@ -482,6 +522,7 @@ namespace Solvelin.Ace.UI
 				}
 				bool first = !m_EverActive;
 				m_EverActive = true;
+				if (!m_Initialized) m_Initialized = Initialize();
 				if (!m_Loaded && m_XmlElement != null) RunLoad();
 				OnControlActivate(first);
 				OnControlActivateDone();
@@ -578,6 +619,18 @@ namespace Solvelin.Ace.UI
 			}
 		}
 
+		/// <summary>The title to show: Caption without its link markup (&lt;btn ..&gt;text&lt;/btn&gt; gives text),
+		/// with the item's name when the caption ends with " - ".</summary>
+		[Browsable(false)]
+		public string Title
+		{
+			get
+			{
+				string t = System.Text.RegularExpressions.Regex.Replace(Caption ?? "", "<[^>]+>", "");
+				return t.EndsWith("- ") ? t + CurrentItemName : t;
+			}
+		}
+
 		public void OnCaptionChanged()
 		{
 			if (CaptionChanged != null) CaptionChanged(this, EventArgs.Empty);
@@ -614,11 +667,14 @@ namespace Solvelin.Ace.UI
 				if (m_Locked == value) return;
 				m_Locked = value;
 				OnLockedChanged();
+				if (LockedChanged != null) LockedChanged(this, EventArgs.Empty);
 				OnPropertyChanged();
 			}
 		}
 
 		protected virtual void OnLockedChanged() { }
+
+		public event EventHandler LockedChanged;
 
 		/// <summary>True while the saved layout is being applied.</summary>
 		[Browsable(false)]
@@ -706,7 +762,11 @@ namespace Solvelin.Ace.UI
 		#region save and load
 		/// <summary>The saved layout being applied (or to apply on activation).</summary>
 		[Browsable(false)]
-		public XmlElement XmlElement { get { return m_XmlElement; } }
+		public XmlElement XmlElement
+		{
+			get { return m_XmlElement; }
+			protected set { m_XmlElement = value; m_Loaded = false; }
+		}
 
 		/// <summary>Saves the control: &lt;Control Type=".." Cluster="cql" Context=".."&gt; with its [Saveable]
 		/// properties, and its tabs (&lt;Tabs Selected=".."&gt;&lt;Tab Caption=".."&gt;&lt;Property Name Type&gt;value...).</summary>

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Aoc;
 using Aoc.CoreLib;
 using Aoc.CoreClient;
 using Aoc.Core;

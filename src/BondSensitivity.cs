@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Aoc;
 using Aoc.Core;
 using Aoc.CoreClient;
 using Aoc.CoreMisc;

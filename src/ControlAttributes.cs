@@ -141,6 +141,7 @@ namespace Mzi
 	/// <summary>The same attribute under its Mzi name (OptMaofGrid.2.cs).</summary>
 	public class MziControlAttribute : Solvelin.Ace.UI.MziControlAttribute
 	{
+		public MziControlAttribute(bool internalControl) : base(internalControl) { }
 		public MziControlAttribute(string caption, string description, string imageName, Solvelin.Ace.UI.MziControlUsage usage, string category, bool multiInstance)
 			: base(caption, description, imageName, usage, category, multiInstance) { }
 	}

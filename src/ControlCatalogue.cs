@@ -19,9 +19,10 @@ namespace Solvelin.Ace.UI
 		}
 	}
 
-	/// <summary>Finds the hosted controls in an assembly by their [MziControl] attribute. Sub-controls
-	/// ([MziControl(true|false)]), services (usage None) and the chart's own tools (usage Tool, ChartsOnly,
-	/// which the chart opens itself) are not listed.</summary>
+	/// <summary>Finds the hosted controls (the real-time controls and pages) in an assembly by their [MziControl]
+	/// attribute. Sub-controls ([MziControl(true|false)], and the details panels that LTRTDetailsBasic hosts),
+	/// services (usage None) and the chart's own tools (usage Tool, ChartsOnly, which the chart opens itself) are
+	/// not listed.</summary>
 	public static class ControlCatalogue
 	{
 		public static List<CatalogueEntry> Find(Assembly assembly)
@@ -32,7 +33,7 @@ namespace Solvelin.Ace.UI
 			catch (ReflectionTypeLoadException e) { types = e.Types; } // WPF's types don't load under Mono
 			foreach (Type type in types)
 			{
-				if (type == null || type.IsAbstract || !typeof(Control).IsAssignableFrom(type))
+				if (type == null || type.IsAbstract || !typeof(AceRTControlBase).IsAssignableFrom(type))
 					continue;
 				MziControlAttribute attr = MziControlAttribute.GetMziControlAttribute(type);
 				if (attr == null || attr.IsInternal)

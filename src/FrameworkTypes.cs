@@ -159,19 +159,6 @@ namespace Solvelin.Ace
 	}
 }
 
-namespace Mzi
-{
-	/// <summary>A message to or from an embedded page: its kind and data.</summary>
-	public class JSMessage
-	{
-		public JSMessage(string type, object data) { Type = type; Data = data; }
-		public string Type { get; private set; }
-		public object Data { get; private set; }
-	}
-}
-
-namespace Mzi.JsonModel { }
-
 namespace Solvelin.ace.UI
 {
 	/// <summary>Values of a server reply, by index.</summary>

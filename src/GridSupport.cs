@@ -1,5 +1,5 @@
-// Namespaces that only the grid files (FastGrid*, GridFilterControl, OptMaofGrid) import and take no type from,
-// and the one small type they take from Solvelin.Ace.UI.Misc.
+// Small types only the grid files use (FastGrid*, GridFilterControl, OptMaofGrid), and the namespaces they import
+// and take no type from.
 namespace aiefarm { }
 namespace Solvelin.Ace.Ref { }
 namespace Solvelin.Ace.CoreObjects { }

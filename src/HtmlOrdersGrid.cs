@@ -13,7 +13,6 @@ using Solvelin.AIEBrowser;
 using Aoc.Misc;
 using Solvelin.Ace.UI.DBBridge;
 using System.Drawing;
-using Solvelin.ace.UI;
 using System.Threading.Tasks;
 
 namespace Solvelin.Ace.UI

@@ -12,8 +12,31 @@ namespace Solvelin.Ace.UI
 	/// <summary>A control of the details layouts: it holds LT children and repaints one when told.</summary>
 	public interface ILTControl
 	{
-		Control.ControlCollection LTControls { get; }
+		LTControlCollection LTControls { get; }
 		void OnLTControlUpdate(ILTControl child);
+	}
+
+	/// <summary>The LT children of a control: Add puts any control in it (in a table cell when a column
+	/// and row are given, see LTPanel); counting and enumerating see the LT controls among them.</summary>
+	public class LTControlCollection : IEnumerable<ILTControl>
+	{
+		private readonly Control m_Owner;
+
+		public LTControlCollection(Control owner) { m_Owner = owner; }
+
+		public void Add(Control control) { m_Owner.Controls.Add(control); }
+
+		public void Add(Control control, int column, int row)
+		{
+			var panel = m_Owner as LTPanel;
+			if (panel != null) panel.SetCell(control, column, row);
+			m_Owner.Controls.Add(control);
+		}
+
+		public int Count { get { return m_Owner.Controls.OfType<ILTControl>().Count(); } }
+
+		public IEnumerator<ILTControl> GetEnumerator() { return m_Owner.Controls.OfType<ILTControl>().ToList().GetEnumerator(); }
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
 
 	public static class LTControl
@@ -30,8 +53,31 @@ namespace Solvelin.Ace.UI
 	/// <summary>A caption of a details layout.</summary>
 	public class LTLabel : Label, ILTControl
 	{
-		public Control.ControlCollection LTControls { get { return Controls; } }
+		public LTControlCollection LTControls { get { return new LTControlCollection(this); } }
 		public void OnLTControlUpdate(ILTControl child) { Invalidate(); }
+
+		protected override void OnPaint(PaintEventArgs e) { if (!Paint(this, e)) base.OnPaint(e); }
+
+		static readonly bool s_Mono = Type.GetType("Mono.Runtime") != null;
+
+		/// <summary>Under Mono a label draws no text taller than its box, and the layouts' boxes are (14 pixels,
+		/// with a 3D border for the values): there the box is drawn here and the text centred on it, unclipped.
+		/// False elsewhere (the label paints itself).</summary>
+		internal static bool Paint(Label l, PaintEventArgs e)
+		{
+			if (!s_Mono) return false;
+			Rectangle r = l.ClientRectangle;
+			if (l.BorderStyle == BorderStyle.Fixed3D) ControlPaint.DrawBorder3D(e.Graphics, r, Border3DStyle.SunkenOuter);
+			else if (l.BorderStyle == BorderStyle.FixedSingle) ControlPaint.DrawBorder(e.Graphics, r, l.ForeColor, ButtonBorderStyle.Solid);
+			int a = (int)l.TextAlign;
+			TextFormatFlags f = TextFormatFlags.SingleLine | TextFormatFlags.NoClipping | TextFormatFlags.NoPrefix
+				| ((a & 0x111) != 0 ? TextFormatFlags.Left : (a & 0x222) != 0 ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Right)
+				| ((a & 0x00F) != 0 ? TextFormatFlags.Top : (a & 0x0F0) != 0 ? TextFormatFlags.VerticalCenter : TextFormatFlags.Bottom);
+			if (l.RightToLeft == RightToLeft.Yes) f |= TextFormatFlags.RightToLeft;
+			r.Inflate(-1, 0);
+			TextRenderer.DrawText(e.Graphics, l.Text, l.Font, r, l.Enabled ? l.ForeColor : SystemColors.GrayText, f);
+			return true;
+		}
 	}
 
 	/// <summary>A panel of a details layout; LTControls are its children. Children added with a column
@@ -40,29 +86,15 @@ namespace Solvelin.Ace.UI
 	{
 		private readonly Dictionary<Control, Point> m_Cells = new Dictionary<Control, Point>();
 
-		public LTControlCollection LTControls { get { return (LTControlCollection)Controls; } }
-		Control.ControlCollection ILTControl.LTControls { get { return Controls; } }
+		public LTControlCollection LTControls { get { return new LTControlCollection(this); } }
 		public void OnLTControlUpdate(ILTControl child) { var c = child as Control; if (c != null) c.Invalidate(); }
 
-		protected override Control.ControlCollection CreateControlsInstance() { return new LTControlCollection(this); }
+		internal void SetCell(Control control, int column, int row) { m_Cells[control] = new Point(column, row); }
 
-		public class LTControlCollection : Control.ControlCollection
+		protected override void OnControlRemoved(ControlEventArgs e)
 		{
-			private readonly LTPanel m_Owner;
-			public LTControlCollection(LTPanel owner) : base(owner) { m_Owner = owner; }
-
-			public void Add(Control control, int column, int row)
-			{
-				m_Owner.m_Cells[control] = new Point(column, row);
-				Add(control);
-				m_Owner.PerformLayout();
-			}
-
-			public override void Remove(Control value)
-			{
-				m_Owner.m_Cells.Remove(value);
-				base.Remove(value);
-			}
+			m_Cells.Remove(e.Control);
+			base.OnControlRemoved(e);
 		}
 
 		protected override void OnLayout(LayoutEventArgs levent)
@@ -85,6 +117,7 @@ namespace Solvelin.Ace.UI
 	/// (UpdateAndHighlight). A changed value shows for HighlightTime seconds in the color of its move.</summary>
 	public class LTRTLabel : Label, ILTControl
 	{
+		public LTControlCollection LTControls { get { return new LTControlCollection(this); } }
 		static readonly List<LTRTLabel> s_Highlighted = new List<LTRTLabel>();
 		static Timer s_Timer;
 
@@ -93,7 +126,6 @@ namespace Solvelin.Ace.UI
 		private DateTime m_HighlightUntil;
 		private Color m_NormalFore = Color.Empty;
 
-		public Control.ControlCollection LTControls { get { return Controls; } }
 		public void OnLTControlUpdate(ILTControl child) { Invalidate(); }
 
 		/// <summary>The field shown; changing it clears the value until the next update.</summary>
@@ -114,6 +146,8 @@ namespace Solvelin.Ace.UI
 				Text = "";
 			}
 		}
+
+		protected override void OnPaint(PaintEventArgs e) { if (!LTLabel.Paint(this, e)) base.OnPaint(e); }
 
 		/// <summary>The drawing parameters changed since the last UpdateDrawingParams.</summary>
 		public bool NeedRepaint { get; private set; }
@@ -213,7 +247,7 @@ namespace Solvelin.Ace.UI
 
 		/// <summary>The panel the layout's controls are on.</summary>
 		public LTPanel LTPanel { get { return m_Panel; } }
-		public Control.ControlCollection LTControls { get { return m_Panel.Controls; } }
+		public LTControlCollection LTControls { get { return m_Panel.LTControls; } }
 
 		/// <summary>The control hosting this layout.</summary>
 		public AceRTControlBase AceParentControl { get; set; }

@@ -235,8 +235,7 @@ namespace Solvelin.Ace.UI
 		{
 			var rt = CurrentControlView.MziControl as AceRTControlBase;
 			if (rt == null || rt.IsDisposed) return;
-			// the caption may hold <btn ..>text</btn> links: the title shows their text
-			m_Title.Text = System.Text.RegularExpressions.Regex.Replace(rt.Caption ?? "", "<[^>]+>", "");
+			m_Title.Text = rt.Title;
 		}
 
 		public MziControlViewCollection ControlViewCollection { get; private set; }
@@ -281,7 +280,8 @@ namespace Solvelin.Ace.UI
 			MziSplitterPanel.SetControl(control);
 			Controls.Add(MziSplitterPanel);
 			var rt = control as AceRTControlBase;
-			Text = rt != null ? System.Text.RegularExpressions.Regex.Replace(rt.Caption ?? "", "<[^>]+>", "") : control.Text;
+			Text = rt != null ? rt.Title : control.Text;
+			if (rt != null) rt.CaptionChanged += (s, e) => { if (!IsDisposed) Text = rt.Title; };
 			if (owner != null)
 			{
 				owner.AceFrameWinCollection.Add(this);
@@ -514,8 +514,6 @@ namespace Solvelin.Ace.UI
 		public void Show(Control parent, Item item, bool alt)
 		{
 			if ((object)item == null) return;
-			Type t = typeof(DetailsWindow).Assembly.GetType("Solvelin.Ace.UI.LTRTDetails");
-			if (t == null) return;
 			if (!alt && m_Window != null && !m_Window.IsDisposed)
 			{
 				var a = m_Window.MziSplitterPanel.Control as MziArticle;
@@ -527,7 +525,7 @@ namespace Solvelin.Ace.UI
 					return;
 				}
 			}
-			var c = (AceRTControlBase)Activator.CreateInstance(t);
+			var c = new LTRTDetails();
 			var w = new MziFrameWin(c, MziMesh.GetMesh(parent)) { ClientSize = new Size(540, 420) };
 			MziControlHelper.Start(c, item, null);
 			w.Show(parent == null ? null : parent.FindForm());

@@ -16,5 +16,8 @@ namespace Solvelin.Ace.UI
 			Text = noteText ?? "";
 			Size = new Size(320, 160);
 		}
+
+		// Read-only text: focus leaves it unselected.
+		protected override void OnGotFocus(System.EventArgs e) { base.OnGotFocus(e); Select(0, 0); }
 	}
 }

@@ -38,7 +38,8 @@ namespace Solvelin.Ace.UI
 				return true;
 			if (CoreHost != "127.0.0.1" && CoreHost != "localhost")
 				return false;
-			Stubs.CoreServer.CoreStandIn.Start(CorePort);
+			try { Stubs.CoreServer.CoreStandIn.Start(CorePort); }
+			catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(2000); } // another one is starting there
 			return Aoc.CoreClient.CoreClient.Instance.Connect(CoreHost, CorePort);
 		}
 	}

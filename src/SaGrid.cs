@@ -535,7 +535,7 @@ namespace Solvelin.Ace.UI
 
             // Moves the current cell to the title column, so arrow-key expand and collapse act on
             // this row.
-            CurrentCell = selectedCell;
+            if (CurrentCell != selectedCell) { CurrentCell = selectedCell; }
         }
 
         /// <summary>
@@ -615,6 +615,14 @@ namespace Solvelin.Ace.UI
         {
             this.m_Children = new List<SaGridRow>();
             this.m_Expanded = true;
+        }
+
+        // Mono clones rows member-wise: each row needs its own child list.
+        public override object Clone()
+        {
+            SaGridRow row = (SaGridRow)base.Clone();
+            row.m_Children = new List<SaGridRow>();
+            return row;
         }
 
         private void Collapse()

@@ -22,7 +22,7 @@ namespace Solvelin.Ace.UI
     [AceBridgeAttribute(AceBridgeType.Editor)]
     [TypeConverterAttribute(typeof(MziControlTypeConverter))]
     [MziControlAttribute("עקום תשואות", "עקום תשואות", "__YieldCurve.png", MziControlUsage.EveryoneCanUse, "הרחבות אגח", true)]
-    public class YieldCurveControl : AceRTControlBase, IParamTreeListener
+    public partial class YieldCurveControl : AceRTControlBase, IParamTreeListener
     {     
 
         public YieldCurveControl()

@@ -15,8 +15,8 @@ namespace Solvelin.Ace.UI
     /// </summary>
     internal class YieldCurveExcelExport
     {
-        private Chart m_Chart;
-        public YieldCurveExcelExport(Chart chart)
+        private System.Windows.Forms.DataVisualization.Charting.Chart m_Chart;
+        public YieldCurveExcelExport(System.Windows.Forms.DataVisualization.Charting.Chart chart)
         {
             m_Chart = chart;
         }

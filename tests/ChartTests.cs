@@ -1,6 +1,12 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Aoc;
 using Aoc.Core;
+using Aoc.CoreClient;
 using Easychart.Finance;
 using Easychart.Finance.Objects;
 using Easychart.Finance.Win;
@@ -16,6 +22,114 @@ namespace Ace.Tests
 	public class ChartTests
 	{
 		const string Share = "1101011", Share2 = "1102019";
+
+		/// <summary>The job as the shell runs it: the chart opened on a share, switched to daily bars, shows the
+		/// share's history; a moving average, a compared share and the pens survive saving and reopening the
+		/// layout; the export lists the plotted closes.</summary>
+		[Fact]
+		public void ChartPlotsTheHistoryWithAStudyAndAComparedShareAndKeepsThemInTheLayout()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			// A user folder of its own, with the Plugins folder the chart loads its formulas from.
+			string data = Path.Combine(Path.GetTempPath(), "chart-tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(data, "Plugins"));
+			AceFile.Instance.AceAppData = data;
+
+			var history = new HistoryListener();
+			IAocHistUser user = CoreClient.Instance.CreateAocHistUser(new Item(Share), HistSqlDataKind.HistoryRates);
+			user.m_Listener = history;
+			user.Active = true;
+			CoreClient.Instance.RegisterAocHistUser(user);
+
+			var shell = new ShellForm();
+			shell.Show();
+			var chart = (Chart)shell.OpenControl("Chart", Share);
+			chart.MenuClick("", "HistDataKindAutoCommand", null);
+			chart.MenuClick("", "DayIntervalCommand", null);
+			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
+			Assert.True(Pump(() => history.Done && plot.Chart.DataProvider != null && plot.Chart.DataProvider.Count > 100));
+
+			// History in, plotted series out: the daily closes drawn are the core's closes.
+			var closes = history.List.OrderBy(p => p.Time).ToList();
+			double[] plotted = plot.Chart.DataProvider["CLOSE"], dates = plot.Chart.DataProvider["DATE"];
+			for (int i = 2; i <= 21; i++) // the last bar, today's, moves with the trades
+			{
+				Assert.Equal(closes[closes.Count - i].Time.Date, DateTime.FromOADate(dates[dates.Length - i]).Date);
+				Assert.Equal(closes[closes.Count - i].Close, plotted[plotted.Length - i], 6);
+			}
+
+			// A moving average picked in the studies tree (Studies.xml) that the chart opens, into the main area.
+			chart.MenuClick("", "OpenStudyChooserPanel", null);
+			StudyChooser chooser = Open<StudyChooser>();
+			Assert.Same(chart, chooser.ActiveChart);
+			TreeNode maNode = All(chooser.StudyTreeView.Nodes).First(n => n is StudyTreeNode && ((StudyTreeNode)n).StudyInfo != null && ((StudyTreeNode)n).StudyInfo.StudyType == "MA");
+			Assert.Equal("ממוצעים", maNode.Parent.Text);
+			chooser.StudyTreeView.SelectedNode = maNode;
+			typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(chooser.StudyTreeView, new object[] { EventArgs.Empty });
+			chart.MenuClick("", "OpenDrawToolsPanel", null);
+			Assert.Same(chart, Open<DrawToolChooser>().ActiveChart);
+			Assert.True(Pump(() => plot.Chart.MainArea.Formulas.Any(f => f.TypeName == "MA") && plot.Chart.MainArea.FormulaDataArray.Count > 1));
+			FormulaData ma = plot.Chart.MainArea.FormulaDataArray.First(d => d.Name.StartsWith("MA"));
+			Assert.Equal(plotted.Skip(plotted.Length - 14).Average(), ma.Data[ma.Data.Length - 1], 6);
+
+			// A second share compared, as the item chooser hands it to the chart.
+			AceRTControlBase.OpenChooser = (c, tool, preset) => c.ChooserResult(null, CoreClient.Instance.GetItem(Share2));
+			chart.MenuClick("", "AddGraphCommand", null);
+			Assert.True(Pump(() => plot.Chart.MainArea.FormulaDataArray.Any(d => d.Name == Share2 || (d.Name ?? "").Contains(CoreClient.Instance.GetItemInfo(Share2).Name))));
+			string studies = chart.DefaultFormulas, pens = chart.StudiesPens;
+
+			// The export lists the plotted closes.
+			string csv = new ChartExcelExportManager(plot).GetChartDataText();
+			Assert.Contains(plotted[plotted.Length - 1].ToString(), csv);
+
+			// Saved and reopened, the chart keeps its studies, its compared share and its pens.
+			Assert.True(shell.SaveLayout("chart-test-layout.xml"));
+			var shell2 = new ShellForm();
+			shell2.Show();
+			shell2.LoadLayout("chart-test-layout.xml");
+			var reopened = (Chart)shell2.OpenControls.Single();
+			ChartWinControl plot2 = reopened.Controls.OfType<ChartWinControl>().Single();
+			Assert.True(Pump(() => plot2.Chart.DataProvider != null && plot2.Chart.DataProvider.Count > 100 && plot2.Chart.MainArea.Formulas.Any(f => f.TypeName == "MA")));
+			// Same studies in the same areas (the compared share's base rate, a parameter, is taken anew).
+			Func<string, string> kinds = f => System.Text.RegularExpressions.Regex.Replace(f, @",[^()]*\)", ")");
+			Assert.Contains("ITEMCP(" + Share2, studies);
+			Assert.Equal(kinds(studies), kinds(reopened.DefaultFormulas));
+			Assert.Equal(pens, reopened.StudiesPens);
+			shell2.Close();
+			shell.Close();
+		}
+
+		static T Open<T>() where T : Control
+		{
+			Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+			all = c => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(x => all(x)));
+			return Application.OpenForms.Cast<Form>().SelectMany(f => all(f)).OfType<T>().Last();
+		}
+
+		static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+		{
+			return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+		}
+
+		static bool Pump(Func<bool> done)
+		{
+			var sw = Stopwatch.StartNew();
+			while (sw.ElapsedMilliseconds < 30000)
+			{
+				Application.DoEvents();
+				try { if (done()) return true; } catch (Exception) { }
+				Thread.Sleep(20);
+			}
+			return false;
+		}
+
+		class HistoryListener : IAocHistUpdatee
+		{
+			public ChartPointInfoList List;
+			public bool Done;
+			public void OnDataUpdate(IAocHistUser user, bool totalUpdate) { List = user.List; Done = true; }
+			public void OnDataTimeOut(IAocHistUser user) { Done = true; }
+		}
 
 		[Fact]
 		public void PeriodManagerGivesCalendarAndTradeDayRanges()
@@ -61,7 +175,7 @@ namespace Ace.Tests
 			var dp = dm.GetData(Share, int.MaxValue);
 			dp.DataCycle = DataCycle.Parse("DAY");
 			var diff = new ItemDiff { ITEM = Share2 }.Run(dp);
-			Assert.Equal(new double[] { 5, 10, 20, -30 }, diff[0].Data);
+			Assert.Equal(new double[] { 5, 10, 20, 30 }, diff[0].Data);
 			var div = new ItemDiv { ITEM = Share2 }.Run(dp);
 			Assert.Equal(new double[] { 1.05, 1.1, 1.2, 1.5 }, div[0].Data.Select(v => Math.Round(v, 6)).ToArray());
 		}

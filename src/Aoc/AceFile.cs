@@ -77,14 +77,15 @@ namespace Aoc
 			return path;
 		}
 
-		/// <summary>The full path of folder/name: the user's copy if it exists, else the program's, else
-		/// where the user's copy would go.</summary>
+		/// <summary>The full path of folder/name: the user's copy if it exists, else the program's (the files
+		/// the program ships, under RunDir\Data or RunDir); null if there is neither.</summary>
 		public string GetFile(object owner, string folder, string name)
 		{
 			string rel = Combine(folder, name);
-			if (Path.IsPathRooted(rel)) return rel;
-			string user = Path.Combine(AceAppData, rel), sys = Path.Combine(RunDir, rel);
-			return File.Exists(user) || !File.Exists(sys) ? user : sys;
+			if (Path.IsPathRooted(rel)) return File.Exists(rel) ? rel : null;
+			foreach (string dir in new[] { AceAppData, Path.Combine(RunDir, "Data"), RunDir })
+				if (File.Exists(Path.Combine(dir, rel))) return Path.Combine(dir, rel);
+			return null;
 		}
 
 		/// <summary>Where to write name: as given when rooted, else under the user data folder.</summary>
@@ -121,7 +122,7 @@ namespace Aoc
 			try
 			{
 				string path = GetFile(owner, folder, name);
-				if (!File.Exists(path)) return false;
+				if (path == null) return false;
 				doc.XmlResolver = null;
 				doc.Load(path);
 				return true;

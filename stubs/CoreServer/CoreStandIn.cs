@@ -49,6 +49,7 @@ namespace Stubs.CoreServer
 			s.m_Listener.Start();
 			new Thread(s.AcceptLoop) { IsBackground = true, Name = "core stand-in accept" }.Start();
 			new Thread(s.TimerLoop) { IsBackground = true, Name = "core stand-in prices" }.Start();
+			WebServer.Start(s.Market, s.Market.WebPort > 0 ? s.Market.WebPort : port + 1);
 			return s;
 		}
 
@@ -203,6 +204,7 @@ namespace Stubs.CoreServer
 					case "coreprop":
 						if (S(r, "name") == "CoreRoot") return new JObject { ["value"] = "http://127.0.0.1:" + (m.WebPort > 0 ? m.WebPort : m_Port + 1) + "/" };
 						return new JObject { ["error"] = "!error!unknown property " + S(r, "name"), ["value"] = "" };
+					case "hodek": return s == null ? Err(unknown) : WebServer.Hodek(m, s);
 					case "knownrate":
 						if (s == null) return new JObject { ["error"] = unknown, ["value"] = unknown };
 						return new JObject { ["value"] = Market.Format(m.KnownRate(s, Dt(r, "date", DateTime.Today))) };
@@ -234,6 +236,8 @@ namespace Stubs.CoreServer
 						return new JObject { ["result"] = m.UpdateOrder(S(r, "account"), (int)D(r, "orderid"), OrderOp(r) == "" ? null : OrderOp(r), S(r, "subop"), S(r, "symbol"), D(r, "amount"), D(r, "rate"), S(r, "jumbo")) };
 					case "order.cancel":
 						return new JObject { ["result"] = m.CancelOrder(S(r, "account"), (int)D(r, "orderid")) };
+					case "accounts":
+						return new JObject { ["accounts"] = new JArray(m.Accounts.Values.Select(x => new JObject { ["account"] = x.Id, ["name"] = x.Name })) };
 					case "simulation.add":
 						return new JObject { ["result"] = m.AddSimulation(S(r, "symbol"), D(r, "amount"), D(r, "rate"), ctx) };
 				}

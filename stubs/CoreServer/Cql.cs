@@ -310,10 +310,10 @@ namespace Stubs.CoreServer
 				string acc = q.SpecialAccount ?? ctx.Account;
 				if (q.Special == "order")
 					foreach (Order o in m.Orders.Where(x => x.Account == acc))
-						rows.Add(new Row { Key = "o" + o.Id, Symbol = o.Symbol, Sec = m.Get(o.Symbol), Ctx = new Ctx { Account = acc, Ord = o } });
+						rows.Add(new Row { Key = "o" + o.Id, Symbol = o.Symbol + "{account:" + acc + ",type:order,id:" + o.Id + "}", Sec = m.Get(o.Symbol), Ctx = new Ctx { Account = acc, Ord = o } });
 				else
 					foreach (AccTrade t in m.AccTrades.Where(x => x.Account == acc))
-						rows.Add(new Row { Key = "t" + t.Id, Symbol = t.Symbol, Sec = m.Get(t.Symbol), Ctx = new Ctx { Account = acc, Trd = t } });
+						rows.Add(new Row { Key = "t" + t.Id, Symbol = t.Symbol + "{account:" + acc + ",type:trade,id:" + t.Id + "}", Sec = m.Get(t.Symbol), Ctx = new Ctx { Account = acc, Trd = t } });
 			}
 			else
 			{

@@ -166,6 +166,30 @@ namespace Stubs.CoreServer
 			return null;
 		}
 
+		/// <summary>The account status page's body: cash, holdings at the last price with their profit, open orders and the
+		/// day's executions; links switch to another account (account.changed=N).</summary>
+		public string AccountStatusHtml(string context)
+		{
+			Func<string, string> e = System.Net.WebUtility.HtmlEncode;
+			Func<double, string> n = d => double.IsNaN(d) ? "" : d.ToString("#,0.##", Inv);
+			Func<string[], IEnumerable<string[]>, string> table = (h, rows) => "<table><tr>" + string.Concat(h.Select(x => "<th>" + e(x) + "</th>")) + "</tr>"
+				+ string.Concat(rows.Select(r => "<tr>" + string.Concat(r.Select(x => "<td>" + x + "</td>")) + "</tr>")) + "</table>";
+			string links = "<p>חשבונות: " + string.Join(" ", Accounts.Values.Select(x => "<a href=\"aie:account.changed=" + x.Id + "\">" + e(x.Id + " " + x.Name) + "</a>")) + "</p>";
+			Account a;
+			if (!Accounts.TryGetValue(Ctx.Parse(context).Account ?? "", out a)) return "<p>לא נבחר חשבון</p>" + links;
+			var held = a.Hold.Where(h => h.Value.Amount != 0 && Get(h.Key) != null).Select(h => new { S = Get(h.Key), H = h.Value }).ToList();
+			double value = held.Sum(h => h.H.Amount * h.S.Last * h.S.VF);
+			return "<h3>" + e(a.Id + " - " + a.Name) + "</h3>"
+				+ table(new[] { "מזומן", "שווי ניירות", "סה\"כ" }, new[] { new[] { n(a.Cash), n(value), n(a.Cash + value) } })
+				+ "<h3>החזקות</h3>" + table(new[] { "נייר", "כמות", "שער ממוצע", "שער", "שווי", "רווח" }, held.Select(h => new[] { e(h.S.Name + " (" + h.S.Sym + ")"),
+					n(h.H.Amount), n(h.H.Avg), n(h.S.Last), n(h.H.Amount * h.S.Last * h.S.VF), n(h.H.Amount * (h.S.Last - h.H.Avg) * h.S.VF) }))
+				+ "<h3>הוראות פתוחות</h3>" + table(new[] { "הוראה", "נייר", "פעולה", "כמות", "בוצע", "שער" }, Orders.Where(o => o.Account == a.Id && o.Open)
+					.Select(o => new[] { o.Id.ToString(Inv), e(o.Symbol), e(o.Op), n(o.Amount), n(o.Filled), n(o.Rate) }))
+				+ "<h3>ביצועים</h3>" + table(new[] { "ביצוע", "נייר", "פעולה", "כמות", "שער", "תמורה", "זמן" }, AccTrades.Where(t => t.Account == a.Id)
+					.Select(t => new[] { t.Id.ToString(Inv), e(t.Symbol), e(t.Op), n(t.Amount), n(t.Rate), n(t.Value), t.Time.ToString("HH:mm:ss", Inv) }))
+				+ links;
+		}
+
 		/// <summary>Fields that need an account: holdings with simulations, edited trade fields, and orders / executions (from the
 		/// row's order or execution, or the order named by the context's id).</summary>
 		object AccountValue(Sec s, FieldDef fd, Ctx c)

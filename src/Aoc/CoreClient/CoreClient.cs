@@ -64,7 +64,7 @@ namespace Aoc.CoreClient
 	/// reply with it; the core also pushes cluster, history and trade changes, which reach their users on the thread
 	/// that registered them.
 	/// </summary>
-	public class CoreClient : ICoreClient
+	public partial class CoreClient : ICoreClient
 	{
 		public static CoreClient Instance { get; } = new CoreClient();
 

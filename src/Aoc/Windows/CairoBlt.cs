@@ -3,9 +3,10 @@ using System.Runtime.InteropServices;
 
 namespace Aoc.Windows
 {
-	/// <summary>BitBlt of a drawing surface onto itself where there is no gdi32 (Mono on Linux): there the HDC that
-	/// Graphics.GetHdc hands out is libgdiplus's Graphics object, whose second field is its cairo context; the
-	/// context's target is the image surface holding the pixels, whose rows are moved here. The tickers scroll so.</summary>
+	/// <summary>BitBlt of a drawing surface onto itself under Mono, where gdi32 maps to libgdiplus, whose BitBlt garbles
+	/// overlapping copies (the tickers' scroll steps). There the HDC that Graphics.GetHdc hands out is libgdiplus's
+	/// Graphics object, whose second field is its cairo context; the context's target is the image surface holding
+	/// the pixels, whose rows are moved here.</summary>
 	internal static class CairoBlt
 	{
 		const string Cairo = "libcairo.so.2";

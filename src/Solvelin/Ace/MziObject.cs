@@ -78,7 +78,7 @@ namespace Solvelin.Ace
 
 		static object FromText(string s, Type t)
 		{
-			if (t == typeof(string)) return s;
+			if (t == typeof(string) || t == typeof(object)) return s;
 			if (t == typeof(DateTime)) return DateTime.Parse(s, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 			var core = Aoc.CoreClient.CoreClient.Instance;
 			if (t == typeof(Aoc.Core.FieldInfo)) return core.GetFieldInfo(s, "") ?? new Aoc.Core.FieldInfo(s, s);
@@ -157,6 +157,9 @@ namespace Solvelin.Ace
 			foreach (Type it in t.GetInterfaces())
 				if (it.IsGenericType && (it.GetGenericTypeDefinition() == typeof(IList<>) || it.GetGenericTypeDefinition() == typeof(IDictionary<,>)))
 					return it.GetGenericArguments()[Math.Min(i, it.GetGenericArguments().Length - 1)];
+			for (Type b = t; b != null; b = b.BaseType)
+				if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Solvelin.Ace.UI.SaveableDictionary<,>))
+					return b.GetGenericArguments()[i];
 			return typeof(object);
 		}
 

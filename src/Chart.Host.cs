@@ -1,0 +1,48 @@
+using System;
+using System.Xml;
+
+namespace Solvelin.Ace.UI
+{
+	/// <summary>Members the Chart parts use that the framework base does not give in that form.</summary>
+	public partial class Chart
+	{
+		/// <summary>Link kinds as Chart.2 names them (Sync.kItem); a nested type, so calls of the base's
+		/// Sync(kind) still find the method.</summary>
+		private static class Sync
+		{
+			public static readonly string kItem = AceBase.BridgeSyncName;
+		}
+
+		/// <summary>The saved layout; setting it (Clone) hands it to the base as the layout to apply.</summary>
+		public new XmlElement XmlElement
+		{
+			get { return base.XmlElement; }
+			set { LoadFromXmlElement(value); }
+		}
+
+		private EventHandler m_LockedChanged;
+		private bool m_LastLocked;
+
+		/// <summary>Raised when Locked changes (the base raises PropertyChanged right after OnLockedChanged).</summary>
+		public event EventHandler LockedChanged
+		{
+			add
+			{
+				if (m_LockedChanged == null)
+				{
+					m_LastLocked = Locked;
+					PropertyChanged += RaiseLockedChanged;
+				}
+				m_LockedChanged += value;
+			}
+			remove { m_LockedChanged -= value; }
+		}
+
+		private void RaiseLockedChanged(object sender, EventArgs e)
+		{
+			if (Locked == m_LastLocked) return;
+			m_LastLocked = Locked;
+			if (m_LockedChanged != null) m_LockedChanged(this, e);
+		}
+	}
+}

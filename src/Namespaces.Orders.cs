@@ -1,0 +1,3 @@
+// Namespaces the order editors (OrderTypeEditControl, SecurityEditControl) import and take no type from.
+namespace Js2.Framework { }
+namespace AceControls3 { }

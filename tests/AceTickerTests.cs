@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Aoc.Core;
+using Aoc.CoreClient;
+using Solvelin.Ace.UI;
+using Xunit;
+
+namespace Ace.Tests
+{
+	/// <summary>The ticker (פסנוע): securities and their updates in, the items it scrolls out; then the scroller's rules.</summary>
+	[Collection("core")]
+	public class AceTickerTests
+	{
+		const string Share = "1101011", Share2 = "1102019";
+		static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+		static bool WaitFor(Func<bool> done)
+		{
+			DateTime end = DateTime.Now.AddSeconds(15);
+			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
+			return done();
+		}
+
+		static Scroller ScrollerOf(AceTicker t) { return (Scroller)typeof(AceTicker).GetField("m_Scroller", Private).GetValue(t); }
+
+		static List<TickerItem> Displayed(AceTicker t)
+		{
+			var list = (List<TickerItemBase>)typeof(Scroller).GetField("m_DisplayList", Private).GetValue(ScrollerOf(t));
+			return list.OfType<TickerItem>().ToList();
+		}
+
+		static bool ScrollsCoreValue(AceTicker t, string symbol)
+		{
+			string now = Convert.ToString(CoreClient.Instance.GetData(symbol, "last_known"));
+			return Displayed(t).Any(i => i.Item.Symbol == symbol && i.Name == Convert.ToString(CoreClient.Instance.GetItemName(i.Item)) && i.Value("last_known") == now);
+		}
+
+		[Fact]
+		public void TickerScrollsItsSecuritiesWithTheirLiveValuesInTheChosenDirectionAndKeepsThemInTheLayout()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			var shell = new ShellForm();
+			shell.Show();
+			var ticker = (AceTicker)shell.OpenControl("AceTicker", Share);
+			ticker.SuspendMode = TickerSuspendMode.None;   // the pointer may rest on the window
+			ticker.ChooserResult(null, CoreClient.Instance.GetItem(Share2));
+			Assert.Equal(new[] { "name", "last_known", "last_known_pcg", "updatetime" }, ticker.FieldInfoList.Select(f => f.Symbol).ToArray());
+			Assert.True(WaitFor(() => ScrollsCoreValue(ticker, Share) && ScrollsCoreValue(ticker, Share2)));
+
+			foreach (TickerDirection d in new[] { TickerDirection.Right, TickerDirection.Left })
+			{
+				ticker.TickerDirection = d;
+				ticker.MaxSpeed = 5;
+				TickerItem first = null;
+				Assert.True(WaitFor(() => (first = Displayed(ticker).FirstOrDefault()) != null));
+				int x = first.Location.X;
+				Assert.True(WaitFor(() => first.Location.X != x));
+				Assert.Equal(d == TickerDirection.Left, first.Location.X < x);
+			}
+
+			ticker.TickerDirection = TickerDirection.Up;
+			XmlElement layout = ticker.GetXmlElement(new XmlDocument());
+			var form = new Form();
+			var again = new AceTicker { Dock = DockStyle.Fill };
+			form.Controls.Add(again);
+			form.Show();
+			again.LoadFromXmlElement(layout);
+			again.ConnectToCore();
+			again.ActiveStatus = true;
+			Assert.Equal(TickerDirection.Up, again.TickerDirection);
+			Assert.Equal(5, again.MaxSpeed);
+			Assert.Equal(TickerSuspendMode.None, again.SuspendMode);
+			Assert.True(WaitFor(() => ScrollsCoreValue(again, Share) && ScrollsCoreValue(again, Share2)));
+			form.Close();
+			shell.Close();
+		}
+
+		static TickerItem Quote(string symbol)
+		{
+			var ti = new TickerItem(new Item(symbol));
+			ti.SetValue("name", "נייר " + symbol);
+			ti.SetValue("last_known", "1234.5");
+			ti.SetValue("last_known_pcg", "0.01");
+			ti.SetValue("updatetime", "10:00:00");
+			return ti;
+		}
+
+		[Fact]
+		public void TheStripScrollsByExactlyTheOverflowAtASpeedThatRisesWithTheQueue()
+		{
+			using (var form = new Form { Width = 440, Height = 140 })
+			{
+				var ticker = new AceTicker { Dock = DockStyle.Fill };
+				form.Controls.Add(ticker);
+				form.Show();
+				var queue = new TickerList();
+				var scroller = new Scroller(ticker, queue) { MaxScrollSpeed = 7 };
+				scroller.ScrollerOrientation = ScrollerOrientation.Horizontal;
+				scroller.ScrollerDirection = ScrollerDirection.Left;
+				scroller.Redraw();
+				var items = Enumerable.Range(0, 6).Select(i => Quote("S" + i)).ToList();
+				items.ForEach(queue.AddTickerItem);
+
+				// Laid side by side until one passes the edge: it starts a scroll of exactly the overflow, which
+				// brings its far edge to the edge before the next one is drawn there.
+				scroller.OnRenderingTimer();
+				TickerItem last = items.Last(i => i.Size.Width > 0);
+				Assert.True(last.Location.X + last.Size.Width > ticker.Width);
+				TickerItem next = items[items.IndexOf(last) + 1];
+				var steps = new List<int>();
+				for (int n = 0; n < 1000 && next.Size.Width == 0; n++)
+				{
+					int x = items[0].Location.X;
+					scroller.OnRenderingTimer();
+					if (items[0].Location.X != x) steps.Add(x - items[0].Location.X);
+				}
+				Assert.Equal(ticker.Width, last.Location.X + last.Size.Width);
+				Assert.Equal(ticker.Width, next.Location.X);
+				Assert.True(steps.All(s => s == 1));   // a short queue: one pixel a step
+
+				// SlowBufSize (8) waiting: half the top speed; FastBufSize (16): the top speed.
+				foreach (var expected in new[] { new { Add = 8, Step = 4 }, new { Add = 16, Step = 7 } })
+				{
+					for (int i = 0; i < expected.Add; i++) queue.AddTickerItem(Quote("Q" + i));
+					TickerItem shown = items[0];
+					int x = shown.Location.X;
+					scroller.OnRenderingTimer();
+					while (shown.Location.X == x) scroller.OnRenderingTimer();
+					Assert.Equal(expected.Step, x - shown.Location.X);
+				}
+			}
+		}
+	}
+}

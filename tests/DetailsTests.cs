@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Aoc.CoreClient;
+using Solvelin.Ace.UI;
+using Xunit;
+
+namespace Ace.Tests
+{
+	/// <summary>Security details ("פרטים לנייר"): the panel each kind of security gets, its labels' live values, and the
+	/// order book's levels.</summary>
+	[Collection("core")]
+	public class DetailsTests
+	{
+		const string Share = "1101011", Bond = "1120583", Index = "1025", Fund = "5111111", Currency = "9001", Foreign = "70300121";
+
+		static string FirstOption()
+		{
+			ClusterValues v = CoreClient.Instance.GetClusterValuesInChunks("select name from maofta25", 100, 10);
+			return v.Cells.First(c => c.Column == 0).Value;
+		}
+
+		/// <summary>Pumps the UI thread until the condition holds (or 10 s pass).</summary>
+		static bool WaitFor(Func<bool> done)
+		{
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+			return done();
+		}
+
+		/// <summary>Opens the details on a security as the shell does: in a window, given the item, active.</summary>
+		static LTRTDetailsBase Open(Form form, string symbol)
+		{
+			var details = new LTRTDetails { Dock = DockStyle.Fill };
+			form.Controls.Add(details);
+			if (!form.Visible) form.Show();
+			details.ActiveStatus = true;
+			details.SetItem(CoreClient.Instance.GetItem(symbol));
+			Assert.True(WaitFor(() => details.Controls.OfType<LTRTDetailsBase>().Any()));
+			return details.Controls.OfType<LTRTDetailsBase>().Single();
+		}
+
+		/// <summary>The label of a field shows the field's live value as its formatter writes it.</summary>
+		static void AssertShowsValue(LTRTDetailsBase panel, string symbol, string field)
+		{
+			LTRTLabel label = panel.Labels.First(l => l.Field != null && l.Field.Symbol.Equals(field, StringComparison.OrdinalIgnoreCase));
+			Assert.Equal(symbol, label.Item.Symbol);
+			// Values tick: the label catches up with the core's current value.
+			Assert.True(WaitFor(() => label.Text != "" && label.Text == label.FormatValue(CoreClient.Instance.GetData(symbol, field))), field + ": " + label.Text);
+		}
+
+		[Fact]
+		public void ShareAndOptionEachGetTheirPanelWithTheirFieldsValues()
+		{
+			using (var form = new Form())
+			{
+				LTRTDetailsBase share = Open(form, Share);
+				Assert.IsType<LTRTDetailsContinuous>(share);
+				AssertShowsValue(share, Share, "Base");
+				AssertShowsValue(share, Share, "Bid");
+
+				string option = FirstOption();
+				LTRTDetailsBase opt = Open(form, option);
+				Assert.IsType<LTRTDetailsOptions>(opt);
+				AssertShowsValue(opt, option, "bs_price");
+				AssertShowsValue(opt, option, "Delta");
+				AssertShowsValue(opt, option, "Base");
+			}
+		}
+
+		[Fact]
+		public void EachKindOfSecurityGetsItsPanel()
+		{
+			var expected = new Dictionary<string, Type>
+			{
+				{ Share, typeof(LTRTDetailsContinuous) }, { Bond, typeof(LTRTDetailsContinuous) },
+				{ FirstOption(), typeof(LTRTDetailsOptions) }, { Index, typeof(LTRTDetailsIndexes) },
+				{ Fund, typeof(LTRTDetailsMutualFunds) }, { Currency, typeof(LTRTDetailsCurrencies) },
+				{ Foreign, typeof(LTRTDetailsForeign) },
+			};
+			using (var form = new Form())
+				foreach (var kv in expected)
+				{
+					foreach (Control c in form.Controls.Cast<Control>().ToArray())
+						c.Dispose();
+					Assert.IsType(kv.Value, Open(form, kv.Key));
+				}
+		}
+
+		[Fact]
+		public void BookShowsFiveLevelsInOrderOnBothSides()
+		{
+			using (var form = new Form())
+			{
+				var book = new LTRTBook(null) { Dock = DockStyle.Fill };
+				form.Controls.Add(book);
+				form.Show();
+				book.ActiveStatus = true;
+				book.Cluster = CoreClient.Instance.CreateCluster("select name from " + Share, book);
+				Func<string, LTRTLabel> label = f => book.Labels.Single(l => l.Field != null && l.Field.Symbol.Equals(f, StringComparison.OrdinalIgnoreCase));
+				string[] bids = { "Bid", "Bid2", "Bid3", "Bid4", "Bid5" }, asks = { "Ask", "Ask2", "Ask3", "Ask4", "Ask5" };
+				Assert.True(WaitFor(() => bids.Concat(asks).All(f => label(f).Text != "")));
+				double[] b = bids.Select(f => double.Parse(label(f).Text)).ToArray(), a = asks.Select(f => double.Parse(label(f).Text)).ToArray();
+				for (int i = 1; i < 5; i++)
+				{
+					Assert.True(b[i] < b[i - 1], "bids fall level by level");
+					Assert.True(a[i] > a[i - 1], "asks rise level by level");
+				}
+				Assert.True(b[0] < a[0], "the best bid is under the best ask");
+				Assert.All(new[] { "Bidq", "Bidq5", "Askq", "Askq5" }, f => Assert.NotEqual("", label(f).Text));
+			}
+		}
+	}
+}

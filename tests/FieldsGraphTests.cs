@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Aoc.Core;
+using Aoc.CoreClient;
+using Solvelin.Ace.UI;
+using Xunit;
+
+namespace Ace.Tests
+{
+	/// <summary>The fields graph's data: the cluster's rows in, the points out (X, Y by two fields); then its axis limits.
+	/// (The control itself draws with MS Chart, which Mono's System.Windows.Forms.DataVisualization does not implement.)</summary>
+	[Collection("core")]
+	public class FieldsGraphTests
+	{
+		/// <summary>Hands the cluster's updates to the helper, as the control's OnClusterUpdate does.</summary>
+		class Feed : IClusterUser
+		{
+			public FieldGraphHelper Helper;
+			public ClientCluster Cluster { get; set; }
+			public void OnClusterUpdate(ClusterUpdates updates) { if (updates.RowsCount >= 0 && updates.Cells.Count > 0) Helper.SetUpdates(updates); }
+			public void OnClusterItemsChanged() { }
+			public void OnClusterError(string err) { }
+			public void OnHierarchyChanged() { }
+			public void OnClusterId(string clusterId) { }
+			public void OnAccountName(string context) { }
+			public void Dispose() { }
+		}
+
+		static bool WaitFor(Func<bool> done)
+		{
+			DateTime end = DateTime.Now.AddSeconds(15);
+			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
+			return done();
+		}
+
+		[Fact]
+		public void TheTa25MembersStandAtTheirMarketValueAndChangeAndMoveWithPrices()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			CoreClient core = CoreClient.Instance;
+			var feed = new Feed();
+			feed.Helper = new FieldGraphHelper(core, null);
+			feed.Helper.AxisXField = core.GetFieldInfo("market_value", "");
+			feed.Helper.AxisYField = core.GetFieldInfo("PercentChange", "");
+			feed.Cluster = core.CreateCluster("select market_value,PercentChange from ta25 headers none,nototal", feed);
+			core.RegisterCluster(feed.Cluster, false);
+			feed.Cluster.Enabled = true;
+			FieldInfo x = feed.Cluster.Columns[0], y = feed.Cluster.Columns[1];
+			Func<FieldsGraphItem, bool> atClusterValues = p =>
+				p.XValue == double.Parse(feed.Cluster.GetLastUpdatedCell(p.Item, x).Value)
+				&& p.YValue == double.Parse(feed.Cluster.GetLastUpdatedCell(p.Item, y).Value);
+			int members = core.GetClusterValuesInChunks("select name from ta25", 100, 10).Cells.Count(c => c.Column == 0);
+			Assert.True(WaitFor(() => feed.Helper.ItemsCount == members && feed.Helper.GetItemInfoList().All(atClusterValues)));
+
+			FieldGraphItemList points = feed.Helper.GetItemInfoList();
+			Assert.Equal(points.Min(p => p.XValue), feed.Helper.MinX);
+			Assert.Equal(points.Max(p => p.YValue), feed.Helper.MaxY);
+			Assert.Equal(points.Select(p => p.XValue).OrderBy(v => v), points.Select(p => p.XValue));   // drawn left to right
+			Assert.True(WaitFor(() => feed.Helper.GetItemInfoList().Any(p => p.YValue != points.First(q => q.Item.Symbol == p.Item.Symbol).YValue)));
+			core.UnRegisterCluster(feed.Cluster);
+		}
+
+		[Theory]
+		[InlineData(3, 47, 5, 0, 50)]
+		[InlineData(0.0123, 0.0456, 5, 0.01, 0.06)]
+		[InlineData(-0.03, 0.02, 5, -0.03, 0.02)]
+		[InlineData(1234, 98765, 10, 0, 100000)]
+		public void AxisLimitsAreTheFirstRoundStepWhoseTicksCoverTheRange(double min, double max, int ticks, double low, double high)
+		{
+			FieldGraphHelper.GraphLimit limit = FieldGraphHelper.GetGraphLimits(min, max, ticks);
+			Assert.Equal(low, limit.MinValue, 9);
+			Assert.Equal(high, limit.MaxValue, 9);
+		}
+
+		[Fact]
+		public void TheAxisFormatFollowsTheSizeOfTheLargestValue()
+		{
+			Assert.Equal("#,#0.00;-#,#0.00", FieldGraphHelper.GetRecommendedFormat(0, 0.5));
+			Assert.Equal("#,#0.;-#,#0.", FieldGraphHelper.GetRecommendedFormat(0, 5000));
+			Assert.Equal("0,K;-0,K", FieldGraphHelper.GetRecommendedFormat(0, 2000000));
+			Assert.Equal("0,,M;-0,,M", FieldGraphHelper.GetRecommendedFormat(0, 5e8));
+		}
+	}
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Aoc.Misc;
+using Solvelin.Ace.UI;
+using Xunit;
+
+namespace Ace.Tests
+{
+	/// <summary>The sort rules of the trades table: by a column either way, ties in arrival order, and back to
+	/// arrival order when the sort is cleared.</summary>
+	public class TradesTests
+	{
+		static TradeRowList Trades(params double[] amounts)
+		{
+			var list = new TradeRowList();
+			DateTime t = DateTime.Today.AddHours(10);
+			for (int i = 0; i < amounts.Length; i++)
+				list.AddTrade(new TradeInfoEx { Time = t.AddMinutes(i), Rate = 100 + i, Volume = amounts[i], TradeStage = Aoc.Core.TradeStage.CONTINUOUS_TRADING });
+			return list;
+		}
+
+		static int[] Order(TradeRowList list) { return list.Select(r => r.LastTrade).ToArray(); }
+
+		[Fact]
+		public void SortingByAmountOrdersTheRowsEitherWayAndKeepsTiesInArrivalOrder()
+		{
+			TradeRowList list = Trades(300, 100, 500, 100, 200);
+			list.Sort(SortOrder.Ascending, TradeRowSortType.TradeVolume);
+			Assert.Equal(new[] { 2, 4, 5, 1, 3 }, Order(list));
+			list.Sort(SortOrder.Descending, TradeRowSortType.TradeVolume);
+			Assert.Equal(new[] { 3, 1, 5, 2, 4 }, Order(list));
+		}
+
+		[Fact]
+		public void ClearingTheSortPutsTheRowsBackInArrivalOrder()
+		{
+			TradeRowList list = Trades(300, 100, 500);
+			list.Sort(SortOrder.Descending, TradeRowSortType.TradeTime);
+			Assert.Equal(new[] { 3, 2, 1 }, Order(list));
+			list.Sort(SortOrder.Ascending, TradeRowSortType.LastTrade);
+			Assert.Equal(new[] { 1, 2, 3 }, Order(list));
+		}
+	}
+
+	/// <summary>The trades table on a share: its trades in, the rows out in order, live, sorted and exported.</summary>
+	[Collection("core")]
+	public class TradesTableTests
+	{
+		static bool WaitFor(Func<bool> done)
+		{
+			DateTime end = DateTime.Now.AddSeconds(20);
+			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
+			return done();
+		}
+
+		static List<T> Column<T>(DataGridView grid, int col)
+		{
+			return Enumerable.Range(0, grid.RowCount).Select(r => (T)grid.Rows[r].Cells[col].Value).ToList();
+		}
+
+		[Fact]
+		public void TradesTableListsTheSharesTradesNewestFirstTakesNewOnesSortsByAmountAndExports()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			var shell = new ShellForm();
+			shell.Show();
+			var table = (TradesControl)shell.OpenControl("TradesControl", "1101011");
+			var grid = (DataGridView)typeof(TradesControl).GetField("m_DataGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+			Func<int> trades = () => table.TradeClient == null ? 0 : table.TradeClient.Values.Count(t => t.IsRealTrade());   // the base rate is no row
+			Assert.True(WaitFor(() => trades() > 0 && grid.RowCount == trades()));
+
+			// Trades in, rows out: every trade once, newest first.
+			Assert.Equal(table.TradeClient.Values.Where(t => t.IsRealTrade()).Select(t => t.Time).OrderByDescending(t => t), Column<DateTime>(grid, 0));
+			int count = trades();
+			Assert.True(WaitFor(() => trades() > count && grid.RowCount == trades()));   // a new trade arrives
+			Assert.Equal(table.TradeClient.Values.Last().Time, Column<DateTime>(grid, 0)[0]);
+
+			table.TradeRowSortType = TradeRowSortType.TradeVolume;
+			var amounts = Column<double>(grid, 2);
+			Assert.Equal(amounts.OrderByDescending(a => a), amounts);
+
+			string csv = (string)typeof(TradesControl).GetMethod("DataToCSV", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, null);
+			string[] lines = csv.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+			Assert.Equal(grid.RowCount + 2, lines.Length);   // a title line, the headers, one line a trade
+			shell.Close();
+		}
+	}
+}
