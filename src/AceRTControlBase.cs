@@ -185,11 +185,12 @@ namespace Solvelin.Ace.UI
 		{
 			Cluster.Parse(cql);
 			if (m_Context != null && Cluster.Context == null) Cluster.Context = m_Context;
-			Cluster.GetNewClusterId(true);
 			OnClusterChanged();
+			Cluster.GetNewClusterId(true);
 		}
 
-		/// <summary>The cluster's spec changed (items, columns, query).</summary>
+		/// <summary>The cluster's spec changed (items, columns, query); the control may adjust it here, before the
+		/// query is sent again.</summary>
 		protected virtual void OnClusterChanged()
 		{
 			OnCaptionChanged();
@@ -247,8 +248,8 @@ namespace Solvelin.Ace.UI
 			if (first != null && first.Symbol == item.FullSymbol && IsSingleItem) return false;
 			if (IsSingleItem) Cluster.Clear();
 			if (!Cluster.Elements.Any(e => e.Symbol == item.FullSymbol)) Cluster.Add(item);
-			Cluster.GetNewClusterId(true);
 			OnClusterChanged();
+			Cluster.GetNewClusterId(true);
 			return true;
 		}
 
@@ -258,8 +259,8 @@ namespace Solvelin.Ace.UI
 			int i = Cluster.Elements.FindIndex(e => e.Kind == ClusterElementKind.Item);
 			if (i >= 0) Cluster.Elements.RemoveAt(i);
 			Cluster.Elements.Insert(Math.Max(i, 0), new ClusterElement(ClusterElementKind.Item, item.FullSymbol));
-			Cluster.GetNewClusterId(true);
 			OnClusterChanged();
+			Cluster.GetNewClusterId(true);
 		}
 
 		/// <summary>The control's first item (with its catalogue data when the core knows it).</summary>
@@ -288,8 +289,8 @@ namespace Solvelin.Ace.UI
 				if (i >= 0)
 				{
 					Cluster.Elements[i] = new ClusterElement(ClusterElementKind.Item, newItem.FullSymbol);
-					Cluster.GetNewClusterId(true);
 					OnClusterChanged();
+					Cluster.GetNewClusterId(true);
 					return true;
 				}
 			}
@@ -306,8 +307,8 @@ namespace Solvelin.Ace.UI
 			if (fi == null) return;
 			int i = previousField == null ? -1 : Cluster.Columns.FindIndex(c => c.FullSymbol == previousField.FullSymbol);
 			if (i >= 0) Cluster.Columns[i] = fi; else Cluster.Columns.Add(fi);
-			Cluster.GetNewClusterId(true);
 			OnClusterChanged();
+			Cluster.GetNewClusterId(true);
 		}
 
 		/// <summary>Hands a chooser's result to the control (the shell calls it).</summary>
@@ -367,15 +368,15 @@ namespace Solvelin.Ace.UI
 		{
 			if (index < 0 || index > Cluster.Columns.Count) index = Cluster.Columns.Count;
 			Cluster.Columns.InsertRange(index, fieldInfoList.Where(f => !Cluster.Columns.Any(c => c.FullSymbol == f.FullSymbol)));
-			Cluster.GetNewClusterId(true);
 			OnClusterChanged();
+			Cluster.GetNewClusterId(true);
 		}
 
 		protected virtual void OnReplaceFields(FieldInfoList fieldInfoList)
 		{
 			Cluster.SetColumns(fieldInfoList);
-			Cluster.GetNewClusterId(true);
 			OnClusterChanged();
+			Cluster.GetNewClusterId(true);
 		}
 		#endregion
 
@@ -458,8 +459,8 @@ namespace Solvelin.Ace.UI
 			if (replace && bridgeAction != BridgeAction.Add) Cluster.Clear();
 			foreach (Item it in items)
 				if (!Cluster.Elements.Any(e => e.Symbol == it.FullSymbol)) Cluster.Add(it);
-			Cluster.GetNewClusterId(true);
 			OnClusterChanged();
+			Cluster.GetNewClusterId(true);
 		}
 
 		protected virtual void HandleDoubleClick(object sender, EventArgs e) { }
@@ -857,8 +858,8 @@ namespace Solvelin.Ace.UI
 				m_TabsData.SelectedIndex = Math.Min(sel, m_TabsData.Count - 1);
 			}
 			MziSaver.Load(this, el);
-			Cluster.GetNewClusterId(true);
 			OnClusterChanged();
+			Cluster.GetNewClusterId(true);
 			return true;
 		}
 		#endregion

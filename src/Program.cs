@@ -6,7 +6,7 @@ namespace Solvelin.Ace.UI
 {
 	/// <summary>The program's start: connects to the market-data core (starting its stand-in on this machine
 	/// when nothing answers there) and opens the shell window.
-	/// Arguments: --open &lt;ClassName&gt; [--item &lt;security number&gt;] opens one control directly.</summary>
+	/// Arguments: --open &lt;ClassName&gt; [--item &lt;security number&gt;] [--account &lt;N&gt;] opens one control directly.</summary>
 	public static class Program
 	{
 		public static string CoreHost { get { return ConfigurationManager.AppSettings["CoreHost"] ?? "127.0.0.1"; } }
@@ -15,18 +15,19 @@ namespace Solvelin.Ace.UI
 		[STAThread]
 		public static int Main(string[] args)
 		{
-			string open = null, item = null;
+			string open = null, item = null, account = null;
 			for (int i = 0; i + 1 < args.Length; i++)
 			{
 				if (args[i] == "--open") open = args[++i];
 				else if (args[i] == "--item") item = args[++i];
+				else if (args[i] == "--account") account = args[++i];
 			}
 			ConnectCore();
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
 			var shell = new ShellForm();
 			if (open != null)
-				shell.Shown += delegate { shell.OpenControl(open, item); };
+				shell.Shown += delegate { shell.OpenControl(open, item, account); };
 			Application.Run(shell);
 			return 0;
 		}

@@ -47,6 +47,7 @@ namespace Solvelin.Ace.UI
 			menu.Items.Add("סגירת חלון", null, delegate { if (m_Tabs.SelectedTab != null) Close(m_Tabs.SelectedTab); });
 			Controls.Add(m_Tabs);
 			Controls.Add(m_Catalogue);
+			Controls.Add(global::MziGui.Application.Instance.AceBar); // made here, on the UI thread, which the controls marshal to through it
 			Controls.Add(menu);
 			MainMenuStrip = menu;
 			AceRTControlBase.OpenChooser = delegate(AceRTControlBase control, string tool, object preset) { RunChooser(control, tool, preset); };
@@ -58,7 +59,7 @@ namespace Solvelin.Ace.UI
 		public IList<CatalogueEntry> Entries { get { return m_Entries; } }
 
 		/// <summary>Opens the control of the given class name (as --open asks), on the given security when one is given.</summary>
-		public Control OpenControl(string className, string item)
+		public Control OpenControl(string className, string item, string account = null)
 		{
 			CatalogueEntry entry = m_Entries.FirstOrDefault(e => e.Type.Name == className || e.Type.FullName == className);
 			if (entry == null)
@@ -66,22 +67,24 @@ namespace Solvelin.Ace.UI
 				MessageBox.Show(this, "לא נמצא רכיב " + className, Text);
 				return null;
 			}
-			return Open(entry, item);
+			return Open(entry, item, account);
 		}
 
 		/// <summary>Creates the control, hands it what its [NeededTool]s ask for (the security given, else the
 		/// choosers'; a scripted open with a security skips the other choosers), connects and activates it.</summary>
-		public Control Open(CatalogueEntry entry, string item)
+		public Control Open(CatalogueEntry entry, string item, string account = null)
 		{
 			Control control = Host(entry.Type, entry.Caption, null);
 			var rt = control as AceRTControlBase;
 			if (rt == null)
 				return control;
 			string[] tools = entry.NeededTools;
+			if (account != null)
+				rt.Context = new Context("account:" + account);
 			if (item != null)
 				rt.SetItem(Aoc.CoreClient.CoreClient.Instance.GetItem(item));
-			else
-				foreach (string tool in new[] { "Solvelin.Ace.UI.ItemChooser", "Solvelin.Ace.UI.FieldChooser" })
+			if (item == null && account == null)
+				foreach (string tool in new[] { "Solvelin.Ace.UI.AccountChooser", "Solvelin.Ace.UI.ItemChooser", "Solvelin.Ace.UI.FieldChooser" })
 					if (tools.Contains(tool))
 						RunChooser(rt, tool, null);
 			return control;
@@ -129,7 +132,13 @@ namespace Solvelin.Ace.UI
 		/// <summary>Opens the chooser a control asks for and hands it the result.</summary>
 		public void RunChooser(AceRTControlBase control, string tool, object preset)
 		{
-			if (tool == "Solvelin.Ace.UI.ItemChooser")
+			if (tool == "Solvelin.Ace.UI.AccountChooser")
+			{
+				Context context = AccountChooser.Choose(this);
+				if (context != null)
+					control.ChooserResult(null, context);
+			}
+			else if (tool == "Solvelin.Ace.UI.ItemChooser")
 			{
 				Item item = ItemChooser.Choose(this, preset as string);
 				if ((object)item != null)

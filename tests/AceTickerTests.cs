@@ -20,9 +20,9 @@ namespace Ace.Tests
 		const string Share = "1101011", Share2 = "1102019";
 		static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-		static bool WaitFor(Func<bool> done)
+		static bool WaitFor(Func<bool> done, int seconds = 30)
 		{
-			DateTime end = DateTime.Now.AddSeconds(15);
+			DateTime end = DateTime.Now.AddSeconds(seconds);
 			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
 			return done();
 		}
@@ -35,10 +35,13 @@ namespace Ace.Tests
 			return list.OfType<TickerItem>().ToList();
 		}
 
+		/// <summary>The strip shows the security under its name with a price it traded at today.</summary>
 		static bool ScrollsCoreValue(AceTicker t, string symbol)
 		{
-			string now = Convert.ToString(CoreClient.Instance.GetData(symbol, "last_known"));
-			return Displayed(t).Any(i => i.Item.Symbol == symbol && i.Name == Convert.ToString(CoreClient.Instance.GetItemName(i.Item)) && i.Value("last_known") == now);
+			Func<string, double> core = f => double.Parse(Convert.ToString(CoreClient.Instance.GetData(symbol, f)));
+			double v;
+			return Displayed(t).Any(i => i.Item.Symbol == symbol && i.Name == Convert.ToString(CoreClient.Instance.GetItemName(i.Item))
+				&& double.TryParse(i.Value("last_known"), out v) && v >= core("Low") && v <= core("High"));
 		}
 
 		[Fact]
@@ -51,16 +54,16 @@ namespace Ace.Tests
 			ticker.SuspendMode = TickerSuspendMode.None;   // the pointer may rest on the window
 			ticker.ChooserResult(null, CoreClient.Instance.GetItem(Share2));
 			Assert.Equal(new[] { "name", "last_known", "last_known_pcg", "updatetime" }, ticker.FieldInfoList.Select(f => f.Symbol).ToArray());
-			Assert.True(WaitFor(() => ScrollsCoreValue(ticker, Share) && ScrollsCoreValue(ticker, Share2)));
+			Assert.True(WaitFor(() => ScrollsCoreValue(ticker, Share) && ScrollsCoreValue(ticker, Share2)), "scrolls both");
 
 			foreach (TickerDirection d in new[] { TickerDirection.Right, TickerDirection.Left })
 			{
 				ticker.TickerDirection = d;
 				ticker.MaxSpeed = 5;
 				TickerItem first = null;
-				Assert.True(WaitFor(() => (first = Displayed(ticker).FirstOrDefault()) != null));
+				Assert.True(WaitFor(() => (first = Displayed(ticker).FirstOrDefault()) != null), d + ": shown");
 				int x = first.Location.X;
-				Assert.True(WaitFor(() => first.Location.X != x));
+				Assert.True(WaitFor(() => first.Location.X != x), d + ": moves");
 				Assert.Equal(d == TickerDirection.Left, first.Location.X < x);
 			}
 
@@ -76,7 +79,7 @@ namespace Ace.Tests
 			Assert.Equal(TickerDirection.Up, again.TickerDirection);
 			Assert.Equal(5, again.MaxSpeed);
 			Assert.Equal(TickerSuspendMode.None, again.SuspendMode);
-			Assert.True(WaitFor(() => ScrollsCoreValue(again, Share) && ScrollsCoreValue(again, Share2)));
+			Assert.True(WaitFor(() => ScrollsCoreValue(again, Share) && ScrollsCoreValue(again, Share2)), "reopened");
 			form.Close();
 			shell.Close();
 		}

@@ -1,13 +1,18 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Aoc;
 using Aoc.Core;
 using Aoc.Core.Curve;
 using Aoc.CoreClient;
+using Aoc.FinMath.Bond;
 using Solvelin.Ace.UI;
 using Xunit;
 
@@ -66,6 +71,116 @@ namespace Ace.Tests
 				double y = double.Parse(CoreClient.Instance.GetBondCalcData(Shahar, "yield_bruto", price, DateTime.Today, double.NaN, double.NaN, double.NaN), Inv);
 				Assert.InRange(y * 100, 4.98, 5.02);
 				Assert.Equal("5.00%", yield.Text);
+				// and a typed price gives the core's yield at that price
+				rate.Text = "99.00";
+				double y99 = double.Parse(CoreClient.Instance.GetBondCalcData(Shahar, "yield_bruto", 99, DateTime.Today, double.NaN, double.NaN, double.NaN), Inv);
+				Assert.True(WaitFor(() => yield.Text == (y99 * 100).ToString("0.00", Inv) + "%"), yield.Text);
+			}
+		}
+
+		[Fact]
+		public void CashFlowShowsTheCoreFlowAndExportsIt()
+		{
+			using (var form = new Form())
+			{
+				AceRTControlBase bf = Open(form, "BondFlow", Galil);
+				var grid = Field<DataGridView>(bf, "m_Grid1");
+				Assert.True(WaitFor(() => grid.Rows.Count > 0));
+				double capital = Convert.ToDouble(CoreClient.Instance.GetData(Galil, "listed_capital"), Inv);
+				List<BondIntegrateFlowRec> flow = Flow(Galil, Last(Galil), capital);
+				Assert.Equal(flow.Count, grid.Rows.Count);
+				var rows = Field<List<BondIntegrateFlowRec>>(bf, "m_DataList");
+				Assert.Equal(flow.Select(r => r.NominalReceipt), rows.Select(r => r.NominalReceipt));
+				// snapshot export: a CSV with the grid's headers and a line per payment
+				string dir = AceFile.Instance.CreateUserFolder(null, "Export");
+				DateTime before = DateTime.Now.AddSeconds(-1);
+				bf.MenuClick("", "ExportToExcel", "Snapshot");
+				FileInfo f = new DirectoryInfo(dir).GetFiles("BondFlow_*.csv").Where(x => x.LastWriteTime >= before).OrderBy(x => x.LastWriteTime).LastOrDefault();
+				Assert.NotNull(f);
+				string[] csv = File.ReadAllLines(f.FullName);
+				Assert.Equal(grid.Rows.Count + 1, csv.Length);
+				Assert.Contains("תאריך תשלום", csv[0]);
+			}
+		}
+
+		/// <summary>A graph of a group as the WinForms yield-curve control makes one (CreateMathManager).</summary>
+		static GroupCurveMath Graph(long code)
+		{
+			CurveGroupCluster cc = CurveDataManager.Instance.GetGroupInfo(code);
+			var g = new GroupCurveMath(cc.Code) { Caption = cc.Caption, YieldKind = CurveYieldKind.Bruto, Period = CurveDataManager.YieldCurveGraph };
+			g.HistMath = new HistCurveMath(g.GroupCode, g.YieldKind, g.Period);
+			var tc = new TradeCurveMath(g.GroupCode, cc.ClusterString, CoreClient.Instance) { SuspendCalculation = true, DisplayTradePoints = true, VolField = "Volume" };
+			g.TradeMath = tc;
+			tc.SuspendCalculation = false;
+			return g;
+		}
+
+		[Fact]
+		public void CurvesOfTwoGroupsLiveAndOnAPastDate()
+		{
+			Assert.Equal(2, CurveDataManager.Instance.CurveGroupArrange.Count);
+			GroupCurveMath cpi = Graph(600000101), fix = Graph(600000102);
+			try
+			{
+				foreach (GroupCurveMath g in new[] { cpi, fix })
+				{
+					for (int i = 0; i < 100 && g.TradeMath.TradePoints.Count < 2; i++) { Thread.Sleep(100); g.TradeMath.CalculateCurv(); }
+					g.CalculatePoints();
+					// the fitted curve, then the bonds' trade points
+					Assert.Equal(2, g.CurvePoints.Count);
+					CurvePointList curve = g.CurvePoints[0], trades = g.CurvePoints[1];
+					Assert.Equal(g.MathId + "_", trades.Id);
+					Assert.Equal(g.TradeMath.TradePoints.Count, trades.Count);
+					Assert.All(curve.Where(p => p.XValue > 0), p => Assert.Equal(g.TradeMath.CurveFormula.Value(p.XValue), p.YValue, 9));
+				}
+				Assert.Contains(cpi.GetTradePoints().Cast<TradeCurvePoint>(), p => p.Item.Symbol == Galil);
+				Assert.Contains(fix.GetTradePoints().Cast<TradeCurvePoint>(), p => p.Item.Symbol == Shahar);
+				// a month back: the same bonds at that date's closes
+				fix.Period = "1M";
+				Assert.Same(fix.HistMath, fix.CurveMath);
+				Assert.Equal("לפני חודש", CurveDataManager.Instance.PeriodToHebrew(fix.Period));
+				DateTime d = DateTime.Today.AddMonths(-1);
+				Tuple<string, double, double> sh = fix.HistMath.Points.Single(p => p.Item1 == Shahar);
+				double px = double.Parse(CoreClient.Instance.GetKnownRate(Shahar, d), Inv);
+				Assert.Equal(double.Parse(CoreClient.Instance.GetBondCalcData(Shahar, "yield_bruto", px, d, double.NaN, double.NaN, double.NaN), Inv) * 100, sh.Item3, 9);
+				fix.Period = DateTime.Today.AddDays(-10).ToString("dd-MM-yy");
+				Assert.NotEmpty(fix.HistMath.Points);
+				fix.CalculatePoints();
+				Assert.All(fix.CurvePoints[0].Where(p => p.XValue > 0), p => Assert.Equal(fix.HistMath.CurveFormula.Value(p.XValue), p.YValue, 9));
+			}
+			finally { cpi.UnRegisterCluster(); fix.UnRegisterCluster(); }
+		}
+
+		[Fact]
+		public void PageCurveIsTheNelsonSiegelOfTheParameterItems()
+		{
+			using (var form = new Form())
+			{
+				var c = (HtmlYieldCurveControl)Open(form, "HtmlYieldCurveControl", Galil);
+				Assert.True(WaitFor(() => Field<bool>(c, "m_HtmlReady")));
+				c.Browser.FollowLink("aie:readyforgroups");
+				// the live CPI-linked curve's parameters: last_known - 100 of its four items
+				var ps = Field<ConcurrentDictionary<Tuple<string, string>, NsParams>>(c, "m_NsParams");
+				var live = Tuple.Create("gov_cpi", "זמן אמת");
+				Assert.True(WaitFor(() => ps.ContainsKey(live) && !double.IsNaN(ps[live].tau)));
+				NsParams p = ps[live];
+				Assert.Equal(Last("9996414") - 100, p.tau, 6);
+				Assert.Equal(Last("9996422") - 100, p.beta0, 6);
+				// the group and its bonds reach the page
+				Assert.True(WaitFor(() => c.Browser.ShownText.Contains("ממשלתי צמוד") && c.Browser.ShownText.Contains(Galil)));
+				// the export table: a row per 0.1 of duration, the curve's annual yield in it
+				var table = (DataTable)c.GetType().GetMethod("CreateTableForExport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+				Assert.True((bool)c.GetType().GetMethod("FillTableForExport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { table }));
+				Assert.Equal(130, table.Rows.Count);
+				Assert.Equal(5m, Convert.ToDecimal(table.Rows[49][0]));
+				double x = 5 / p.tau, f1 = (1 - Math.Exp(-x)) / x, zc = p.beta0 + p.beta1 * f1 + p.beta2 * (f1 - Math.Exp(-x));
+				Assert.Equal(Math.Exp(zc / 100) - 1, (double)table.Rows[49][1], 9);
+				// a past date from the page: the parameters are the items' known rates of that date
+				DateTime d = DateTime.Today.AddMonths(-1);
+				c.Browser.FollowLink("aie:setgroups:{\"nsgroups\":[{\"id\":\"gov_ils_fix\",\"date\":\"" + d.ToString("dd/MM/yyyy") + "\"}],\"showrates\":false}");
+				var past = Tuple.Create("gov_ils_fix", d.ToString("dd/MM/yyyy"));
+				Assert.True(WaitFor(() => ps.ContainsKey(past) && ps[past].beta2 != 0));
+				Assert.Equal(double.Parse(CoreClient.Instance.GetKnownRate("9996380", d), Inv) - 100, ps[past].beta0, 6);
 			}
 		}
 

@@ -16,18 +16,19 @@ using Xunit;
 
 namespace Ace.Tests
 {
-	/// <summary>The rules the chart job rests on: the period manager's ranges, a formula's values on
-	/// known data, and the drawing objects' XML round trip.</summary>
+	/// <summary>The chart job (גרף) through the shell, then the rules it rests on: the period manager's ranges,
+	/// a formula's values on known data, and the drawing objects' XML round trip.</summary>
 	[Collection("core")]
 	public class ChartTests
 	{
 		const string Share = "1101011", Share2 = "1102019";
 
-		/// <summary>The job as the shell runs it: the chart opened on a share, switched to daily bars, shows the
-		/// share's history; a moving average, a compared share and the pens survive saving and reopening the
-		/// layout; the export lists the plotted closes.</summary>
+		/// <summary>The job as the shell runs it: the chart opened on a share and switched to daily bars plots the
+		/// share's history; a moving average from the studies tree, a line from the drawing tools, a pen colour
+		/// from the colour editor and a compared share all survive saving and reopening the layout; the export
+		/// lists the plotted closes.</summary>
 		[Fact]
-		public void ChartPlotsTheHistoryWithAStudyAndAComparedShareAndKeepsThemInTheLayout()
+		public void ChartPlotsTheHistoryAndKeepsItsStudiesDrawingsPensAndComparedShareInTheLayout()
 		{
 			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 			// A user folder of its own, with the Plugins folder the chart loads its formulas from.
@@ -44,6 +45,7 @@ namespace Ace.Tests
 			var shell = new ShellForm();
 			shell.Show();
 			var chart = (Chart)shell.OpenControl("Chart", Share);
+			// History of the kind that suits the security (what Templates\Chart.default gives a new chart).
 			chart.MenuClick("", "HistDataKindAutoCommand", null);
 			chart.MenuClick("", "DayIntervalCommand", null);
 			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
@@ -66,17 +68,43 @@ namespace Ace.Tests
 			Assert.Equal("ממוצעים", maNode.Parent.Text);
 			chooser.StudyTreeView.SelectedNode = maNode;
 			typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(chooser.StudyTreeView, new object[] { EventArgs.Empty });
-			chart.MenuClick("", "OpenDrawToolsPanel", null);
-			Assert.Same(chart, Open<DrawToolChooser>().ActiveChart);
 			Assert.True(Pump(() => plot.Chart.MainArea.Formulas.Any(f => f.TypeName == "MA") && plot.Chart.MainArea.FormulaDataArray.Count > 1));
 			FormulaData ma = plot.Chart.MainArea.FormulaDataArray.First(d => d.Name.StartsWith("MA"));
 			Assert.Equal(plotted.Skip(plotted.Length - 14).Average(), ma.Data[ma.Data.Length - 1], 6);
+
+			// A line drawn with the drawing tools the chart opens: the Line tool, then a drag across the main area.
+			chart.MenuClick("", "OpenDrawToolsPanel", null);
+			DrawToolChooser tools = Open<DrawToolChooser>();
+			Assert.Same(chart, tools.ActiveChart);
+			All(tools).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).First(b => b.Text == "Line").PerformClick();
+			Mouse(plot, "OnMouseDown", 350, 120);
+			Mouse(plot, "OnMouseMove", 600, 160);
+			Mouse(plot, "OnMouseUp", 600, 160);
+			Assert.Contains("LineObject", chart.ObjectsXmlElementsString);
 
 			// A second share compared, as the item chooser hands it to the chart.
 			AceRTControlBase.OpenChooser = (c, tool, preset) => c.ChooserResult(null, CoreClient.Instance.GetItem(Share2));
 			chart.MenuClick("", "AddGraphCommand", null);
 			Assert.True(Pump(() => plot.Chart.MainArea.FormulaDataArray.Any(d => d.Name == Share2 || (d.Name ?? "").Contains(CoreClient.Instance.GetItemInfo(Share2).Name))));
-			string studies = chart.DefaultFormulas, pens = chart.StudiesPens;
+
+			// The moving average's pen made red in the chart's colour editor.
+			string before = chart.StudiesPens;
+			var click = new System.Windows.Forms.Timer { Interval = 100 };
+			click.Tick += delegate
+			{
+				ChartPenEditor editor = Application.OpenForms.OfType<ChartPenEditor>().FirstOrDefault();
+				if (editor == null) return;
+				click.Stop();
+				ListBox list = All(editor).OfType<ListBox>().Single();
+				list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(o => o.ToString().StartsWith("MA"));
+				All(editor).OfType<ColorPicker>().First(c => c.Visible).Value = System.Drawing.Color.Red;
+				All(editor).OfType<Button>().Single(b => b.Text == "אשר").PerformClick();
+			};
+			click.Start();
+			chart.MenuClick("", "GraphColorEditorCommandClick", null);
+			string studies = chart.DefaultFormulas, pens = chart.StudiesPens, drawings = chart.ObjectsXmlElementsString;
+			Assert.NotEqual(before, pens);
+			Assert.Contains("Red", pens);
 
 			// The export lists the plotted closes.
 			string csv = new ChartExcelExportManager(plot).GetChartDataText();
@@ -95,15 +123,25 @@ namespace Ace.Tests
 			Assert.Contains("ITEMCP(" + Share2, studies);
 			Assert.Equal(kinds(studies), kinds(reopened.DefaultFormulas));
 			Assert.Equal(pens, reopened.StudiesPens);
+			Assert.Equal(drawings, reopened.ObjectsXmlElementsString);
 			shell2.Close();
 			shell.Close();
 		}
 
+		static void Mouse(Control c, string handler, int x, int y)
+		{
+			typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+		}
+
 		static T Open<T>() where T : Control
 		{
-			Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
-			all = c => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(x => all(x)));
-			return Application.OpenForms.Cast<Form>().SelectMany(f => all(f)).OfType<T>().Last();
+			return Application.OpenForms.Cast<Form>().SelectMany(f => All(f)).OfType<T>().Last();
+		}
+
+		static System.Collections.Generic.IEnumerable<Control> All(Control c)
+		{
+			return new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(All));
 		}
 
 		static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection nodes)

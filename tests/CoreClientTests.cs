@@ -53,7 +53,7 @@ namespace Ace.Tests
 			Assert.True(user.Updates.TryTake(out first, 10000));
 			int members = CoreClient.Instance.CatalogueItems.Count(i => i.Lists != null && i.Lists.Contains("ta25"));
 			Assert.Equal(members, first.RowsCount);
-			Assert.Contains(first.Cells, c => c.Field.Symbol == "last" && c.Value != "");
+			Assert.Contains(first.Cells, c => c.RowIndex > 0 && c.ColumnIndex == 1 && c.Value != "");
 			ClusterUpdates next;
 			Assert.True(user.Updates.TryTake(out next, 10000), "no update pushed");
 			Assert.All(next.Cells, c => Assert.NotEqual(c.Value, c.PrevValue));
@@ -68,7 +68,7 @@ namespace Ace.Tests
 			ClusterUpdates a, s;
 			Assert.True(all.Updates.TryTake(out a, 10000));
 			Assert.True(some.Updates.TryTake(out s, 10000));
-			double[] got = s.Cells.Where(c => c.ColumnIndex == 0).OrderBy(c => c.RowIndex).Select(c => Num(c.Value)).ToArray();
+			double[] got = s.Cells.Where(c => c.RowIndex > 0 && c.ColumnIndex == 1).OrderBy(c => c.RowIndex).Select(c => Num(c.Value)).ToArray();
 			Assert.Equal(got.OrderByDescending(x => x), got);
 			Assert.All(got, v => Assert.True(v > 1000));
 			Assert.True(got.Length < a.RowsCount && got.Length > 0, "the filter should keep some rows and drop others");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Aoc;
@@ -26,7 +27,7 @@ namespace Ace.Tests
 		{
 			// Trading is an entitlement: these tests include it themselves.
 			ApplicationOptions.TradingMode = TradingModeOptions.Included;
-			AceMessageBox.Answer = (t, m) => { lock (m_Shown) m_Shown.Add(t + ": " + m); return t == "מחיקת הוראה" ? AceMessageBoxResult.Yes : AceMessageBoxResult.Ok; };
+			AceMessageBox.Answer = (t, m) => { lock (m_Shown) m_Shown.Add(t + ": " + m); return t == "מחיקת הוראה" || t == "שידור הוראות" ? AceMessageBoxResult.Yes : AceMessageBoxResult.Ok; };
 		}
 
 		public void Dispose()
@@ -90,12 +91,16 @@ namespace Ace.Tests
 		public void OrderEntryOrdersTableChangeAndCancel()
 		{
 			double ask = Num(Field(Share, "Ask", ""));
+			Enter("buy", 7, Math.Floor(ask * 0.85));
+			string other = LastOrderId();
 			Enter("buy", 10, Math.Floor(ask * 0.9));
 			string id = LastOrderId();
 			Assert.Equal("accepted", Order(id, "orderxstatus_internal"));
 
+			// Both orders of the same security, each its own row (the row's symbol carries the order).
 			var grid = Open<HtmlOrdersGrid>(null, "account:" + Acc);
-			WaitFor(() => grid.Browser.ShownText.Split('\n').Any(l => l.StartsWith(Share + " | " + id + " |")), "the order in the orders table");
+			WaitFor(() => grid.Browser.ShownText.Split('\n').Any(l => l.StartsWith(Share + " | " + id + " |") && l.Contains(" | 10 | "))
+				&& grid.Browser.ShownText.Split('\n').Any(l => l.StartsWith(Share + " | " + other + " |") && l.Contains(" | 7 | ")), "the orders in the orders table");
 
 			// Change: the order page with the order in its context.
 			var edit = Open<HtmlOrderFeed>(null, "account:" + Acc + ",type:order,id:" + id);
@@ -131,7 +136,21 @@ namespace Ace.Tests
 			WaitFor(() => trades.Browser.ShownText.Split('\n').Any(l => l.StartsWith(Share + " |") && l.Contains("buy")), "the execution");
 			var status = Open<AccountStatus>(null, "account:" + Acc);
 			WaitFor(() => status.Browser.ShownText.Contains("ביצועים") && status.Browser.ShownText.Contains((held + 5).ToString("#,0", CultureInfo.InvariantCulture)), "holding in account status");
+			// The account's holdings as a query source (portfolio tables).
+			Assert.Contains(Rows("select simamount from {holding:all,account:" + Acc + "}#"), r => r[0] == Share + "{account:" + Acc + "}" && Num(r[1]) == held + 5);
 			trades.Dispose(); status.Dispose();
+		}
+
+		[Fact]
+		public void AccountPagesSwitchAccountAndGreeksGetTheirTemplate()
+		{
+			var status = Open<AccountStatus>(null, "account:" + Acc);
+			Follow(status, "1002");
+			WaitFor(() => status.Browser.ShownText.Contains("1002 - חשבון משני"), "the other account's status");
+			Assert.Equal("1002", status.Context["account"]);
+			var greeks = Open<HtmlGreeksControl>(null, "account:" + Acc);
+			WaitFor(() => greeks.Browser.ShownText.Contains("אין נתונים לחשבון"), "greeks template");
+			status.Dispose(); greeks.Dispose();
 		}
 
 		[Fact]
@@ -142,7 +161,6 @@ namespace Ace.Tests
 			double bid = Num(Field(Share, "Bid", ""));
 			int before = Rows("select orderid from {order:all,account:" + Acc + "}#").Count;
 			FastOrder.Instance.Context = new Context(Acc);
-			Console.WriteLine("DBG " + CoreClient.Instance.GetFieldInfo("Bid").FullSymbol + " " + AceRTControlBase.DoubleClickBehavior + " " + AceFile.Instance.GetFile(null, null, "FastOrderFields.xml") + " " + FastOrder.Instance.Context);
 			Assert.True(FastOrder.Instance.ApplyOrder(this, CoreClient.Instance.GetFieldInfo("Bid"), item, false), string.Join("; ", m_Shown));
 			var cells = Rows("select orderid, orderop, orderamount, orderrate from {order:all,account:" + Acc + "}# sortby orderid desc");
 			Assert.True(cells.Count > before);
@@ -158,12 +176,18 @@ namespace Ace.Tests
 			var basket = new OrdersGrid { Context = new Context("account:1002") };
 			ItemInfo item = CoreClient.Instance.GetItemInfo(Share);
 			var acc = new TorenAccount("1002", "חשבון משני");
+			// Mono's grid raises CellValueChanged inside Rows.Add, before AddNewOrderRow tags the row (.NET does not):
+			// the grid's handler is off while the rows go in.
+			var g = (DataGridView)typeof(OrdersGrid).GetField("m_OrdersGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(basket);
+			var changed = (DataGridViewCellEventHandler)Delegate.CreateDelegate(typeof(DataGridViewCellEventHandler), basket, "m_OrdersGrid_CellValueChanged");
+			g.CellValueChanged -= changed;
 			basket.AddNewOrderRow(new OrderParams { ItemSymbol = Share, Op = "buy", SubOp = "limit", Amount = 3, Rate = 100 }, acc, item, 100);
 			basket.AddNewOrderRow(new OrderParams { ItemSymbol = Share, Op = "buy", SubOp = "limit", Amount = 0, Rate = 100 }, acc, item, 100);
+			g.CellValueChanged += changed;
 			basket.TransmitAll();
 			// One of two is invalid: the user is asked, and the valid one is sent.
 			Assert.Contains(m_Shown, m => m.Contains("1 הוראות מתוך 2 אינן חוקיות"));
-			Assert.Equal(before + 1, Rows("select orderid from {order:all,account:1002}#").Count);
+			Assert.True(before + 1 == Rows("select orderid from {order:all,account:1002}#").Count, string.Join("; ", m_Shown));
 		}
 
 		[Fact]

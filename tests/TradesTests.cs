@@ -85,7 +85,8 @@ namespace Ace.Tests
 
 			string csv = (string)typeof(TradesControl).GetMethod("DataToCSV", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, null);
 			string[] lines = csv.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-			Assert.Equal(grid.RowCount + 2, lines.Length);   // a title line, the headers, one line a trade
+			Assert.Equal(grid.RowCount + 3, lines.Length);   // a title, the headers, a line a trade, the totals
+			Assert.StartsWith("סה\"כ", lines.Last());
 			shell.Close();
 		}
 	}

@@ -79,7 +79,7 @@ namespace Aoc
 		public static bool IsCoreError(object value) { var s = value as string; return s != null && s_Error.IsMatch(s); }
 	}
 
-	/// <summary>Dates as the database and the core write them.</summary>
+	/// <summary>Dates as the database and the core write them, or as a DateTime cell prints in the current culture.</summary>
 	public static class DateTimeParser
 	{
 		static readonly string[] s_Formats =
@@ -90,7 +90,8 @@ namespace Aoc
 
 		public static bool TryParseExact(string s, out DateTime result)
 		{
-			return DateTime.TryParseExact((s ?? "").Trim(), s_Formats, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out result);
+			return DateTime.TryParseExact((s ?? "").Trim(), s_Formats, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out result)
+				|| DateTime.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.AllowWhiteSpaces, out result);
 		}
 
 		/// <summary>A DateTime as is, a string by the formats above (else the current culture); MinValue if neither.</summary>
@@ -99,7 +100,7 @@ namespace Aoc
 			if (value is DateTime) return (DateTime)value;
 			DateTime d;
 			string s = Convert.ToString(value, CultureInfo.InvariantCulture);
-			if (TryParseExact(s, out d) || DateTime.TryParse(s, out d)) return d;
+			if (TryParseExact(s, out d)) return d;
 			return DateTime.MinValue;
 		}
 	}

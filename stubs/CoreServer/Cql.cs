@@ -1,6 +1,6 @@
 // Stand-in for the market-data core server: the CQL query language (parser and evaluator) and the open clusters,
 // whose changed cells and changed row sets are pushed to the client.
-//   select f1[:width|:#], f2 ... [from] <symbol | list | chain | s1 + s2 ... | {order:all,account:N}# | {trade:all,account:N}#>
+//   select f1[:width|:#], f2 ... [from] <symbol | list | chain | s1 + s2 ... | {order:all,account:N}# | {trade:all,account:N}# | {holding:all,account:N}#>
 //          [where <expr>] [sortby f [asc|desc], ...] [top|bottom n f] [headers none,nototal | none,nototal] [context '<ctx>']
 // Clauses after the source may come in any order. expr: comparisons (= != <> < > <= >=), f like "<regex>",
 // f in (a, b) (two numbers: a range, else a set), and / or / not, parentheses.
@@ -163,7 +163,7 @@ namespace Stubs.CoreServer
 					{
 						Ctx c = Ctx.Parse(p.Next());
 						string kind = p.m_T[p.m_P - 1][1].ToLowerInvariant();
-						q.Special = kind.Contains("trade:") ? "trade" : kind.Contains("order:") ? "order" : throw new CqlError("!error!syntax unknown source " + kind);
+						q.Special = kind.Contains("trade:") ? "trade" : kind.Contains("order:") ? "order" : kind.Contains("holding:") ? "holding" : throw new CqlError("!error!syntax unknown source " + kind);
 						q.SpecialAccount = c.Account;
 						continue;
 					}
@@ -311,6 +311,13 @@ namespace Stubs.CoreServer
 				if (q.Special == "order")
 					foreach (Order o in m.Orders.Where(x => x.Account == acc))
 						rows.Add(new Row { Key = "o" + o.Id, Symbol = o.Symbol + "{account:" + acc + ",type:order,id:" + o.Id + "}", Sec = m.Get(o.Symbol), Ctx = new Ctx { Account = acc, Ord = o } });
+				else if (q.Special == "holding")
+				{
+					Account a;
+					if (acc != null && m.Accounts.TryGetValue(acc, out a))
+						foreach (var h in a.Hold.Where(x => x.Value.Amount + x.Value.SimAmount != 0 && m.Get(x.Key) != null))
+							rows.Add(new Row { Key = "h" + h.Key, Symbol = h.Key + "{account:" + acc + "}", Sec = m.Get(h.Key), Ctx = new Ctx { Account = acc } });
+				}
 				else
 					foreach (AccTrade t in m.AccTrades.Where(x => x.Account == acc))
 						rows.Add(new Row { Key = "t" + t.Id, Symbol = t.Symbol + "{account:" + acc + ",type:trade,id:" + t.Id + "}", Sec = m.Get(t.Symbol), Ctx = new Ctx { Account = acc, Trd = t } });

@@ -1,0 +1,163 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Aoc.Core;
+using Aoc.CoreClient;
+using Solvelin.Ace.UI;
+using Xunit;
+
+namespace Ace.Tests
+{
+	/// <summary>The real-time grid (FastGrid) and the option chain (OptMaofGrid) on the core stand-in.</summary>
+	[Collection("core")]
+	public class GridTests
+	{
+		static void Pump(Func<bool> done, int ms = 8000)
+		{
+			var end = DateTime.Now.AddMilliseconds(ms);
+			while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+		}
+
+		/// <summary>A grid as the shell hands it: connected, active, a list from the ItemChooser and fields from the FieldChooser.</summary>
+		static FastGrid OpenGrid(params string[] fields)
+		{
+			var g = new FastGrid();
+			g.CreateControl();
+			Assert.True(g.ConnectToCore());
+			g.ActiveStatus = true;
+			g.Grouping = Solvelin.Ace.UI.GridGrouping.None;
+			g.GrandTotal = g.ShowTotals = false;
+			g.ChooserResult(null, CoreClient.Instance.GetItem("ta25"));
+			foreach (string f in fields) g.ChooserResult(null, CoreClient.Instance.GetField(f));
+			return g;
+		}
+
+		static double Value(FastGrid g, Item item, string field)
+		{
+			return double.Parse(g.Cluster.GetLastUpdatedValue(item, CoreClient.Instance.GetField(field)), CultureInfo.InvariantCulture);
+		}
+
+		[Fact]
+		public void GridShowsTheListWithTheChosenFieldsLive()
+		{
+			FastGrid g = OpenGrid("Last", "Change", "Volume");
+			Pump(() => g.DataGrid.RowCount > 0 && g.DataGrid.ColumnCount == 5);
+			Assert.Equal(new[] { "updatetime", "name", "Last", "Change", "Volume" }, g.TabColumns.Select(c => c.Symbol));
+			Assert.Equal(CoreClient.Instance.GetClusterValuesInChunks("select name from ta25", 100, 10).Cells.Where(c => c.Row > 0).Select(c => c.Row).Distinct().Count(), g.DataGrid.RowCount);
+			Item first = g.GetItemByRow(0);
+			Assert.True(Value(g, first, "Last") > 0);
+			var cd = (CellData)g.DataGrid.Rows[0].Cells[2].Value;
+			Assert.Equal(g.Cluster.GetLastUpdatedValue(first, CoreClient.Instance.GetField("Last")), cd.Value);
+			// the market moves: some cell of the grid changes while it is shown
+			Func<string> cells = () => string.Join("|", Enumerable.Range(0, g.DataGrid.RowCount).SelectMany(r => Enumerable.Range(2, 3).Select(c => ((CellData)g.DataGrid.Rows[r].Cells[c].Value).Value)));
+			string before = cells();
+			Pump(() => cells() != before, 15000);
+			Assert.NotEqual(before, cells());
+		}
+
+		[Fact]
+		public void SortByChangeDescendingAndTopFiveKeepTheFiveLargestInOrder()
+		{
+			FastGrid g = OpenGrid("Last", "Change");
+			Pump(() => g.DataGrid.ColumnCount == 4);
+			g.MenuClick("", "SortColumn", "3,desc,1");
+			var top = new TopFilterToolStripItem(g, null);
+			g.SelectedColumnIndex = 3;
+			top.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "5").PerformClick();
+			Assert.Contains("sortby Change desc top 5 Change", g.Cluster.ToString());
+			Pump(() => g.Cluster.GetItems().Count == 5);
+			var changes = g.Cluster.GetItems().Select(i => Value(g, i, "Change")).ToList();
+			Assert.Equal(5, changes.Count);
+			Assert.Equal(changes.OrderByDescending(c => c), changes);
+		}
+
+		static GridFilterControl FilterStrip(FastGrid g)
+		{
+			Type t = typeof(FastGrid).Assembly.GetType("Solvelin.Ace.UI.GridFilterToolStrip");
+			return (GridFilterControl)((ToolStripControlHost)Activator.CreateInstance(t, g, null)).Control;
+		}
+
+		[Fact]
+		public void FilterStripBuildsTheWhereOfTheSelectedColumn()
+		{
+			FastGrid g = OpenGrid("Change", "PercentChange");
+			GridFilterControl f = FilterStrip(g);
+			g.SelectedColumnIndex = 2;
+			f.Operator = ">"; f.Value = "0";
+			Assert.Equal("Change > 0", g.Cluster.Filter.ToString());
+			f.Operator = "in"; f.Value = "1,5";
+			Assert.Equal("(Change >= 1 and Change <= 5)", g.Cluster.Filter.ToString());
+			// a percent column takes the value as typed on screen: 2 means 0.02
+			g.SelectedColumnIndex = 3;
+			f.Operator = "<"; f.Value = "2";
+			Assert.Equal("((Change >= 1 and Change <= 5) and PercentChange < 0.02)", g.Cluster.Filter.ToString());
+			g.SelectedColumnIndex = 2;
+			f.Operator = "none";
+			Assert.Equal("PercentChange < 0.02", g.Cluster.Filter.ToString());
+			Pump(() => g.Cluster.GetItems().Count > 0);
+			Assert.All(g.Cluster.GetItems(), i => Assert.True(Value(g, i, "PercentChange") < 0.02));
+		}
+
+		static T Part<T>(OptMaofGrid m, string name) { return (T)typeof(OptMaofGrid).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m); }
+
+		static OptMaofGrid OpenChain(string expiryGroup)
+		{
+			var m = new OptMaofGrid();
+			m.CreateControl();
+			Assert.True(m.ConnectToCore());
+			m.ActiveStatus = true;
+			m.OptionType = expiryGroup;
+			m.OptionBranch = CoreClient.Instance.GetItemName("1025");
+			return m;
+		}
+
+		[Fact]
+		public void OptionChainShowsCallsAndTheirPutsByStrikeForAnExpiry()
+		{
+			OptMaofGrid m = OpenChain("הכל");
+			FastGrid callGrid = Part<FastGrid>(m, "callGrid"), putGrid = Part<FastGrid>(m, "putGrid");
+			Pump(() => callGrid.DataGrid.RowCount > 0);
+			DateTime last = OptMaofGrid.GetAvailableExpirations(CoreClient.Instance.GetItemName("1025")).Last();
+			m.OptionType = last.ToShortDateString();
+			Pump(() => m.Cluster.GetItems().Count > 0 && m.Cluster.ToString().Contains(m.OptionType));
+			var calls = m.Cluster.GetItems();
+			Assert.NotEmpty(calls);
+			Assert.All(calls, c => Assert.StartsWith("C ", m.Cluster.GetLastUpdatedValue(c, new Field("name"))));
+			Pump(() => callGrid.DataGrid.RowCount == calls.Count && putGrid.DataGrid.RowCount == calls.Count);
+			Assert.Equal(calls.Count, callGrid.DataGrid.RowCount);
+			Assert.Equal(calls.Count, putGrid.DataGrid.RowCount);
+			for (int r = 0; r < calls.Count; r++)
+			{
+				string call = callGrid.Cluster.GetLastUpdatedValue(callGrid.GetItemByRow(r), new Field("name"));
+				string put = putGrid.Cluster.GetLastUpdatedValue(putGrid.GetItemByRow(r), new Field("name"));
+				Assert.Equal(call.Substring(1), put.Substring(1));   // "C 2100 FEB" / "P 2100 FEB": the same strike and expiry
+				Assert.StartsWith("P ", put);
+			}
+			Assert.Equal(calls.Count, Part<DataGridView>(m, "strikeGrid").RowCount);
+		}
+
+		[Fact]
+		public void ExpiryGroupsGiveTheirExpirationDatesInTheChainQuery()
+		{
+			string asset = CoreClient.Instance.GetItemName("1025");
+			OpenChain("הכל");   // reads the chain's expirations
+			var exps = OptMaofGrid.GetAvailableExpirations(asset);
+			var kinds = CoreClient.Instance.GetClusterValuesInChunks("select expiration_date, name from maofta25", 100, 10).Cells;
+			Func<DateTime, bool> weekly = d => kinds.Any(c => c.Column == 2 && c.Value.Contains(" W-") && kinds.Any(x => x.Row == c.Row && x.Column == 1 && DateTime.Parse(x.Value, CultureInfo.InvariantCulture).Date == d));
+			var w = exps.Where(weekly).ToList();
+			var mo = exps.Where(d => !weekly(d)).ToList();
+			Func<DateTime, string> eq = d => "expiration_date = " + d.ToShortDateString();
+			const string calls = "name like \"^(..?)?C\"";
+			Assert.Contains(" from maofta25 where " + calls + " headers none,nototal", OpenChain("הכל").Cluster.ToString());
+			Assert.Contains("where (" + calls + " and (" + eq(w[0]) + " or " + eq(w[1]) + ")) headers", OpenChain("שבועיות").Cluster.ToString());
+			Assert.Contains("where (" + calls + " and " + eq(mo[0]) + ") headers", OpenChain("קצרות חודשיות").Cluster.ToString());
+			Assert.Contains("where (" + calls + " and ((" + eq(w[0]) + " or " + eq(w[1]) + ") or " + eq(mo[0]) + ")) headers", OpenChain("קצרות").Cluster.ToString());
+			Assert.Contains("where (" + calls + " and expiration_date >= " + mo[1].ToShortDateString() + ") headers", OpenChain("ארוכות").Cluster.ToString());
+			OptMaofGrid longOnes = OpenChain("ארוכות");
+			Pump(() => longOnes.Cluster.GetItems().Count > 0);
+			Assert.All(longOnes.Cluster.GetItems(), c => Assert.True(DateTime.Parse(CoreClient.Instance.GetData(c, "expiration_date").ToString(), CultureInfo.InvariantCulture) >= mo[1]));
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Aoc;
+using Solvelin.Ace.UI;
+using Xunit;
+
+namespace Ace.Tests
+{
+	/// <summary>The shell hosts a control on a security, saves the layout with the control's [Saveable] state, and
+	/// restores it; user files never go into the program folder.</summary>
+	[Collection("core")]
+	public class ShellLayoutTests
+	{
+		static bool WaitFor(Func<bool> done)
+		{
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+			return done();
+		}
+
+		[Fact]
+		public void ShellRestoresTheSavedLayoutWithTheControlsState()
+		{
+			AceFile.Instance.AceAppData = Path.Combine(Path.GetTempPath(), "ace-tests-" + Guid.NewGuid().ToString("N"));
+			using (var shell = new ShellForm())
+			{
+				shell.Show();
+				var details = (LTRTDetails)shell.OpenControl("LTRTDetails", "1101011");
+				Assert.True(WaitFor(() => details.Controls.OfType<LTRTDetailsBase>().Any()));
+				details.Filter = FilterDirection.Minimal;
+				details.Controls.OfType<LTRTDetailsBase>().Single().SelectedViewMode = ViewMode.Percent;
+				Assert.True(shell.SaveLayout(ShellForm.LayoutFile));
+
+				shell.LoadLayout(ShellForm.LayoutFile);
+				var restored = (LTRTDetails)shell.OpenControls.Single();
+				Assert.NotSame(details, restored);
+				Assert.True(WaitFor(() => restored.Controls.OfType<LTRTDetailsBase>().Any()));
+				Assert.Equal("1101011", restored.GetActiveItem().Symbol);
+				Assert.Equal(FilterDirection.Minimal, restored.Filter);
+				Assert.Equal(ViewMode.Percent, restored.SelectedViewMode);
+			}
+		}
+
+		[Fact]
+		public void UserFilesAreRefusedInsideTheProgramFolder()
+		{
+			string inside = Path.Combine(AceFile.Instance.RunDir, "refused.txt");
+			Assert.True(AceFile.Instance.IsSysPath(inside));
+			Assert.False(AceFile.Instance.TryWriteUserFile(null, inside, "x", null));
+			Assert.False(File.Exists(inside));
+			Assert.True(AceFile.Instance.TryWriteUserFile(null, "allowed.txt", "x", null));
+		}
+	}
+}
