@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -155,58 +154,6 @@ namespace Solvelin.Ace
 		protected static class R
 		{
 			public static string S(string text) { return text; }
-		}
-	}
-}
-
-namespace Solvelin.ace.UI
-{
-	/// <summary>Values of a server reply, by index.</summary>
-	public class StringArray
-	{
-		private readonly List<string> m_Values;
-		public StringArray(List<string> values) { m_Values = values ?? new List<string>(); }
-		public int Count { get { return m_Values.Count; } }
-		public string this[int i] { get { return i >= 0 && i < m_Values.Count ? m_Values[i] : null; } }
-		public static implicit operator StringArray(List<string> values) { return new StringArray(values); }
-	}
-
-	/// <summary>Confirms deleting an order: shows its details, Yes/No.</summary>
-	public class DelOrderDialog : Solvelin.Ace.MziDialog
-	{
-		private readonly Label m_Text = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleRight };
-		private string m_Symbol, m_Name;
-
-		public DelOrderDialog()
-		{
-			Text = "מחיקת הוראה";
-			ClientSize = new Size(320, 150);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
-			MaximizeBox = MinimizeBox = false;
-			var yes = new Button { Text = "כן", DialogResult = DialogResult.Yes, Dock = DockStyle.Right };
-			var no = new Button { Text = "לא", DialogResult = DialogResult.No, Dock = DockStyle.Left };
-			var bar = new Panel { Dock = DockStyle.Bottom, Height = 30 };
-			bar.Controls.Add(yes);
-			bar.Controls.Add(no);
-			Controls.Add(m_Text);
-			Controls.Add(bar);
-			AcceptButton = yes;
-			CancelButton = no;
-		}
-
-		public string OrderId { get; set; }
-		public string Op { get; set; }
-		public string SubOp { get; set; }
-		public decimal Amount { get; set; }
-		public decimal Rate { get; set; }
-
-		public void SetSymbol(string symbol, string name) { m_Symbol = symbol; m_Name = name; }
-
-		protected override void OnShown(EventArgs e)
-		{
-			m_Text.Text = string.Format("למחוק את הוראה {0}?\n{1} {2}\n{3} {4} כמות {5} שער {6}", OrderId, m_Name, m_Symbol, Op, SubOp, Amount, Rate);
-			base.OnShown(e);
 		}
 	}
 }

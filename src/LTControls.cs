@@ -228,6 +228,7 @@ namespace Solvelin.Ace.UI
 	public class LTRTDetailsBase : AceControlBase, IClusterUser
 	{
 		private ClientCluster m_Cluster;
+		private AceRTControlBase m_Parent;
 		private bool m_Active;
 		private ViewMode m_ViewMode = ViewMode.Recent;
 		private readonly LTPanel m_Panel = new LTPanel { Dock = DockStyle.Fill };
@@ -249,8 +250,26 @@ namespace Solvelin.Ace.UI
 		public LTPanel LTPanel { get { return m_Panel; } }
 		public LTControlCollection LTControls { get { return m_Panel.LTControls; } }
 
-		/// <summary>The control hosting this layout.</summary>
-		public AceRTControlBase AceParentControl { get; set; }
+		/// <summary>The control hosting this layout: the layout follows its item (see HandleParentChanged).</summary>
+		public AceRTControlBase AceParentControl
+		{
+			get { return m_Parent; }
+			set
+			{
+				if (m_Parent != null) m_Parent.CaptionChanged -= HandleParentChanged;
+				m_Parent = value;
+				if (m_Parent != null) m_Parent.CaptionChanged += HandleParentChanged;
+			}
+		}
+
+		/// <summary>The host's caption changes with its item: when the host's item is not the layout's, the
+		/// layout takes the host's query, and its labels the new item's values.</summary>
+		void HandleParentChanged(object sender, EventArgs e)
+		{
+			Item it = m_Parent.GetActiveItem();
+			if (IsDisposed || m_Cluster == null || (object)it == null || (m_Item != null && m_Item.FullSymbol == it.FullSymbol)) return;
+			Cluster = CoreClient.CreateCluster(m_Parent.Cluster.Query, this);
+		}
 
 		public bool IsSingleItem { get; set; }
 		public string Id { get; private set; }
@@ -380,6 +399,7 @@ namespace Solvelin.Ace.UI
 			if (disposing)
 			{
 				AceSkinManager.Instance.CurrentSkinChanged -= HandleSkinChanged;
+				AceParentControl = null;
 				if (m_Cluster != null) CoreClient.UnRegisterCluster(m_Cluster);
 			}
 			base.Dispose(disposing);

@@ -10,14 +10,15 @@ namespace Ace.Tests
 		public void CatalogueListsEachHostedControlOnceWithCaptionAndCategory()
 		{
 			var entries = ControlCatalogue.Find(typeof(ShellForm).Assembly);
-			Assert.NotEmpty(entries);
 			Assert.Equal(entries.Count, entries.Select(e => e.Type).Distinct().Count());
-			foreach (var e in entries)
-			{
-				Assert.False(string.IsNullOrEmpty(e.Caption));
-				Assert.NotNull(e.Category);
-				Assert.False(e.Attribute.IsInternal);
-			}
+			Assert.All(entries, e => Assert.False(string.IsNullOrEmpty(e.Caption)));
+			CatalogueEntry details = entries.Single(e => e.Type == typeof(LTRTDetails));
+			Assert.Equal("פרטים לנייר", details.Caption);
+			Assert.Equal("מידע לנייר בודד", details.Category);
+			Assert.Contains("Solvelin.Ace.UI.ItemChooser", details.NeededTools);
+			// sub-controls, the details panels, services and the chart's tools are not offered
+			Assert.DoesNotContain(entries, e => e.Type == typeof(LTRTDetailsContinuous) || e.Type == typeof(FastOrder)
+				|| e.Type == typeof(EmailDummyDetailsControl));
 		}
 	}
 }

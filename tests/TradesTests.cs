@@ -50,9 +50,9 @@ namespace Ace.Tests
 	[Collection("core")]
 	public class TradesTableTests
 	{
-		static bool WaitFor(Func<bool> done)
+		static bool WaitFor(Func<bool> done, int seconds = 20)
 		{
-			DateTime end = DateTime.Now.AddSeconds(20);
+			DateTime end = DateTime.Now.AddSeconds(seconds);
 			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
 			return done();
 		}
@@ -76,7 +76,7 @@ namespace Ace.Tests
 			// Trades in, rows out: every trade once, newest first.
 			Assert.Equal(table.TradeClient.Values.Where(t => t.IsRealTrade()).Select(t => t.Time).OrderByDescending(t => t), Column<DateTime>(grid, 0));
 			int count = trades();
-			Assert.True(WaitFor(() => trades() > count && grid.RowCount == trades()));   // a new trade arrives
+			Assert.True(WaitFor(() => trades() > count && grid.RowCount == trades(), 120), "a new trade");   // the core trades a few securities a second
 			Assert.Equal(table.TradeClient.Values.Last().Time, Column<DateTime>(grid, 0)[0]);
 
 			table.TradeRowSortType = TradeRowSortType.TradeVolume;

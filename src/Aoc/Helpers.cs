@@ -6,7 +6,7 @@ namespace Aoc
 {
 	/// <summary>Regex shorthand: <c>s == (rx)"pattern"</c> matches and keeps the match of this thread in
 	/// Pre/Post (text before/after it), D0 (the match) and D1..D3 (its groups); <c>s += (rx)"p" / "r"</c>
-	/// replaces every match, <c>s -= (rx)"p" / "r"</c> the first. (rx)(rx_i)"p" ignores case.</summary>
+	/// replaces every match, <c>s -= (rx)"p" / "r"</c> the first. (rx)(rx_i)"p" and (rx_i)"p" ignore case.</summary>
 	public class rx
 	{
 		[ThreadStatic] static Match s_Last;
@@ -56,13 +56,17 @@ namespace Aoc
 		public override string ToString() { return m_Regex.ToString(); }
 	}
 
-	/// <summary>A case-insensitive pattern, turned into an rx by (rx)(rx_i)"pattern".</summary>
+	/// <summary>A case-insensitive pattern: <c>s == (rx_i)"pattern"</c> matches as (rx) does, ignoring case;
+	/// (rx)(rx_i)"pattern" is the rx of it.</summary>
 	public class rx_i
 	{
 		rx_i(string pattern) { Pattern = pattern; }
 		public string Pattern { get; private set; }
 		public static explicit operator rx_i(string pattern) { return new rx_i(pattern); }
-		public static implicit operator string(rx_i r) { return r.Pattern; }
+		public static bool operator ==(string s, rx_i r) { return s == (rx)r; }
+		public static bool operator !=(string s, rx_i r) { return s != (rx)r; }
+		public override bool Equals(object obj) { return ReferenceEquals(this, obj); }
+		public override int GetHashCode() { return Pattern.GetHashCode(); }
 	}
 
 	/// <summary>An error thrown by message: <c>throw (E)"text"</c>.</summary>
