@@ -4,10 +4,10 @@ using Xunit;
 
 namespace Ace.Tests
 {
-	/// <summary>Starts the core stand-in on a port of its own and connects the program's core client to it, once.</summary>
+	/// <summary>Starts the core stand-in on a free port of its own and connects the program's core client to it, once.</summary>
 	public class CoreFixture
 	{
-		public const int Port = 7791;
+		public static int Port;
 		static CoreStandIn s_Server;
 
 		public CoreFixture()
@@ -15,6 +15,10 @@ namespace Ace.Tests
 			lock (typeof(CoreFixture))
 			{
 				if (s_Server != null) return;
+				var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+				probe.Start();
+				Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
 				s_Server = CoreStandIn.Start(Port);
 				Assert.True(CoreClient.Instance.Connect("127.0.0.1", Port));
 			}

@@ -1,6 +1,8 @@
 // Namespaces the chart files import but take no type from (declaring one twice elsewhere is harmless).
-namespace AceControls.Properties { }
+// ICoreBase (Chart.3 casts the control's core client to it) is the core client's interface under another name.
+global using ICoreBase = Aoc.CoreClient.ICoreClient;
 
+namespace AceControls.Properties { }
 namespace CoreObjects { }
 namespace aief.mef { }
 namespace aiefarm.Helper { }
@@ -8,7 +10,7 @@ namespace Solvelin.Ace.Commands { }
 namespace Solvelin.Ace.Data { }
 namespace Solvelin.Ace.Database { }
 namespace Solvelin.Ace.Sources.Csv { }
-
+namespace Solvelin.Ace.SqlDb { }
 namespace Solvelin.Ace.UI.Alerts { }
 namespace Solvelin.Ace.UI.Analysis { }
 namespace Solvelin.Ace.UI.Charts { }
@@ -23,12 +25,4 @@ namespace Solvelin.Ace.Sql
 {
 	// Chart.4 aliases Aocs to this nested class and uses nothing of it.
 	public class AceSqlManager { public static class Statics { } }
-}
-namespace Solvelin.Ace.SqlDb
-{
-	/// <summary>The core client seen as the item-information source (Chart.3 casts CoreClient to it).</summary>
-	public interface ICoreBase
-	{
-		Aoc.Core.ItemInfo GetItemInfo(object item, string context = "");
-	}
 }
