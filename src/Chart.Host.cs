@@ -13,6 +13,10 @@ namespace Solvelin.Ace.UI
 			public static readonly string kItem = AceBase.BridgeSyncName;
 		}
 
+		/// <summary>The user's Plugins folder (formula plugins), which LoadPlugins requires: made on first use of
+		/// the chart, before its static constructor runs LoadPlugins.</summary>
+		private static readonly string s_PluginsFolder = Aoc.AceFile.Instance.CreateUserFolder(null, "Plugins");
+
 		/// <summary>The saved layout; setting it (Clone) hands it to the base as the layout to apply.</summary>
 		public new XmlElement XmlElement
 		{

@@ -101,6 +101,26 @@ namespace Solvelin.Ace.UI
 		}
 
 		public decimal SecurityDisplayToNIS(ItemInfo item) { return DisplayToNIS(item); }
+
+		bool m_Adding;
+
+		/// <summary>Mono's grid tells CellValueChanged for each value Rows.Add(values) puts in a new row; .NET's, which
+		/// the tables' handlers are written for (they tag the row after adding it), does not: neither does this one.</summary>
+		protected override void OnCellValueChanged(DataGridViewCellEventArgs e) { if (!m_Adding) base.OnCellValueChanged(e); }
+		protected override DataGridViewRowCollection CreateRowsInstance() { return new RowCollection(this); }
+
+		sealed class RowCollection : DataGridViewRowCollection
+		{
+			public RowCollection(PortfolioDataGridViewBase grid) : base(grid) { }
+
+			public override int Add(params object[] values)
+			{
+				var g = (PortfolioDataGridViewBase)DataGridView;
+				g.m_Adding = true;
+				try { return base.Add(values); }
+				finally { g.m_Adding = false; }
+			}
+		}
 	}
 
 	/// <summary>The order form: account, security, side and type, quantity and rate; orders go to a basket (OrdersGrid)

@@ -342,7 +342,7 @@ namespace Solvelin.Ace.UI
 			DataGridViewCellStyle amountStyle = new DataGridViewCellStyle();
 			DataGridViewCellStyle shortStyle = new DataGridViewCellStyle();
 			DataGridViewCellStyle jamboStyle = new DataGridViewCellStyle();
-			this.m_OrdersGrid = new DataGridView();
+			this.m_OrdersGrid = new PortfolioDataGridViewBase();
 			this.AccountColumn = new DataGridViewTextBoxColumn();
 			this.SecurityColumn = new DataGridViewTextBoxColumn();
 			this.OrderType = new DataGridViewTextBoxColumn();

@@ -56,22 +56,24 @@ namespace Solvelin.Ace.UI
 		}
 
 		/// <summary>
-		/// A synthetic contract is two legs: buying it buys the call at the ask and sells the put at the bid (selling, the
-		/// reverse). The legs go to the order routing of the account in the Context (the orders issue joins it).
+		/// A synthetic contract is two legs, amount each: the clicked option bought at its ask, its partner sold at the bid
+		/// (buying: the call and its put; selling: the put and its call). They go to the account in the Context.
 		/// </summary>
 		public void TransmitContractOrder(bool buy, Item call, decimal callRate, Item put, decimal putRate, int amount, int multiplier, string name, string synthetic, bool confirm)
 		{
 			string account = m_Context == null ? null : m_Context["account"];
-			if (string.IsNullOrEmpty(account))
+			int accountId;
+			if (!int.TryParse(account, out accountId))
 			{
 				AceMessageBox.Show("שידור הוראה", "לא נבחר חשבון");
 				return;
 			}
-			string text = (buy ? "קניית" : "מכירת") + " חוזה סינתטי " + name + " (" + synthetic + "), כמות " + amount;
-			if (confirm && MessageBox.Show(this, text, "שידור הוראה", MessageBoxButtons.OKCancel) != DialogResult.OK)
+			string text = (buy ? "קניית" : "מכירת") + " חוזה סינתטי " + name + " (" + synthetic + "), כמות " + amount + " x " + multiplier;
+			if (confirm && AceMessageBox.Show(AceMessageBoxButtons.OKCancel, AceMessageBoxResult.OK, "שידור הוראה", text) != AceMessageBoxResult.OK)
 				return;
-			m_Status.Text = text;
-			Logger.WriteInfo("synthetic contract {0}: {1}@{2} / {3}@{4} x{5} ({6}) account {7}", buy ? "buy" : "sell", call.Symbol, callRate, put.Symbol, putRate, amount, multiplier, account);
+			string r1 = AceBase.TradeHelper.SubmitOrder(accountId, "buy", "", call.Symbol, amount, callRate, "");
+			string r2 = AceBase.TradeHelper.SubmitOrder(accountId, "sell", "", put.Symbol, amount, putRate, "");
+			m_Status.Text = text + ": " + r1 + " / " + r2;
 		}
 
 		protected override void Dispose(bool disposing)

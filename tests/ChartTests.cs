@@ -31,10 +31,8 @@ namespace Ace.Tests
 		public void ChartPlotsTheHistoryAndKeepsItsStudiesDrawingsPensAndComparedShareInTheLayout()
 		{
 			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-			// A user folder of its own, with the Plugins folder the chart loads its formulas from.
-			string data = Path.Combine(Path.GetTempPath(), "chart-tests-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(data, "Plugins"));
-			AceFile.Instance.AceAppData = data;
+			// A fresh user folder of its own (the chart makes its Plugins folder there).
+			AceFile.Instance.AceAppData = Path.Combine(Path.GetTempPath(), "chart-tests-" + Guid.NewGuid().ToString("N"));
 
 			var history = new HistoryListener();
 			IAocHistUser user = CoreClient.Instance.CreateAocHistUser(new Item(Share), HistSqlDataKind.HistoryRates);

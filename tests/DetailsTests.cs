@@ -13,7 +13,7 @@ namespace Ace.Tests
 	[Collection("core")]
 	public class DetailsTests
 	{
-		const string Share = "1101011", Bond = "1120583", Index = "1025", Fund = "5111111", Currency = "9001", Foreign = "70300121";
+		const string Share = "1101011", Share2 = "1102019", Bond = "1120583", Index = "1025", Fund = "5111111", Currency = "9001", Foreign = "70300121";
 
 		static string FirstOption()
 		{
@@ -59,6 +59,10 @@ namespace Ace.Tests
 				Assert.IsType<LTRTDetailsContinuous>(share);
 				AssertShowsValue(share, Share, "Base");
 				AssertShowsValue(share, Share, "Bid");
+				// Another share: the same panel follows the new item.
+				share.AceParentControl.SetItem(CoreClient.Instance.GetItem(Share2));
+				Assert.Same(share, share.AceParentControl.Controls.OfType<LTRTDetailsBase>().Single());
+				AssertShowsValue(share, Share2, "Base");
 
 				string option = FirstOption();
 				LTRTDetailsBase opt = Open(form, option);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Aoc;
@@ -176,14 +175,8 @@ namespace Ace.Tests
 			var basket = new OrdersGrid { Context = new Context("account:1002") };
 			ItemInfo item = CoreClient.Instance.GetItemInfo(Share);
 			var acc = new TorenAccount("1002", "חשבון משני");
-			// Mono's grid raises CellValueChanged inside Rows.Add, before AddNewOrderRow tags the row (.NET does not):
-			// the grid's handler is off while the rows go in.
-			var g = (DataGridView)typeof(OrdersGrid).GetField("m_OrdersGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(basket);
-			var changed = (DataGridViewCellEventHandler)Delegate.CreateDelegate(typeof(DataGridViewCellEventHandler), basket, "m_OrdersGrid_CellValueChanged");
-			g.CellValueChanged -= changed;
 			basket.AddNewOrderRow(new OrderParams { ItemSymbol = Share, Op = "buy", SubOp = "limit", Amount = 3, Rate = 100 }, acc, item, 100);
 			basket.AddNewOrderRow(new OrderParams { ItemSymbol = Share, Op = "buy", SubOp = "limit", Amount = 0, Rate = 100 }, acc, item, 100);
-			g.CellValueChanged += changed;
 			basket.TransmitAll();
 			// One of two is invalid: the user is asked, and the valid one is sent.
 			Assert.Contains(m_Shown, m => m.Contains("1 הוראות מתוך 2 אינן חוקיות"));

@@ -64,7 +64,6 @@ namespace Ace.Tests
 			form.Close();
 			shell.Close();
 		}
-
 	}
 
 	/// <summary>The rules of the tickers' queue (TickerList), which the scroller takes its items from.</summary>

@@ -52,8 +52,8 @@ namespace Aoc.Windows
 {
 	public enum NativeConstants { SRCCOPY = 0x00CC0020 }
 
-	/// <summary>GDI calls. Where there is no gdi32 (Mono on Linux) BitBlt does nothing and returns false,
-	/// and the callers' next full paint shows the frame.</summary>
+	/// <summary>GDI calls. Under Mono a surface's copy onto itself is done by CairoBlt; where there is no gdi32
+	/// otherwise, BitBlt does nothing and returns false, and the callers' next full paint shows the frame.</summary>
 	public class Win32
 	{
 		public enum TernaryRasterOperations { SRCCOPY = 0x00CC0020 }
@@ -75,6 +75,7 @@ namespace Aoc.Windows
 
 		static bool BitBlt(IntPtr hdc, int x, int y, int w, int h, IntPtr src, int sx, int sy, int rop)
 		{
+			if (CairoBlt.Copy(hdc, x, y, w, h, src, sx, sy)) return true; // Mono: libgdiplus garbles overlapping copies
 			if (s_NoGdi) return false;
 			try { return GdiBitBlt(hdc, x, y, w, h, src, sx, sy, rop); }
 			catch (DllNotFoundException) { s_NoGdi = true; }

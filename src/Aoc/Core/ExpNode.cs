@@ -147,6 +147,16 @@ namespace Aoc.Core
 				pos++;
 				return n;
 			}
+			int close = t.IndexOf(")", pos);
+			if (Is(t, pos + 1, "in") && pos + 2 < t.Count && t[pos + 2] == "(" && close > pos + 3)
+			{
+				// "f in (a,b)": the closed range a..b
+				string[] range = string.Concat(t.GetRange(pos + 3, close - pos - 3)).Split(',');
+				if (range.Length != 2) throw new FormatException("bad range near " + t[pos]);
+				var n = new ExpNode("leaf") { m_Field = t[pos], m_Op = "in", m_V1 = new Lit { Text = range[0] }, m_V2 = new Lit { Text = range[1] } };
+				pos = close + 1;
+				return n;
+			}
 			int start = pos;
 			while (pos < t.Count && t[pos] != ")" && !Is(t, pos, "and") && !Is(t, pos, "or")) pos++;
 			if (pos == start) throw new FormatException("bad filter near " + t[pos]);
