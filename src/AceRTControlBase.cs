@@ -59,6 +59,7 @@ namespace Solvelin.Ace.UI
 			AllowDrop = true;
 			m_Cluster = CoreClient.CreateCluster("", this);
 			CoreClient.RegisterCluster(m_Cluster, false);
+			m_GuiTimer.Interval = m_TimerInterval;
 			m_GuiTimer.Tick += (s, e) => HandleGuiTimer(s, e);
 			DragOver += (s, e) => HandleDragOver(s, e);
 			DragDrop += (s, e) => HandleDragDrop(s, e);
@@ -545,7 +546,7 @@ namespace Solvelin.Ace.UI
 			m_GuiTimer.Stop();
 		}
 
-		/// <summary>Milliseconds between HandleGuiTimer calls while active (0: no timer).</summary>
+		/// <summary>Milliseconds between HandleGuiTimer calls while active (0: no timer; 500 unless set).</summary>
 		public int TimerInterval
 		{
 			get { return m_TimerInterval; }
@@ -556,7 +557,7 @@ namespace Solvelin.Ace.UI
 				if (value > 0 && m_Active) m_GuiTimer.Start(); else if (value <= 0) m_GuiTimer.Stop();
 			}
 		}
-		private int m_TimerInterval;
+		private int m_TimerInterval = 500;
 
 		protected virtual void HandleGuiTimer(object sender, EventArgs e) { }
 

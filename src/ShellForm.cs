@@ -102,9 +102,11 @@ namespace Solvelin.Ace.UI
 			var rt = control as AceRTControlBase;
 			if (rt != null)
 			{
-				rt.CaptionChanged += delegate { if (!string.IsNullOrEmpty(rt.Caption)) page.Text = rt.Caption; };
+				rt.CaptionChanged += delegate { if (!string.IsNullOrEmpty(rt.Caption)) page.Text = rt.Title; };
 				if (layout != null)
 					rt.LoadFromXmlElement(layout);
+				else
+					AceControlsManager.Instance.ApplyDefault(rt);
 				rt.ConnectToCore();
 			}
 			m_Tabs.SelectedTab = page;
@@ -125,7 +127,7 @@ namespace Solvelin.Ace.UI
 		private void Close(TabPage page)
 		{
 			m_Tabs.TabPages.Remove(page);
-			foreach (Control c in page.Controls)
+			foreach (Control c in page.Controls.Cast<Control>().ToArray())
 				c.Dispose();
 		}
 

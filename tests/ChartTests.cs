@@ -74,10 +74,13 @@ namespace Ace.Tests
 			chart.MenuClick("", "OpenDrawToolsPanel", null);
 			DrawToolChooser tools = Open<DrawToolChooser>();
 			Assert.Same(chart, tools.ActiveChart);
-			All(tools).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).First(b => b.Text == "Line").PerformClick();
-			Mouse(plot, "OnMouseDown", 350, 120);
-			Mouse(plot, "OnMouseMove", 600, 160);
-			Mouse(plot, "OnMouseUp", 600, 160);
+			Assert.Same(chart.ObjectToolPanel, All(tools).OfType<ObjectToolPanel>().Single());
+			All(chart.ObjectToolPanel).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).First(b => b.Text == "Line").PerformClick();
+			int last = plot.Chart.DataProvider.Count - 1;
+			System.Drawing.PointF from = plot.Chart.GetPointAt(last - 3, plotted[last - 3]), to = plot.Chart.GetPointAt(last - 1, plotted[last - 1]);
+			Mouse(plot, "OnMouseDown", (int)from.X, (int)from.Y);
+			Mouse(plot, "OnMouseMove", (int)to.X, (int)to.Y);
+			Mouse(plot, "OnMouseUp", (int)to.X, (int)to.Y);
 			Assert.Contains("LineObject", chart.ObjectsXmlElementsString);
 
 			// A second share compared, as the item chooser hands it to the chart.

@@ -1,7 +1,7 @@
 // Stand-in for the market-data core server: the CQL query language (parser and evaluator) and the open clusters,
 // whose changed cells and changed row sets are pushed to the client.
 //   select f1[:width|:#], f2 ... [from] <symbol | list | chain | s1 + s2 ... | {order:all,account:N}# | {trade:all,account:N}# | {holding:all,account:N}#>
-//          [where <expr>] [sortby f [asc|desc], ...] [top|bottom n f] [headers none,nototal | none,nototal] [context '<ctx>']
+//          [where <expr>] [sortby f [asc|desc], ...] [top|bottom n f] [headers none|nototal|onelevel|footer, ...] [context '<ctx>']
 // Clauses after the source may come in any order. expr: comparisons (= != <> < > <= >=), f like "<regex>",
 // f in (a, b) (two numbers: a range, else a set), and / or / not, parentheses.
 using System;
@@ -195,7 +195,8 @@ namespace Stubs.CoreServer
 				else if (w == "headers" || w == "none" || w == "nototal")
 				{
 					if (w == "headers") p.m_P++;
-					while (p.IsWord("none") || p.IsWord("nototal") || p.IsP(","))
+					// onelevel (one level of header rows) and footer (the totals row) are what the stand-in does anyway
+					while (p.IsWord("none") || p.IsWord("nototal") || p.IsWord("onelevel") || p.IsWord("footer") || p.IsP(","))
 					{
 						string f = p.Next().ToLowerInvariant();
 						if (f == "none") q.NoHeaders = true;

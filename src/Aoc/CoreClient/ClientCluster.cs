@@ -20,6 +20,7 @@ namespace Aoc.CoreClient
 
 		readonly object m_Lock = new object();
 		bool m_Enabled, m_Registered;
+		string m_SentQuery;
 		internal int m_Cid;
 		SynchronizationContext m_Sync;
 		Cluster.TopOperator m_TopOp;
@@ -58,7 +59,12 @@ namespace Aoc.CoreClient
 			get { return m_Enabled; }
 			set
 			{
-				if (m_Enabled == value) return;
+				if (m_Enabled == value)
+				{
+					// enabling it again sends the query again when its spec changed meanwhile (items, columns, ...)
+					if (value && m_Registered && m_Cid != 0 && ServerQuery() != m_SentQuery) { Close(); Open(); }
+					return;
+				}
 				m_Enabled = value;
 				if (!m_Registered) return;
 				if (value) Open(); else Close();
@@ -355,7 +361,8 @@ namespace Aoc.CoreClient
 				return;
 			}
 			int cid = m_Cid = core.NewId();
-			core.OpenCluster(this, cid, ServerQuery(), Context == null ? "" : Context.Symbol, reply =>
+			m_SentQuery = ServerQuery();
+			core.OpenCluster(this, cid, m_SentQuery, Context == null ? "" : Context.Symbol, reply =>
 			{
 				if (cid != m_Cid) return;
 				string err = (string)reply["error"];
