@@ -275,7 +275,7 @@ namespace Solvelin.Ace.UI
 		}
 
 		/// <summary>Updates as JSON: the changed cells ({rows, cells:[{row, col, symbol, field, value}]}), or (full) the
-		/// control's whole table ({fields, records}, the symbol first).</summary>
+		/// control's whole table ({fields, records}, the symbol first); values as the core formatted them.</summary>
 		public string ClusterUpdates2JSON(ClusterUpdates updates, bool full)
 		{
 			if (!full)
@@ -288,7 +288,7 @@ namespace Solvelin.Ace.UI
 			return fastJSON.JSON.Instance.ToJSON(new
 			{
 				fields = new[] { "סימול" }.Concat(cols.Select(c => c.Header ?? c.Symbol)).ToList(),
-				records = Cluster.GetItems().Select(it => new[] { it.Symbol }.Concat(cols.Select(c => c.Formatter == null ? Cluster.GetLastUpdatedValue(it, c) ?? "" : c.Formatter.ToString(Cluster.GetLastUpdatedValue(it, c), c.DataType, 0))).ToList()).ToList()
+				records = Cluster.GetItems().Select(it => new[] { it.Symbol }.Concat(cols.Select(c => Cluster.GetLastUpdatedValue(it, c) ?? "")).ToList()).ToList()
 			}, jsonParams);
 		}
 	}

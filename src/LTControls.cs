@@ -152,25 +152,12 @@ namespace Solvelin.Ace.UI
 		/// <summary>The drawing parameters changed since the last UpdateDrawingParams.</summary>
 		public bool NeedRepaint { get; private set; }
 
-		/// <summary>The value as the field's formatter writes it ("" for none or a core error).</summary>
-		public string FormatValue(object value)
-		{
-			if (value == null || CoreResult.IsCoreError(value)) return "";
-			string s = value as string;
-			if (s != null && s.Length == 0) return "";
-			if (m_Field == null || m_Field.Formatter == null) return Convert.ToString(value);
-			return m_Field.Formatter.ToString(value, m_Field.DataType ?? m_Field.Formatter.GetDataType(), 0);
-		}
-
-		/// <summary>Shows a value of the field.</summary>
-		public void SetValue(object value) { Text = FormatValue(value); }
-
-		/// <summary>Shows a cluster cell of the label's field; a value that moved is highlighted in the
-		/// owner's style of its stance ("up"/"down").</summary>
+		/// <summary>Shows a cluster cell of the label's field (the core formatted it by the field's format, which
+		/// the cluster's query gives); a value that moved is highlighted in the owner's style of its stance ("up"/"down").</summary>
 		public void UpdateAndHighlight(AceControlBase owner, ClusterCellUpdate cell)
 		{
 			if (cell == null) return;
-			string text = FormatValue(cell.Value);
+			string text = CoreResult.IsCoreError(cell.Value) ? "" : cell.Value ?? "";
 			bool moved = cell.PrevValue != null && cell.PrevValue != cell.Value && Text != "" && Text != text;
 			Text = text;
 			if (!moved || cell.Stance == null || cell.Stance == StanceValue.Last) return;

@@ -97,7 +97,8 @@ namespace Solvelin.Ace.UI
 			var control = (Control)Activator.CreateInstance(type);
 			control.Dock = DockStyle.Fill;
 			var page = new TabPage(caption);
-			page.Controls.Add(control);
+			page.Tag = control;
+			page.Controls.Add(new MziPage(control) { Dock = DockStyle.Fill }); // with the control's title and tool bars
 			m_Tabs.TabPages.Add(page);
 			var rt = control as AceRTControlBase;
 			if (rt != null)
@@ -118,7 +119,7 @@ namespace Solvelin.Ace.UI
 		{
 			foreach (TabPage page in m_Tabs.TabPages)
 			{
-				var rt = page.Controls.Count > 0 ? page.Controls[0] as AceRTControlBase : null;
+				var rt = page.Tag as AceRTControlBase;
 				if (rt != null)
 					rt.ActiveStatus = page == selected;
 			}
@@ -127,8 +128,7 @@ namespace Solvelin.Ace.UI
 		private void Close(TabPage page)
 		{
 			m_Tabs.TabPages.Remove(page);
-			foreach (Control c in page.Controls.Cast<Control>().ToArray())
-				c.Dispose();
+			page.Dispose();
 		}
 
 		/// <summary>Opens the chooser a control asks for and hands it the result.</summary>
@@ -165,7 +165,7 @@ namespace Solvelin.Ace.UI
 			doc.AppendChild(root);
 			foreach (TabPage page in m_Tabs.TabPages)
 			{
-				var rt = page.Controls.Count > 0 ? page.Controls[0] as AceRTControlBase : null;
+				var rt = page.Tag as AceRTControlBase;
 				if (rt == null) continue;
 				XmlElement el = rt.GetXmlElement(doc);
 				el.SetAttribute("Caption", page.Text);
@@ -192,7 +192,7 @@ namespace Solvelin.Ace.UI
 		/// <summary>The controls open in the shell, in tab order.</summary>
 		public IEnumerable<Control> OpenControls
 		{
-			get { return m_Tabs.TabPages.Cast<TabPage>().Where(p => p.Controls.Count > 0).Select(p => p.Controls[0]); }
+			get { return m_Tabs.TabPages.Cast<TabPage>().Select(p => (Control)p.Tag); }
 		}
 	}
 }

@@ -107,9 +107,9 @@ namespace Ace.Tests
 			Assert.NotEqual(before, pens);
 			Assert.Contains("Red", pens);
 
-			// The export lists the plotted closes.
+			// The export lists the plotted closes (yesterday's: today's bar moves with the prices).
 			string csv = new ChartExcelExportManager(plot).GetChartDataText();
-			Assert.Contains(plotted[plotted.Length - 1].ToString(), csv);
+			Assert.Contains(plotted[plotted.Length - 2].ToString(), csv);
 
 			// Saved and reopened, the chart keeps its studies, its compared share and its pens.
 			Assert.True(shell.SaveLayout("chart-test-layout.xml"));

@@ -95,6 +95,21 @@ namespace Ace.Tests
 		}
 
 		[Fact]
+		public void ClusterValuesArriveInTheirColumnsFormat()
+		{
+			// base and last_rate_date in the catalogue's formats (N2, dd/MM/yyyy), listed_capital in the one the query gives it
+			RecordingUser user = RecordingUser.Open("select base, listed_capital{fmt:0.0}, last_rate_date from 1101011");
+			ClusterUpdates u;
+			Assert.True(user.Updates.TryTake(out u, 10000));
+			Func<int, string> cell = c => u.Cells.Single(x => x.RowIndex == 1 && x.ColumnIndex == c).Value;
+			CoreClient core = CoreClient.Instance;
+			Assert.Equal(((double)core.GetData("1101011", "base")).ToString("N2"), cell(1));
+			Assert.Equal(((double)core.GetData("1101011", "listed_capital")).ToString("0.0"), cell(2));
+			Assert.Equal(((DateTime)core.GetData("1101011", "last_rate_date")).ToString("dd/MM/yyyy"), cell(3));
+			CoreClient.Instance.UnRegisterCluster(user.Cluster);
+		}
+
+		[Fact]
 		public void UnknownFieldOrSymbolIsReportedAsAnError()
 		{
 			RecordingUser user = RecordingUser.Open("select no_such_field from 1101011");

@@ -47,7 +47,7 @@ namespace Ace.Tests
 			LTRTLabel label = panel.Labels.First(l => l.Field != null && l.Field.Symbol.Equals(field, StringComparison.OrdinalIgnoreCase));
 			Assert.Equal(symbol, label.Item.Symbol);
 			// Values tick: the label catches up with the core's current value.
-			Assert.True(WaitFor(() => label.Text != "" && label.Text == label.FormatValue(CoreClient.Instance.GetData(symbol, field))), field + ": " + label.Text);
+			Assert.True(WaitFor(() => label.Text != "" && label.Text == label.Field.Formatter.ToString(CoreClient.Instance.GetData(symbol, field), label.Field.DataType, 0)), field + ": " + label.Text);
 		}
 
 		[Fact]

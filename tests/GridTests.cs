@@ -34,9 +34,11 @@ namespace Ace.Tests
 			return g;
 		}
 
+		/// <summary>A cell's value as the core formatted it, as a number ("1,234.50"; "2.13%": 0.0213).</summary>
 		static double Value(FastGrid g, Item item, string field)
 		{
-			return double.Parse(g.Cluster.GetLastUpdatedValue(item, CoreClient.Instance.GetField(field)), CultureInfo.InvariantCulture);
+			string s = g.Cluster.GetLastUpdatedValue(item, CoreClient.Instance.GetField(field));
+			return s.EndsWith("%") ? double.Parse(s.TrimEnd('%'), CultureInfo.InvariantCulture) / 100 : double.Parse(s, CultureInfo.InvariantCulture);
 		}
 
 		[Fact]
@@ -82,7 +84,7 @@ namespace Ace.Tests
 		[Fact]
 		public void FilterStripBuildsTheWhereOfTheSelectedColumn()
 		{
-			FastGrid g = OpenGrid("Change", "PercentChange");
+			FastGrid g = OpenGrid("Change", "last_known_pcg");
 			GridFilterControl f = FilterStrip(g);
 			g.SelectedColumnIndex = 2;
 			f.Operator = ">"; f.Value = "0";
@@ -92,12 +94,12 @@ namespace Ace.Tests
 			// a percent column takes the value as typed on screen: 2 means 0.02
 			g.SelectedColumnIndex = 3;
 			f.Operator = "<"; f.Value = "2";
-			Assert.Equal("((Change >= 1 and Change <= 5) and PercentChange < 0.02)", g.Cluster.Filter.ToString());
+			Assert.Equal("((Change >= 1 and Change <= 5) and last_known_pcg < 0.02)", g.Cluster.Filter.ToString());
 			g.SelectedColumnIndex = 2;
 			f.Operator = "none";
-			Assert.Equal("PercentChange < 0.02", g.Cluster.Filter.ToString());
+			Assert.Equal("last_known_pcg < 0.02", g.Cluster.Filter.ToString());
 			Pump(() => g.Cluster.GetItems().Count > 0);
-			Assert.All(g.Cluster.GetItems(), i => Assert.True(Value(g, i, "PercentChange") < 0.02));
+			Assert.All(g.Cluster.GetItems(), i => Assert.True(Value(g, i, "last_known_pcg") <= 0.02));   // as shown: rounded to 0.01%
 		}
 
 		static T Part<T>(OptMaofGrid m, string name) { return (T)typeof(OptMaofGrid).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m); }

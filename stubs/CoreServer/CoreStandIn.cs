@@ -166,7 +166,7 @@ namespace Stubs.CoreServer
 						return new JObject { ["lists"] = new JObject(m.Lists.Select(l => new JProperty(l.Key, new JArray(l.Value)))) };
 					case "cluster.open":
 						{
-							ClusterState cs = new ClusterState(m, (int)r["cid"], S(r, "cql") ?? "", S(r, "context"));
+							ClusterState cs = new ClusterState(m, (int)r["cid"], S(r, "cql") ?? "", S(r, "context"), r["raw"] != null && (bool)r["raw"]);
 							JObject rep = cs.Open(m);
 							lock (c) c.Clusters[cs.Cid] = cs;
 							return rep;

@@ -1,6 +1,8 @@
 // Stand-in for the market-data core server: the CQL query language (parser and evaluator) and the open clusters,
-// whose changed cells and changed row sets are pushed to the client.
-//   select f1[:width|:#], f2 ... [from] <symbol | list | chain | s1 + s2 ... | {order:all,account:N}# | {trade:all,account:N}# | {holding:all,account:N}#>
+// whose changed cells and changed row sets are pushed to the client. A cluster's values go out formatted by each
+// column's format (the query's "{fmt:F}" after the column, else the catalogue's), its pushed cells with the stance
+// of the raw value ("up", "down", "same"); a "raw" open (one-off fetches) sends the raw invariant values.
+//   select f1[:width|:#][{fmt:F}], f2 ... [from] <symbol | list | chain | s1 + s2 ... | {order:all,account:N}# | {trade:all,account:N}# | {holding:all,account:N}#>
 //          [where <expr>] [sortby f [asc|desc], ...] [top|bottom n f] [headers none|nototal|onelevel|footer, ...] [context '<ctx>']
 // Clauses after the source may come in any order. expr: comparisons (= != <> < > <= >=), f like "<regex>",
 // f in (a, b) (two numbers: a range, else a set), and / or / not, parentheses.
@@ -66,6 +68,7 @@ namespace Stubs.CoreServer
 	{
 		public List<FieldDef> Cols = new List<FieldDef>();
 		public List<int> Widths = new List<int>();
+		public List<string> Formats = new List<string>();
 		public List<string> Source = new List<string>();
 		public string Special, SpecialAccount, Context;
 		public Ex Where;
@@ -149,6 +152,11 @@ namespace Stubs.CoreServer
 					else if (!int.TryParse(ws, out w)) throw new CqlError("!error!syntax bad width " + ws);
 				}
 				q.Widths.Add(w);
+				string fmt = null;
+				if (p.Peek[0] == "r" && Regex.IsMatch(p.Peek[1], @"^\{(fmt|hdr|agg|wavg):"))
+					foreach (string kv in p.Next().Trim('{', '}', '#').Split(','))
+						if (kv.StartsWith("fmt:")) fmt = Uri.UnescapeDataString(kv.Substring(4));
+				q.Formats.Add(fmt);
 			} while (p.IsP(",") && p.m_P++ >= 0);
 			while (p.m_P < p.m_T.Count)
 			{
@@ -381,12 +389,14 @@ namespace Stubs.CoreServer
 		public int Cid;
 		public Query Q;
 		public Ctx Ctx;
+		public bool Raw;
 		List<string> m_Keys = new List<string>();
-		List<string[]> m_Vals = new List<string[]>();
+		List<string[]> m_Vals = new List<string[]>(), m_Shown = new List<string[]>();
 
-		public ClusterState(Market m, int cid, string cql, string context)
+		public ClusterState(Market m, int cid, string cql, string context, bool raw = false)
 		{
 			Cid = cid;
+			Raw = raw;
 			Q = Cql.Parse(m, cql);
 			Ctx = Ctx.Parse(string.IsNullOrEmpty(Q.Context) ? context : Q.Context);
 			if (Ctx.Account == null) Ctx.Account = Q.SpecialAccount;
@@ -398,7 +408,31 @@ namespace Stubs.CoreServer
 			List<Row> rows = Cql.Rows(m, Q, Ctx);
 			m_Keys = rows.Select(r => r.Key).ToList();
 			m_Vals = rows.Select(r => Q.Cols.Select(f => Cell(m, r, f)).ToArray()).ToList();
-			return new JArray(rows.Select((r, i) => new JObject { ["symbol"] = r.Symbol, ["name"] = r.Name, ["values"] = new JArray(m_Vals[i]) }));
+			m_Shown = m_Vals.Select(v => v.Select((x, c) => Raw ? x : Show(x, Q.Cols[c], Q.Formats[c])).ToArray()).ToList();
+			return new JArray(rows.Select((r, i) => new JObject { ["symbol"] = r.Symbol, ["name"] = r.Name, ["values"] = new JArray(m_Shown[i]) }));
+		}
+
+		/// <summary>A raw invariant value as the format (fmt, else the field's) writes it in the current culture; text,
+		/// errors, "" and values of no format or "link" stay as they are ("ext:F": a text field shown with F).</summary>
+		public static string Show(string raw, FieldDef f, string fmt)
+		{
+			fmt = fmt ?? f.Format ?? "";
+			if (fmt.StartsWith("ext:")) fmt = fmt.Substring(4);
+			if (raw == "" || raw.StartsWith("!") || fmt == "" || fmt == "link") return raw;
+			double d;
+			DateTime t;
+			if (f.Type == "System.DateTime" && DateTime.TryParseExact(raw, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out t))
+				return t.ToString(fmt, CultureInfo.CurrentCulture);
+			if (f.Type != "System.DateTime" && double.TryParse(raw, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+				return d.ToString(fmt, CultureInfo.CurrentCulture);
+			return raw;
+		}
+
+		static string Stance(string now, string before)
+		{
+			double a, b;
+			if (!double.TryParse(now, NumberStyles.Float, CultureInfo.InvariantCulture, out a) || !double.TryParse(before, NumberStyles.Float, CultureInfo.InvariantCulture, out b) || a == b) return "same";
+			return a > b ? "up" : "down";
 		}
 
 		static string Cell(Market m, Row r, FieldDef f)
@@ -418,14 +452,14 @@ namespace Stubs.CoreServer
 		public JObject Update(Market m)
 		{
 			List<string> oldKeys = m_Keys;
-			List<string[]> oldVals = m_Vals;
+			List<string[]> oldVals = m_Vals, oldShown = m_Shown;
 			JArray rows = Eval(m);
 			if (!oldKeys.SequenceEqual(m_Keys)) return new JObject { ["push"] = "rows", ["cid"] = Cid, ["rows"] = rows };
 			JArray cells = new JArray();
 			for (int r = 0; r < m_Vals.Count; r++)
 				for (int c = 0; c < m_Vals[r].Length; c++)
-					if (m_Vals[r][c] != oldVals[r][c])
-						cells.Add(new JObject { ["row"] = r, ["col"] = c, ["value"] = m_Vals[r][c], ["prev"] = oldVals[r][c] });
+					if (m_Shown[r][c] != oldShown[r][c])
+						cells.Add(new JObject { ["row"] = r, ["col"] = c, ["value"] = m_Shown[r][c], ["prev"] = oldShown[r][c], ["stance"] = Stance(m_Vals[r][c], oldVals[r][c]) });
 			return cells.Count == 0 ? null : new JObject { ["push"] = "cluster", ["cid"] = Cid, ["cells"] = cells };
 		}
 	}

@@ -521,7 +521,8 @@ namespace Stubs.CoreServer
 				case "low": return s.Low;
 				case "close": return now.TimeOfDay >= CloseTime(s) ? s.LastPx : double.NaN;
 				case "change": return s.Last - s.BasePx;
-				case "percentchange": case "last_known_pcg": case "ast_known_pcg": return Pcg(s.Last, s.BasePx);
+				case "percentchange": return Pcg(s.Last, s.BasePx) * 100;   // in percent units (its readers parse it as a number)
+				case "last_known_pcg": case "ast_known_pcg": return Pcg(s.Last, s.BasePx);
 				case "open_pcg": return Pcg(s.Open, s.BasePx);
 				case "high_pcg": return Pcg(s.High, s.BasePx);
 				case "low_pcg": return Pcg(s.Low, s.BasePx);

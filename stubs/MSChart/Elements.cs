@@ -109,7 +109,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
 	public class DataPoint
 	{
-		public DataPoint() { YValues = new double[1]; }
 		public DataPoint(double xValue, double yValue) { XValue = xValue; YValues = new[] { yValue }; }
 		public double XValue { get; set; }
 		public double[] YValues { get; set; }
@@ -123,13 +122,12 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
 	public class DataPointCollection : Collection<DataPoint>
 	{
-		internal Series Series;
 		public int AddXY(double xValue, double yValue) { Add(new DataPoint(xValue, yValue)); return Count - 1; }
 	}
 
 	public class Series : ChartNamedElement
 	{
-		public Series() { Points = new DataPointCollection { Series = this }; }
+		public Series() { Points = new DataPointCollection(); }
 		public Series(string name) : this() { Name = name; }
 		public DataPointCollection Points { get; }
 		public SeriesChartType ChartType { get; set; } = SeriesChartType.Line;

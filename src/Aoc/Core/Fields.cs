@@ -150,13 +150,10 @@ namespace Aoc.Core
 			return v == StanceValue.Ask ? "up" : v == StanceValue.Bid ? "down" : v == StanceValue.Last ? "same" : "";
 		}
 
-		/// <summary>Up/down/same of a numeric change from prev to value.</summary>
-		public static StanceValue Of(string value, string prev)
+		/// <summary>The stance of a draw-style name, as the core sends a changed cell's ("up", "down"; else Last).</summary>
+		public static StanceValue FromStyle(string style)
 		{
-			double a, b;
-			if (prev == null || !double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out a)
-				|| !double.TryParse(prev, NumberStyles.Float, CultureInfo.InvariantCulture, out b) || a == b) return StanceValue.Last;
-			return a > b ? StanceValue.Ask : StanceValue.Bid;
+			return style == "up" ? StanceValue.Ask : style == "down" ? StanceValue.Bid : StanceValue.Last;
 		}
 	}
 }

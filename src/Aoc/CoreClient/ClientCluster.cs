@@ -154,16 +154,17 @@ namespace Aoc.CoreClient
 		#region CQL text
 		static string Esc(string s) { return Uri.EscapeDataString(s ?? ""); }
 
-		/// <summary>A column as "symbol[@ns][:width|:#]" and, when persist, its settings "{hdr:..,fmt:..,agg:..,wavg:..}".</summary>
+		/// <summary>A column as "symbol[@ns][:width|:#]" and its settings "{hdr:..,fmt:..,agg:..,wavg:..}" (when persist; for the
+		/// core only a format other than the catalogue's: the core sends the column's values in it).</summary>
 		static string ColumnText(FieldInfo f, ICoreClient core, bool persist)
 		{
 			var sb = new StringBuilder(f.FullSymbol);
 			if (f.Width > 0) sb.Append(':').Append(f.Width); else if (f.Width < 0) sb.Append(":#");
-			if (!persist) return sb.ToString();
 			FieldInfo cat = core == null ? null : core.GetFieldInfo(f.FullSymbol, "");
 			var x = new List<string>();
-			if (!string.IsNullOrEmpty(f.Header) && (cat == null || cat.Header != f.Header)) x.Add("hdr:" + Esc(f.Header));
-			if (f.Formatter != null && (cat == null || cat.Formatter.FormatString != f.Formatter.FormatString)) x.Add("fmt:" + Esc(f.Formatter.FormatString));
+			if (persist && !string.IsNullOrEmpty(f.Header) && (cat == null || cat.Header != f.Header)) x.Add("hdr:" + Esc(f.Header));
+			if (f.Formatter != null && (cat == null ? persist : cat.Formatter.FormatString != f.Formatter.FormatString)) x.Add("fmt:" + Esc(f.Formatter.FormatString));
+			if (!persist) return x.Count > 0 ? sb.Append('{').Append(x[0]).Append('}').ToString() : sb.ToString();
 			if (f.AggFunc != AggFunc.None) x.Add("agg:" + f.AggFunc);
 			if (f.WavgField != null) x.Add("wavg:" + Esc(f.WavgField.FullSymbol));
 			if (x.Count > 0) sb.Append('{').Append(string.Join(",", x)).Append('}');
@@ -420,7 +421,7 @@ namespace Aoc.CoreClient
 					if (r < 0 || r >= m_Rows.Count || c < 0 || c >= m_Cols.Length) continue;
 					string v = (string)cell["value"] ?? "", prev = (string)cell["prev"] ?? m_Values[r][c];
 					m_Values[r][c] = v;
-					var cu = new ClusterCellUpdate { RowIndex = r + 1, ColumnIndex = c + 1, Item = m_Rows[r], Field = m_Cols[c], Value = v, PrevValue = prev, Stance = StanceValues.Of(v, prev) };
+					var cu = new ClusterCellUpdate { RowIndex = r + 1, ColumnIndex = c + 1, Item = m_Rows[r], Field = m_Cols[c], Value = v, PrevValue = prev, Stance = StanceValues.FromStyle((string)cell["stance"]) };
 					m_Last[m_Rows[r]][c] = cu;
 					u.Cells.Add(cu);
 				}

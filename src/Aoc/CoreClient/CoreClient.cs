@@ -383,11 +383,12 @@ namespace Aoc.CoreClient
 			if (was) Send(new JObject { ["op"] = "cluster.close", ["cid"] = cid }, null);
 		}
 
-		/// <summary>The cells of a one-off query (rows and columns from 1, as in a cluster).</summary>
+		/// <summary>The cells of a one-off query (rows and columns from 1, as in a cluster), raw: its callers compute with them
+		/// (OptMaofGrid parses the dates with the current culture), so they come as invariant values, not formatted.</summary>
 		public ClusterValues GetClusterValuesInChunks(string cql, int chunk, int timeoutSeconds)
 		{
 			int cid = NewId();
-			JObject r = Request(new JObject { ["op"] = "cluster.open", ["cid"] = cid, ["cql"] = cql, ["context"] = "" });
+			JObject r = Request(new JObject { ["op"] = "cluster.open", ["cid"] = cid, ["cql"] = cql, ["context"] = "", ["raw"] = true });
 			Send(new JObject { ["op"] = "cluster.close", ["cid"] = cid }, null);
 			var res = new ClusterValues { Error = Err(r) ?? "", Cells = new List<ClusterValue>() };
 			if (res.Error != "") return res;

@@ -153,10 +153,13 @@ namespace Aoc.Core.Curve
 
 		public void UnRegisterCluster() { Cluster = null; }
 
+		/// <summary>A cluster value as the core formats it ("1,234.5"; "3.45%": 0.0345) as a number.</summary>
 		static double Num(string s)
 		{
 			double d;
-			return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : double.NaN;
+			bool pct = s != null && s.EndsWith("%");
+			if (!double.TryParse(pct ? s.TrimEnd('%') : s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out d)) return double.NaN;
+			return pct ? d / 100 : d;
 		}
 
 		/// <summary>Reads the bonds of the cluster into TradePoints (sorted by duration) and fits the curve on them; bonds
