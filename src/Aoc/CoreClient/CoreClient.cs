@@ -300,6 +300,7 @@ namespace Aoc.CoreClient
 		/// <summary>A copy of the field's catalogue entry (symbol may be "symbol@ns"); null if the core has no such field.</summary>
 		public FieldInfo GetFieldInfo(string symbol, string ns = "")
 		{
+			if (string.IsNullOrEmpty(symbol)) return new FieldInfo(); // no field chosen (e.g. the fields graph's Y2 axis)
 			if (!string.IsNullOrEmpty(ns) && !symbol.Contains("@")) symbol += "@" + ns;
 			FieldInfo f = FindField(symbol);
 			return f == null ? null : new FieldInfo(f);
