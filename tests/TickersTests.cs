@@ -34,7 +34,7 @@ namespace Ace.Tests
 		{
 			TickerItem ti = Shown(bar).FirstOrDefault(t => t.Item.Symbol == symbol);
 			return ti != null && ti.Name == Convert.ToString(CoreClient.Instance.GetItemName(ti.Item))
-				&& ti.Value("last_known") == Convert.ToString(CoreClient.Instance.GetData(symbol, "last_known"));
+				&& ti.Value("last_known") == ((double)CoreClient.Instance.GetData(symbol, "last_known")).ToString("N2");   // in the field's format
 		}
 
 		[Fact]

@@ -283,7 +283,7 @@ namespace Stubs.CoreServer
 				if (prm == null) continue;
 				for (int i = 0; i < 4; i++)
 				{
-					double v = Math.Round(100 + prm[i], 6);
+					double v = Math.Round(100 + prm[i], 2);   // quoted as prices are, to 0.01 (the curve pages read them as shown)
 					if (v != c.P[i].LastPx) NewTrade(c.P[i], t, v, 0, "", res);
 				}
 			}

@@ -78,7 +78,7 @@ namespace Stubs.CoreServer
 				for (int i = 0; i < n; i++)
 				{
 					double[] p = CurveOn(c, d.D[i]);
-					d.O[i] = d.H[i] = d.L[i] = d.C[i] = p == null ? double.NaN : Math.Round(100 + p[k], 6);
+					d.O[i] = d.H[i] = d.L[i] = d.C[i] = p == null ? double.NaN : Math.Round(100 + p[k], 2);
 				}
 			}
 			else
