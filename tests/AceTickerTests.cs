@@ -60,10 +60,15 @@ namespace Ace.Tests
 			{
 				ticker.TickerDirection = d;
 				ticker.MaxSpeed = 5;
+				// the first item shown moves; when the strip replaces it, its successor is watched instead
 				TickerItem first = null;
-				Assert.True(WaitFor(() => (first = Displayed(ticker).FirstOrDefault()) != null), d + ": shown");
-				int x = first.Location.X;
-				Assert.True(WaitFor(() => first.Location.X != x), d + ": moves");
+				int x = 0;
+				Assert.True(WaitFor(() =>
+				{
+					TickerItem cur = Displayed(ticker).FirstOrDefault();
+					if (cur != null && cur != first) { first = cur; x = cur.Location.X; }
+					return cur != null && cur.Location.X != x;
+				}), d + ": moves");
 				Assert.Equal(d == TickerDirection.Left, first.Location.X < x);
 			}
 
