@@ -160,7 +160,7 @@ namespace Solvelin.Ace.UI
 			string text = CoreResult.IsCoreError(cell.Value) ? "" : cell.Value ?? "";
 			bool moved = cell.PrevValue != null && cell.PrevValue != cell.Value && Text != "" && Text != text;
 			Text = text;
-			if (!moved || cell.Stance == null || cell.Stance == StanceValue.Last) return;
+			if (!moved || cell.Stance == StanceValue.None || cell.Stance == StanceValue.Last) return;
 			if (m_NormalFore.IsEmpty) m_NormalFore = ForeColor;
 			ForeColor = owner.GetDrawStyle("", cell.Field, cell.Stance.StyleString()).ForeColor;
 			m_HighlightUntil = DateTime.Now.AddSeconds(ApplicationOptions.HighlightTime);

@@ -10,6 +10,7 @@ using Aoc.Core;
 using Aoc.CoreClient;
 using Solvelin.Ace.UI;
 using Xunit;
+using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
@@ -19,13 +20,6 @@ namespace Ace.Tests
 	{
 		const string Share = "1101011", Share2 = "1102019";
 		static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-		static bool WaitFor(Func<bool> done, int seconds = 30)
-		{
-			DateTime end = DateTime.Now.AddSeconds(seconds);
-			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
-			return done();
-		}
 
 		static Scroller ScrollerOf(AceTicker t) { return (Scroller)typeof(AceTicker).GetField("m_Scroller", Private).GetValue(t); }
 

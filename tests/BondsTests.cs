@@ -15,6 +15,7 @@ using Aoc.CoreClient;
 using Aoc.FinMath.Bond;
 using Solvelin.Ace.UI;
 using Xunit;
+using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
@@ -30,13 +31,6 @@ namespace Ace.Tests
 		{
 			string s = CoreClient.Instance.GetIntegrateFlow(sym, price, capital);
 			return s.Split('\n').Select(l => { var r = new BondIntegrateFlowRec(); Assert.True(r.FromString(l), l); return r; }).ToList();
-		}
-
-		static bool WaitFor(Func<bool> done)
-		{
-			DateTime end = DateTime.Now.AddSeconds(10);
-			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
-			return done();
 		}
 
 		static T Field<T>(object c, string n) { return (T)c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c); }

@@ -1,3 +1,6 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
 using Aoc.CoreClient;
 using Stubs.CoreServer;
 using Xunit;
@@ -27,4 +30,15 @@ namespace Ace.Tests
 
 	[CollectionDefinition("core")]
 	public class CoreCollection : ICollectionFixture<CoreFixture> { }
+
+	/// <summary>Pumps the UI thread (where the controls get their updates) until done holds, or the seconds pass.</summary>
+	public static class Ui
+	{
+		public static bool WaitFor(Func<bool> done, int seconds = 30)
+		{
+			DateTime end = DateTime.Now.AddSeconds(seconds);
+			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
+			return done();
+		}
+	}
 }

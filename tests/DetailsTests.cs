@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Aoc.CoreClient;
 using Solvelin.Ace.UI;
 using Xunit;
+using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
@@ -22,13 +23,6 @@ namespace Ace.Tests
 		}
 
 		/// <summary>Pumps the UI thread until the condition holds (or 10 s pass).</summary>
-		static bool WaitFor(Func<bool> done)
-		{
-			DateTime end = DateTime.Now.AddSeconds(10);
-			while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-			return done();
-		}
-
 		/// <summary>Opens the details on a security as the shell does: in a window, given the item, active.</summary>
 		static LTRTDetailsBase Open(Form form, string symbol)
 		{

@@ -6,6 +6,7 @@ using Aoc.Core;
 using Aoc.CoreClient;
 using Solvelin.Ace.UI;
 using Xunit;
+using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
@@ -26,13 +27,6 @@ namespace Ace.Tests
 			public void OnClusterId(string clusterId) { }
 			public void OnAccountName(string context) { }
 			public void Dispose() { }
-		}
-
-		static bool WaitFor(Func<bool> done)
-		{
-			DateTime end = DateTime.Now.AddSeconds(15);
-			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
-			return done();
 		}
 
 		[Fact]

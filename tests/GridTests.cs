@@ -7,6 +7,7 @@ using Aoc.Core;
 using Aoc.CoreClient;
 using Solvelin.Ace.UI;
 using Xunit;
+using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
@@ -14,12 +15,6 @@ namespace Ace.Tests
 	[Collection("core")]
 	public class GridTests
 	{
-		static void Pump(Func<bool> done, int ms = 8000)
-		{
-			var end = DateTime.Now.AddMilliseconds(ms);
-			while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-		}
-
 		/// <summary>A grid as the shell hands it: connected, active, a list from the ItemChooser and fields from the FieldChooser.</summary>
 		static FastGrid OpenGrid(params string[] fields)
 		{
@@ -45,7 +40,7 @@ namespace Ace.Tests
 		public void GridShowsTheListWithTheChosenFieldsLive()
 		{
 			FastGrid g = OpenGrid("Last", "Change", "Volume");
-			Pump(() => g.DataGrid.RowCount > 0 && g.DataGrid.ColumnCount == 5);
+			WaitFor(() => g.DataGrid.RowCount > 0 && g.DataGrid.ColumnCount == 5, 8);
 			Assert.Equal(new[] { "updatetime", "name", "Last", "Change", "Volume" }, g.TabColumns.Select(c => c.Symbol));
 			Assert.Equal(CoreClient.Instance.GetClusterValuesInChunks("select name from ta25", 100, 10).Cells.Where(c => c.Row > 0).Select(c => c.Row).Distinct().Count(), g.DataGrid.RowCount);
 			Item first = g.GetItemByRow(0);
@@ -55,7 +50,7 @@ namespace Ace.Tests
 			// the market moves: some cell of the grid changes while it is shown
 			Func<string> cells = () => string.Join("|", Enumerable.Range(0, g.DataGrid.RowCount).SelectMany(r => Enumerable.Range(2, 3).Select(c => ((CellData)g.DataGrid.Rows[r].Cells[c].Value).Value)));
 			string before = cells();
-			Pump(() => cells() != before, 15000);
+			WaitFor(() => cells() != before, 15);
 			Assert.NotEqual(before, cells());
 		}
 
@@ -63,13 +58,13 @@ namespace Ace.Tests
 		public void SortByChangeDescendingAndTopFiveKeepTheFiveLargestInOrder()
 		{
 			FastGrid g = OpenGrid("Last", "Change");
-			Pump(() => g.DataGrid.ColumnCount == 4);
+			WaitFor(() => g.DataGrid.ColumnCount == 4, 8);
 			g.MenuClick("", "SortColumn", "3,desc,1");
 			var top = new TopFilterToolStripItem(g, null);
 			g.SelectedColumnIndex = 3;
 			top.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "5").PerformClick();
 			Assert.Contains("sortby Change desc top 5 Change", g.Cluster.ToString());
-			Pump(() => g.Cluster.GetItems().Count == 5);
+			WaitFor(() => g.Cluster.GetItems().Count == 5, 8);
 			var changes = g.Cluster.GetItems().Select(i => Value(g, i, "Change")).ToList();
 			Assert.Equal(5, changes.Count);
 			Assert.Equal(changes.OrderByDescending(c => c), changes);
@@ -98,7 +93,7 @@ namespace Ace.Tests
 			g.SelectedColumnIndex = 2;
 			f.Operator = "none";
 			Assert.Equal("last_known_pcg < 0.02", g.Cluster.Filter.ToString());
-			Pump(() => g.Cluster.GetItems().Count > 0);
+			WaitFor(() => g.Cluster.GetItems().Count > 0, 8);
 			Assert.All(g.Cluster.GetItems(), i => Assert.True(Value(g, i, "last_known_pcg") <= 0.02));   // as shown: rounded to 0.01%
 		}
 
@@ -120,14 +115,14 @@ namespace Ace.Tests
 		{
 			OptMaofGrid m = OpenChain("הכל");
 			FastGrid callGrid = Part<FastGrid>(m, "callGrid"), putGrid = Part<FastGrid>(m, "putGrid");
-			Pump(() => callGrid.DataGrid.RowCount > 0);
+			WaitFor(() => callGrid.DataGrid.RowCount > 0, 8);
 			DateTime last = OptMaofGrid.GetAvailableExpirations(CoreClient.Instance.GetItemName("1025")).Last();
 			m.OptionType = last.ToShortDateString();
-			Pump(() => m.Cluster.GetItems().Count > 0 && m.Cluster.ToString().Contains(m.OptionType));
+			WaitFor(() => m.Cluster.GetItems().Count > 0 && m.Cluster.ToString().Contains(m.OptionType), 8);
 			var calls = m.Cluster.GetItems();
 			Assert.NotEmpty(calls);
 			Assert.All(calls, c => Assert.StartsWith("C ", m.Cluster.GetLastUpdatedValue(c, new Field("name"))));
-			Pump(() => callGrid.DataGrid.RowCount == calls.Count && putGrid.DataGrid.RowCount == calls.Count);
+			WaitFor(() => callGrid.DataGrid.RowCount == calls.Count && putGrid.DataGrid.RowCount == calls.Count, 8);
 			Assert.Equal(calls.Count, callGrid.DataGrid.RowCount);
 			Assert.Equal(calls.Count, putGrid.DataGrid.RowCount);
 			for (int r = 0; r < calls.Count; r++)
@@ -158,7 +153,7 @@ namespace Ace.Tests
 			Assert.Contains("where (" + calls + " and ((" + eq(w[0]) + " or " + eq(w[1]) + ") or " + eq(mo[0]) + ")) headers", OpenChain("קצרות").Cluster.ToString());
 			Assert.Contains("where (" + calls + " and expiration_date >= " + mo[1].ToShortDateString() + ") headers", OpenChain("ארוכות").Cluster.ToString());
 			OptMaofGrid longOnes = OpenChain("ארוכות");
-			Pump(() => longOnes.Cluster.GetItems().Count > 0);
+			WaitFor(() => longOnes.Cluster.GetItems().Count > 0, 8);
 			Assert.All(longOnes.Cluster.GetItems(), c => Assert.True(DateTime.Parse(CoreClient.Instance.GetData(c, "expiration_date").ToString(), CultureInfo.InvariantCulture) >= mo[1]));
 		}
 	}

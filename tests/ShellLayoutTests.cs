@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Aoc;
 using Solvelin.Ace.UI;
 using Xunit;
+using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
@@ -13,13 +14,6 @@ namespace Ace.Tests
 	[Collection("core")]
 	public class ShellLayoutTests
 	{
-		static bool WaitFor(Func<bool> done)
-		{
-			DateTime end = DateTime.Now.AddSeconds(10);
-			while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-			return done();
-		}
-
 		[Fact]
 		public void ShellRestoresTheSavedLayoutWithTheControlsState()
 		{

@@ -9,6 +9,7 @@ using Aoc.Core;
 using Aoc.CoreClient;
 using Solvelin.Ace.UI;
 using Xunit;
+using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
@@ -17,13 +18,6 @@ namespace Ace.Tests
 	public class TickersTests
 	{
 		const string Share = "1101011", Share2 = "1102019";
-
-		static bool WaitFor(Func<bool> done)
-		{
-			DateTime end = DateTime.Now.AddSeconds(15);
-			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
-			return done();
-		}
 
 		static List<TickerItem> Shown(BarTicker bar)
 		{

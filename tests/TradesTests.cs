@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Aoc.Misc;
 using Solvelin.Ace.UI;
 using Xunit;
+using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
@@ -50,13 +51,6 @@ namespace Ace.Tests
 	[Collection("core")]
 	public class TradesTableTests
 	{
-		static bool WaitFor(Func<bool> done, int seconds = 20)
-		{
-			DateTime end = DateTime.Now.AddSeconds(seconds);
-			while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
-			return done();
-		}
-
 		static List<T> Column<T>(DataGridView grid, int col)
 		{
 			return Enumerable.Range(0, grid.RowCount).Select(r => (T)grid.Rows[r].Cells[col].Value).ToList();
