@@ -163,7 +163,7 @@ namespace Stubs.CoreServer
 					case "items":
 						return new JObject { ["items"] = new JArray(m.All.Select(x => new JObject { ["symbol"] = x.Sym, ["name"] = x.Name, ["type"] = x.ItemType, ["exchange"] = x.Exchange, ["lists"] = new JArray(x.Lists), ["base"] = x.Base, ["chain"] = x.Chain })) };
 					case "lists":
-						return new JObject { ["lists"] = new JObject(m.Lists.Select(l => new JProperty(l.Key, new JArray(l.Value)))) };
+						return new JObject { ["lists"] = new JObject(m.Lists.Select(l => new JProperty(l.Key, new JArray(l.Value)))), ["titles"] = JObject.FromObject(m.ChainTitles) };
 					case "cluster.open":
 						{
 							ClusterState cs = new ClusterState(m, (int)r["cid"], S(r, "cql") ?? "", S(r, "context"), r["raw"] != null && (bool)r["raw"]);

@@ -114,6 +114,8 @@ namespace Stubs.CoreServer
 		public readonly Dictionary<string, Sec> Secs = new Dictionary<string, Sec>();
 		public readonly List<Sec> All = new List<Sec>();
 		public readonly Dictionary<string, List<string>> Lists = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
+		/// <summary>The option branch name of a chain where it has one of its own ("מעו\"ף" for the index options).</summary>
+		public readonly Dictionary<string, string> ChainTitles = new Dictionary<string, string>();
 		readonly Dictionary<string, FieldDef> m_Fields = new Dictionary<string, FieldDef>(), m_FieldsCI = new Dictionary<string, FieldDef>(StringComparer.OrdinalIgnoreCase);
 		public readonly List<FieldDef> FieldList = new List<FieldDef>();
 		public double Interest, Infl, Nmi, Tax, Comm;
@@ -237,6 +239,7 @@ namespace Stubs.CoreServer
 			Sec und = Get((string)ch["base"]);
 			string chain = (string)ch["name"];
 			und.Chain = chain;
+			if (ch["title"] != null) ChainTitles[chain] = (string)ch["title"];
 			List<DateTime> monthly = new List<DateTime>(), weekly = new List<DateTime>();
 			for (DateTime m = new DateTime(Today.Year, Today.Month, 1); monthly.Count < (int)ch["monthly"] || monthly.Count < (int)ch["futures"]; m = m.AddMonths(1))
 			{

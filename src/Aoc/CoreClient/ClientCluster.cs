@@ -62,7 +62,7 @@ namespace Aoc.CoreClient
 				if (m_Enabled == value)
 				{
 					// enabling it again sends the query again when its spec changed meanwhile (items, columns, ...)
-					if (value && m_Registered && m_Cid != 0 && ServerQuery() != m_SentQuery) { Close(); Open(); }
+					if (value && m_Registered && ServerQuery() != m_SentQuery) { Close(); Open(); }
 					return;
 				}
 				m_Enabled = value;
@@ -356,13 +356,13 @@ namespace Aoc.CoreClient
 		{
 			var core = Aoc.CoreClient.CoreClient.Instance;
 			FieldInfo[] cols = Columns.ToArray();
+			m_SentQuery = ServerQuery();
 			if (Elements.Count == 0 || core.GetConnectionStatus() != ConnectionStatus.ONLINE)
 			{
 				SetRows(cols, new JArray());
 				return;
 			}
 			int cid = m_Cid = core.NewId();
-			m_SentQuery = ServerQuery();
 			core.OpenCluster(this, cid, m_SentQuery, Context == null ? "" : Context.Symbol, reply =>
 			{
 				if (cid != m_Cid) return;

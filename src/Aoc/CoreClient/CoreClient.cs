@@ -162,7 +162,7 @@ namespace Aoc.CoreClient
 			JObject l = Request(new JObject { ["op"] = "lists" });
 			if (l["lists"] is JObject)
 				foreach (var kv in (JObject)l["lists"])
-					if (!items.ContainsKey(kv.Key)) items[kv.Key] = new ItemInfo(kv.Key, kv.Key) { IsChain = true, Exchange = "", Base = "", Chain = "" };
+					if (!items.ContainsKey(kv.Key)) items[kv.Key] = new ItemInfo(kv.Key, (string)l["titles"]?[kv.Key] ?? kv.Key) { IsChain = true, Exchange = "", Base = "", Chain = "" };
 			m_Fields = fields; m_Items = items;
 			return true;
 		}
@@ -340,14 +340,21 @@ namespace Aoc.CoreClient
 		public IEnumerable<string> GetAvailableBaseAssetsNames()
 		{
 			return m_Items.Values.Where(i => !string.IsNullOrEmpty(i.Chain) && !string.IsNullOrEmpty(i.Base))
-				.Select(i => GetItemName(i.Base)).Distinct().ToList();
+				.Select(i => BranchName(i)).Distinct().ToList();
 		}
 
 		/// <summary>The option chain of an underlying asset, by its name or symbol ("" if none).</summary>
 		public string GetBaseAssetChain(string baseAsset)
 		{
-			ItemInfo o = m_Items.Values.FirstOrDefault(i => !string.IsNullOrEmpty(i.Chain) && (i.Base == baseAsset || GetItemName(i.Base) == baseAsset));
+			ItemInfo o = m_Items.Values.FirstOrDefault(i => !string.IsNullOrEmpty(i.Chain) && (i.Base == baseAsset || GetItemName(i.Base) == baseAsset || BranchName(i) == baseAsset));
 			return o == null ? "" : o.Chain;
+		}
+
+		/// <summary>An option's branch: its chain's own name where the core gives one, else its base asset's name.</summary>
+		string BranchName(ItemInfo option)
+		{
+			string chain = GetItemName(option.Chain);
+			return chain != option.Chain ? chain : GetItemName(option.Base);
 		}
 		#endregion
 
