@@ -12,6 +12,8 @@ namespace Solvelin.Ace.UI
 		public static string CoreHost { get { return ConfigurationManager.AppSettings["CoreHost"] ?? "127.0.0.1"; } }
 		public static int CorePort { get { return int.Parse(ConfigurationManager.AppSettings["CorePort"] ?? "7780"); } }
 
+		static bool s_Telling;
+
 		[STAThread]
 		public static int Main(string[] args)
 		{
@@ -23,6 +25,16 @@ namespace Solvelin.Ace.UI
 				else if (args[i] == "--account") account = args[++i];
 			}
 			ConnectCore();
+			// an exception in an event handler is logged and told to the user; the program goes on
+			Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+			Application.ThreadException += delegate(object s, System.Threading.ThreadExceptionEventArgs e)
+			{
+				Aoc.Logger.WriteException(e.Exception, "UI");
+				if (s_Telling) return; // one message at a time: a fault while it shows is only logged
+				s_Telling = true;
+				try { AceMessageBox.Show(global::MziGui.Application.Instance.Caption, e.Exception.Message); }
+				finally { s_Telling = false; }
+			};
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
 			var shell = new ShellForm();

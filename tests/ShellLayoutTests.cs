@@ -38,6 +38,23 @@ namespace Ace.Tests
 		}
 
 		[Fact]
+		public void ClosingAFocusedTabShowsTheNextOne()
+		{
+			using (var shell = new ShellForm())
+			{
+				shell.Show();
+				Control details = shell.OpenControl("LTRTDetails", "1101011"), ticker = shell.OpenControl("AceTicker", "1101011");
+				TabControl tabs = shell.Controls.OfType<TabControl>().Single();
+				tabs.SelectedIndex = 0;
+				details.Focus();
+				Assert.True(WaitFor(() => details.ContainsFocus));
+				shell.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "סגירת חלון").PerformClick();
+				Assert.Same(ticker, shell.OpenControls.Single());
+				Assert.True(ticker.Visible);
+			}
+		}
+
+		[Fact]
 		public void UserFilesAreRefusedInsideTheProgramFolder()
 		{
 			string inside = Path.Combine(AceFile.Instance.RunDir, "refused.txt");
