@@ -64,6 +64,7 @@ namespace Solvelin.Ace.UI
 			DragOver += (s, e) => HandleDragOver(s, e);
 			DragDrop += (s, e) => HandleDragDrop(s, e);
 			DoubleClick += (s, e) => HandleDoubleClick(s, e);
+			HookRightClick(this);
 			AceSkinManager.Instance.CurrentSkinChanged += HandleSkinChanged;
 			if (IsMultiTab)
 				m_TabsData = new TabDataCollection();
@@ -891,21 +892,166 @@ namespace Solvelin.Ace.UI
 				case "Style": AceBase.Application.ShowStyleDialog(this); break;
 				case "Lock": Locked = !Locked; break;
 				default:
+					// only the control's own [AceCommand] methods: a command its override handled also comes here
 					MethodInfo m = GetType().GetMethod(cmd ?? "", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-					if (m != null) m.Invoke(this, null);
-					else Logger.WriteWarning("{0}: unknown command {1}", GetType().Name, cmd);
+					if (m != null && m.IsDefined(typeof(AceCommandAttribute), true)) m.Invoke(this, null);
+					else Logger.WriteVerbose("{0}: command {1} not of the base", GetType().Name, cmd);
 					break;
 			}
 		}
 
 		protected virtual void ShowMenu(Point at) { ShowMenu(GetMenuComponent(at), at); }
 
-		/// <summary>Shows the control's commands (GetCurrentCommands) as a context menu at a point.</summary>
+		/// <summary>Shows the control's menu at a point: its commands (GetCurrentCommands; null, the control's own
+		/// menu, for the control itself, else the component), then the menu data of its type (MenuData).</summary>
 		public virtual void ShowMenu(string component, Point at)
 		{
-			var menu = new ContextMenuStrip { RightToLeft = RightToLeft.Yes };
-			AddMenuItems(menu.Items, GetCurrentCommands(component));
+			ContextMenuStrip menu = BuildMenu(component, at);
 			if (menu.Items.Count > 0) menu.Show(this, at);
+		}
+
+		/// <summary>The menu ShowMenu shows.</summary>
+		public ContextMenuStrip BuildMenu(string component, Point at)
+		{
+			var menu = new ContextMenuStrip { RightToLeft = RightToLeft.Yes };
+			AddMenuItems(menu.Items, GetCurrentCommands(string.IsNullOrEmpty(component) ? null : component) ?? new List<ICommand>());
+			foreach (XmlElement m in MenuData(GetType()))
+				if (m.GetAttribute("component") == (component ?? ""))
+				{
+					if (menu.Items.Count > 0 && !(menu.Items[menu.Items.Count - 1] is ToolStripSeparator)) menu.Items.Add(new ToolStripSeparator());
+					AddDataItems(menu.Items, m, component ?? "", at);
+				}
+			return menu;
+		}
+
+		static readonly Dictionary<Type, List<XmlElement>> s_MenuData = new Dictionary<Type, List<XmlElement>>();
+
+		/// <summary>The &lt;Menu&gt; elements of the type's menu data: Data\Menus\&lt;class name&gt;.xml of the type and of
+		/// each of its bases, the most derived first (see Data\Menus\README.txt).</summary>
+		public static List<XmlElement> MenuData(Type type)
+		{
+			lock (s_MenuData)
+			{
+				List<XmlElement> list;
+				if (s_MenuData.TryGetValue(type, out list)) return list;
+				list = type.BaseType == null ? new List<XmlElement>() : new List<XmlElement>(MenuData(type.BaseType));
+				string path = AceFile.Instance.GetFile(null, "Menus", type.Name + ".xml");
+				if (path != null)
+				{
+					var doc = new XmlDocument { XmlResolver = null };
+					doc.Load(path);
+					list.InsertRange(0, doc.DocumentElement.SelectNodes("Menu").Cast<XmlElement>());
+				}
+				return s_MenuData[type] = list;
+			}
+		}
+
+		/// <summary>Menu data entries: &lt;Item text command checked enabled/&gt; calls MenuClick(component, cmd, parm) for a
+		/// command "cmd" or "cmd(parm)" ({column} in parm: the column at the point); &lt;Menu text&gt; holds entries;
+		/// items="Method" adds the entries that method of the control gives (AocAttribsList / AocMenuInfoList);
+		/// &lt;Separator/&gt;. checked / enabled name a bool property of the control (or a name its IsProperty knows).</summary>
+		void AddDataItems(ToolStripItemCollection items, XmlElement menu, string component, Point at)
+		{
+			foreach (XmlElement e in menu.ChildNodes.OfType<XmlElement>())
+			{
+				if (e.Name == "Separator") { items.Add(new ToolStripSeparator()); continue; }
+				if (e.HasAttribute("items") && e.Name == "Items")
+				{
+					AddListItems(items, InvokeMenuMethod(e.GetAttribute("items")), component);
+					continue;
+				}
+				var mi = new ToolStripMenuItem(e.GetAttribute("text"));
+				mi.Checked = e.HasAttribute("checked") && MenuState(e.GetAttribute("checked"));
+				mi.Enabled = !e.HasAttribute("enabled") || MenuState(e.GetAttribute("enabled"));
+				if (e.Name == "Menu")
+				{
+					AddDataItems(mi.DropDownItems, e, component, at);
+					if (e.HasAttribute("items")) AddListItems(mi.DropDownItems, InvokeMenuMethod(e.GetAttribute("items")), component);
+					if (mi.DropDownItems.Count == 0) mi.Enabled = false;
+				}
+				else
+				{
+					string command = e.GetAttribute("command");
+					if (command.Contains("{column}"))
+					{
+						Point screen = PointToScreen(at);
+						int column = GetColumnIndexFromPoint(screen.X, screen.Y);
+						if (column < 0) continue;
+						command = command.Replace("{column}", column.ToString());
+					}
+					OnClickRun(mi, component, command);
+				}
+				items.Add(mi);
+			}
+		}
+
+		/// <summary>Entries given by a control's method (dictionaries of name, text, command, enabled, checked, items).</summary>
+		void AddListItems(ToolStripItemCollection items, System.Collections.IEnumerable list, string component)
+		{
+			if (list == null) return;
+			foreach (object o in list)
+			{
+				var d = o as IDictionary<string, object>;
+				var info = o as AocMenuInfo;
+				string text = d != null ? Convert.ToString(d.ContainsKey("text") ? d["text"] : null) : info == null ? null : info.Text;
+				string command = d != null ? Convert.ToString(d.ContainsKey("command") ? d["command"] : null) : info == null ? null : info.Command;
+				if (text == "-") { items.Add(new ToolStripSeparator()); continue; }
+				var mi = new ToolStripMenuItem(text);
+				if (d != null && d.ContainsKey("enabled")) mi.Enabled = Convert.ToBoolean(d["enabled"]);
+				if (d != null && d.ContainsKey("checked")) mi.Checked = Convert.ToBoolean(d["checked"]);
+				if (info != null && info.Checked != null) mi.Checked = info.Checked == "true" || info.Checked == "True";
+				if (d != null && d.ContainsKey("items")) AddListItems(mi.DropDownItems, d["items"] as System.Collections.IEnumerable, component);
+				if (!string.IsNullOrEmpty(command)) OnClickRun(mi, component, command);
+				items.Add(mi);
+			}
+		}
+
+		System.Collections.IEnumerable InvokeMenuMethod(string name)
+		{
+			MethodInfo m = GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			return m == null ? null : m.Invoke(this, null) as System.Collections.IEnumerable;
+		}
+
+		/// <summary>A menu data state: the control's bool property of that name, else its IsProperty(name).</summary>
+		bool MenuState(string name)
+		{
+			PropertyInfo p = GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (p != null && p.PropertyType == typeof(bool)) return (bool)p.GetValue(this, null);
+			MethodInfo m = GetType().GetMethod("IsProperty", new[] { typeof(string) });
+			return m != null && (bool)m.Invoke(this, new object[] { name });
+		}
+
+		/// <summary>A click on the entry runs the command once the menu has closed.</summary>
+		void OnClickRun(ToolStripMenuItem mi, string component, string command)
+		{
+			mi.Click += delegate
+			{
+				if (IsHandleCreated) BeginInvoke((Action)delegate { RunMenuCommand(component, command); });
+				else RunMenuCommand(component, command);
+			};
+		}
+
+		/// <summary>Runs a menu command "cmd" or "cmd(parm)" through MenuClick.</summary>
+		public void RunMenuCommand(string component, string command)
+		{
+			int open = command.IndexOf('(');
+			if (open > 0 && command.EndsWith(")"))
+				MenuClick(component, command.Substring(0, open), command.Substring(open + 1, command.Length - open - 2));
+			else
+				MenuClick(component, command, null);
+		}
+
+		/// <summary>A right click on the control, or on a part of it that has no menu of its own, shows the control's menu.</summary>
+		void HookRightClick(Control c)
+		{
+			if (c is ToolStrip || c is TextBoxBase || c is ComboBox || (c != this && c is AceRTControlBase)) return;
+			c.MouseUp += (s, e) =>
+			{
+				if (e.Button == MouseButtons.Right && c.ContextMenuStrip == null && c.ContextMenu == null && !IsDisposed)
+					ShowMenu(PointToClient(c.PointToScreen(e.Location)));
+			};
+			foreach (Control child in c.Controls) HookRightClick(child);
+			c.ControlAdded += (s, e) => HookRightClick(e.Control);
 		}
 
 		static void AddMenuItems(ToolStripItemCollection items, IEnumerable<ICommand> commands)
@@ -913,6 +1059,7 @@ namespace Solvelin.Ace.UI
 			foreach (ICommand c in commands)
 			{
 				if (c is AceSeparatorCommand) { items.Add(new ToolStripSeparator()); continue; }
+				if (string.IsNullOrEmpty(c.Caption) && c.SubCommands.Count > 0) { AddMenuItems(items, c.SubCommands); continue; } // a tool bar's image button: its entries
 				var mi = new ToolStripMenuItem(c.Caption, c.Image);
 				ICommand cmd = c;
 				if (c.SubCommands.Count > 0) AddMenuItems(mi.DropDownItems, c.SubCommands);

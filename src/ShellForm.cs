@@ -196,6 +196,14 @@ namespace Solvelin.Ace.UI
 			}
 		}
 
+		/// <summary>The application's tool bar outlives the shell window (a later shell shows it again).</summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				Controls.Remove(global::MziGui.Application.Instance.AceBar);
+			base.Dispose(disposing);
+		}
+
 		/// <summary>The controls open in the shell, in tab order.</summary>
 		public IEnumerable<Control> OpenControls
 		{
