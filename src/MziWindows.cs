@@ -159,19 +159,27 @@ namespace Solvelin.Ace.UI
 					ToolBarCollection.Add(m_PropertyBar);
 				}
 			}
-			ToolBarCollection.AddRange(FindBars(control));
+			ToolBarCollection.AddRange(FindBars(control).ToList());
 			c.Dock = DockStyle.Fill;
 			Controls.Add(c);
-			if (m_PropertyBar != null) { m_PropertyBar.Dock = DockStyle.Top; Controls.Add(m_PropertyBar); }
+			// each tool bar stands at its edge of the view (above the control unless it says otherwise), the first
+			// outermost, shown as its ToolBarVisible says
+			foreach (AceToolBar b in Enumerable.Reverse(ToolBarCollection))
+			{
+				b.Dock = b.Edge == Edge.Left ? DockStyle.Left : b.Edge == Edge.Right ? DockStyle.Right : b.Edge == Edge.Bottom ? DockStyle.Bottom : DockStyle.Top;
+				Controls.Add(b);
+			}
 			Text = control.Text;
 		}
 
+		/// <summary>The tool bars of a control (not those of the hosted controls inside it).</summary>
 		static IEnumerable<AceToolBar> FindBars(Control c)
 		{
 			foreach (Control child in c.Controls)
 			{
 				if (child is AceToolBar) yield return (AceToolBar)child;
-				foreach (AceToolBar b in FindBars(child)) yield return b;
+				else if (!(child is AceRTControlBase))
+					foreach (AceToolBar b in FindBars(child)) yield return b;
 			}
 		}
 
@@ -206,7 +214,9 @@ namespace Solvelin.Ace.UI
 	/// its view.</summary>
 	public class MziArticle : UserControl
 	{
-		private readonly Label m_Title = new Label { Dock = DockStyle.Top, Height = 22, TextAlign = ContentAlignment.MiddleRight, AutoEllipsis = true };
+		private readonly Label m_Title = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleRight, AutoEllipsis = true };
+		private readonly Panel m_Header = new Panel { Dock = DockStyle.Top, Height = 26 };
+		private readonly ToolStripDropDownButton m_Bars = new ToolStripDropDownButton("סרגלי כלים");
 		private readonly Label m_Busy = new Label { Text = "טוען...", AutoSize = true, Visible = false, BackColor = Color.LightYellow };
 		private bool m_Busy2;
 
@@ -218,7 +228,24 @@ namespace Solvelin.Ace.UI
 			ControlViewCollection.Add(view);
 			ControlViewCollection.SelectedView = view;
 			Controls.Add(view);
-			Controls.Add(m_Title);
+			// the title, and a list of the view's tool bars that shows or hides each
+			m_Header.Controls.Add(m_Title);
+			var bars = new ToolStrip { Dock = DockStyle.Left, GripStyle = ToolStripGripStyle.Hidden, AutoSize = false, Width = 100, CanOverflow = false };
+			bars.Items.Add(m_Bars);
+			m_Header.Controls.Add(bars);
+			m_Bars.DropDownOpening += (s, e) =>
+			{
+				m_Bars.DropDownItems.Clear();
+				foreach (AceToolBar b in CurrentControlView.ToolBarCollection)
+				{
+					AceToolBar bar = b;
+					var mi = new ToolStripMenuItem(string.IsNullOrEmpty(b.Text) ? b.Caption : b.Text) { Checked = b.ToolBarVisible };
+					mi.Click += delegate { bar.ToolBarVisible = !bar.ToolBarVisible; };
+					m_Bars.DropDownItems.Add(mi);
+				}
+			};
+			m_Bars.Visible = view.ToolBarCollection.Count > 0;
+			Controls.Add(m_Header);
 			Controls.Add(m_Busy);
 			m_Busy.BringToFront();
 			var rt = control as AceRTControlBase;
@@ -245,8 +272,8 @@ namespace Solvelin.Ace.UI
 
 		public bool ShowTitle
 		{
-			get { return m_Title.Visible; }
-			set { m_Title.Visible = value; }
+			get { return m_Header.Visible; }
+			set { m_Header.Visible = value; }
 		}
 
 		/// <summary>Shows "loading" over the article.</summary>
