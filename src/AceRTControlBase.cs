@@ -64,7 +64,7 @@ namespace Solvelin.Ace.UI
 			DragOver += (s, e) => HandleDragOver(s, e);
 			DragDrop += (s, e) => HandleDragDrop(s, e);
 			DoubleClick += (s, e) => HandleDoubleClick(s, e);
-			HookRightClick(this);
+			HookParts(this);
 			AceSkinManager.Instance.CurrentSkinChanged += HandleSkinChanged;
 			if (IsMultiTab)
 				m_TabsData = new TabDataCollection();
@@ -1041,8 +1041,9 @@ namespace Solvelin.Ace.UI
 				MenuClick(component, command, null);
 		}
 
-		/// <summary>A right click on the control, or on a part of it that has no menu of its own, shows the control's menu.</summary>
-		void HookRightClick(Control c)
+		/// <summary>A right click on the control, or on a part of it that has no menu of its own, shows the control's menu;
+		/// a drag over a part that takes no drops of its own is the control's.</summary>
+		void HookParts(Control c)
 		{
 			if (c is ToolStrip || c is TextBoxBase || c is ComboBox || (c != this && c is AceRTControlBase)) return;
 			c.MouseUp += (s, e) =>
@@ -1050,8 +1051,15 @@ namespace Solvelin.Ace.UI
 				if (e.Button == MouseButtons.Right && c.ContextMenuStrip == null && c.ContextMenu == null && !IsDisposed)
 					ShowMenu(PointToClient(c.PointToScreen(e.Location)));
 			};
-			foreach (Control child in c.Controls) HookRightClick(child);
-			c.ControlAdded += (s, e) => HookRightClick(e.Control);
+			if (c != this && !c.AllowDrop)
+			{
+				c.AllowDrop = true;
+				c.DragEnter += (s, e) => DragEventsDispatcher.DispatchDragEnter(s, this, e);
+				c.DragOver += (s, e) => DragEventsDispatcher.DispatchDragOver(s, this, e);
+				c.DragDrop += (s, e) => DragEventsDispatcher.DispatchDragDrop(s, this, e);
+			}
+			foreach (Control child in c.Controls) HookParts(child);
+			c.ControlAdded += (s, e) => HookParts(e.Control);
 		}
 
 		static void AddMenuItems(ToolStripItemCollection items, IEnumerable<ICommand> commands)

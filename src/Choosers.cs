@@ -36,12 +36,32 @@ namespace Solvelin.Ace.UI
 					.Any(s => s.Text.IndexOf(m_Filter.Text, StringComparison.OrdinalIgnoreCase) >= 0)).ToArray());
 				m_List.EndUpdate();
 			};
-			var ok = new Button { Text = "אישור", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
-			m_List.DoubleClick += delegate { DialogResult = DialogResult.OK; };
-			AcceptButton = ok;
+			m_List.DoubleClick += delegate { if (Modal) DialogResult = DialogResult.OK; };
+			m_List.ItemDrag += delegate
+			{
+				DataObject data = DragData(Selected);
+				if (data != null) m_List.DoDragDrop(data, DragDropEffects.Copy);
+			};
+			AcceptButton = m_Ok;
 			Controls.Add(m_List);
 			Controls.Add(m_Filter);
-			Controls.Add(ok);
+			Controls.Add(m_Ok);
+		}
+
+		private readonly Button m_Ok = new Button { Text = "אישור", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+
+		/// <summary>What a drag of the chosen rows carries (null: they can't be dragged).</summary>
+		protected virtual DataObject DragData(IEnumerable<object> keys) { return null; }
+
+		/// <summary>Shows the list inside parent, kept open (nothing to confirm): its rows are dragged from there.</summary>
+		public void ShowAsList(Control parent)
+		{
+			TopLevel = false;
+			FormBorderStyle = FormBorderStyle.None;
+			Dock = DockStyle.Fill;
+			m_Ok.Visible = false;
+			parent.Controls.Add(this);
+			Show();
 		}
 
 		/// <summary>The chosen rows' keys.</summary>
@@ -69,6 +89,12 @@ namespace Solvelin.Ace.UI
 		public ItemChooser() : base("בחירת נייר", false, new[] { "מספר", "שם", "סוג" },
 			Aoc.CoreClient.CoreClient.Instance.CatalogueItems.OrderBy(i => !i.IsChain).ThenBy(i => i.Name)
 				.Select(i => new KeyValuePair<object, string[]>(i.Symbol, new[] { i.Symbol, i.Name, i.IsChain ? "רשימה" : i.ItemType.ToString() }))) { }
+
+		/// <summary>The rows' securities, as the controls take a drop (CommonDragArgs).</summary>
+		protected override DataObject DragData(IEnumerable<object> keys)
+		{
+			return CommonDragArgs.MakeData(keys.Cast<string>().Select(s => Aoc.CoreClient.CoreClient.Instance.GetItem(s)));
+		}
 
 		/// <summary>A security or list chosen by the user (null: none).</summary>
 		public static Item Choose(IWin32Window owner, string preset)

@@ -30,8 +30,7 @@ namespace Solvelin.Ace.UI
 					category.Nodes.Add(new TreeNode(entry.Caption) { Tag = entry, ToolTipText = entry.Attribute.Description });
 			}
 			m_Catalogue.ExpandAll();
-			m_Catalogue.Dock = DockStyle.Right;
-			m_Catalogue.Width = 260;
+			m_Catalogue.Dock = DockStyle.Fill;
 			m_Catalogue.ShowNodeToolTips = true;
 			m_Catalogue.NodeMouseDoubleClick += delegate(object s, TreeNodeMouseClickEventArgs e)
 			{
@@ -45,8 +44,15 @@ namespace Solvelin.Ace.UI
 			menu.Items.Add("שמירת סביבה", null, delegate { SaveLayout(LayoutFile); });
 			menu.Items.Add("טעינת סביבה", null, delegate { LoadLayout(LayoutFile); });
 			menu.Items.Add("סגירת חלון", null, delegate { if (m_Tabs.SelectedTab != null) Close(m_Tabs.SelectedTab); });
+			// beside the tabs: the catalogue, and under it the core's securities (the item chooser's list, kept open) to drag onto a control
+			var side = new Panel { Dock = DockStyle.Right, Width = 260 };
+			var securities = new Panel { Dock = DockStyle.Bottom, Height = 300 };
+			new ItemChooser().ShowAsList(securities);
+			side.Controls.Add(m_Catalogue);
+			side.Controls.Add(new Splitter { Dock = DockStyle.Bottom });
+			side.Controls.Add(securities);
 			Controls.Add(m_Tabs);
-			Controls.Add(m_Catalogue);
+			Controls.Add(side);
 			Controls.Add(global::MziGui.Application.Instance.AceBar); // made here, on the UI thread, which the controls marshal to through it
 			Controls.Add(menu);
 			MainMenuStrip = menu;
