@@ -7,7 +7,8 @@ using Xunit;
 
 namespace Ace.Tests
 {
-	/// <summary>Starts the core stand-in on a free port of its own and connects the program's core client to it, once.</summary>
+	/// <summary>Starts the core stand-in on a free port of its own, its clock at 11:00 of a trading day whatever the
+	/// hour and day, and connects the program's core client to it, once.</summary>
 	public class CoreFixture
 	{
 		public static int Port;
@@ -22,6 +23,7 @@ namespace Ace.Tests
 				probe.Start();
 				Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
+				CoreStandIn.Clock = "11:00";
 				s_Server = CoreStandIn.Start(Port);
 				Assert.True(CoreClient.Instance.Connect("127.0.0.1", Port));
 			}

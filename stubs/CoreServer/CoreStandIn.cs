@@ -3,6 +3,7 @@
 // bars) after each market step of the price timer.
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -26,6 +27,10 @@ namespace Stubs.CoreServer
 			set { s_DataFolder = value; }
 		}
 
+		/// <summary>The stand-in's clock: null for the wall clock; "HH:mm" starts it at that time of today, taken as a
+		/// trading day, from which it runs on as time passes (the setting CoreClock; tests set it).</summary>
+		public static string Clock = ConfigurationManager.AppSettings["CoreClock"];
+
 		internal Market Market { get; private set; }
 		readonly TcpListener m_Listener;
 		readonly List<Conn> m_Conns = new List<Conn>();
@@ -36,7 +41,7 @@ namespace Stubs.CoreServer
 		CoreStandIn(int port)
 		{
 			m_Port = port;
-			Market = new Market(DataFolder);
+			Market = new Market(DataFolder, Clock);
 			try { DayDatabase.Open(DataFolder); }
 			catch (Exception e) { m_DayError = "day database not available: " + e.Message; }
 			m_Listener = new TcpListener(IPAddress.Loopback, port);
@@ -109,7 +114,7 @@ namespace Stubs.CoreServer
 				{
 					try
 					{
-						Market.Tick(DateTime.Now);
+						Market.Tick(Market.Now);
 						foreach (Conn c in conns) out_.AddRange(c.Pushes(Market).Select(p => new KeyValuePair<Conn, JObject>(c, p)));
 					}
 					catch (Exception e) { Console.Error.WriteLine("core stand-in: " + e); }
@@ -207,7 +212,7 @@ namespace Stubs.CoreServer
 					case "hodek": return s == null ? Err(unknown) : WebServer.Hodek(m, s);
 					case "knownrate":
 						if (s == null) return new JObject { ["error"] = unknown, ["value"] = unknown };
-						return new JObject { ["value"] = Market.Format(m.KnownRate(s, Dt(r, "date", DateTime.Today))) };
+						return new JObject { ["value"] = Market.Format(m.KnownRate(s, Dt(r, "date", m.Today))) };
 					case "hist":
 						{
 							if (s == null) return Err(unknown);
@@ -229,7 +234,7 @@ namespace Stubs.CoreServer
 						return new JObject { ["value"] = m.FlowText(s, D(r, "price"), D(r, "capital")) };
 					case "bond.calc":
 						if (s == null || s.Bond == null) return Err(s == null ? unknown : "!error!not a bond " + s.Sym);
-						return new JObject { ["value"] = Market.Format(m.BondCalc(s, S(r, "field") ?? "", D(r, "rate"), Dt(r, "date", DateTime.Today), D(r, "inflation"), D(r, "coupon"), D(r, "nextVarCoupon"))) };
+						return new JObject { ["value"] = Market.Format(m.BondCalc(s, S(r, "field") ?? "", D(r, "rate"), Dt(r, "date", m.Today), D(r, "inflation"), D(r, "coupon"), D(r, "nextVarCoupon"))) };
 					case "order.submit":
 						return new JObject { ["result"] = m.SubmitOrder(S(r, "account"), OrderOp(r), S(r, "subop"), S(r, "symbol"), D(r, "amount"), D(r, "rate"), S(r, "jumbo")) };
 					case "order.update":

@@ -121,13 +121,22 @@ namespace Stubs.CoreServer
 		public double Interest, Infl, Nmi, Tax, Comm;
 		public int WebPort;
 		public DateTime Today;
+		/// <summary>The wall clock's offset, and whether today is taken as a trading day (see CoreStandIn.Clock).</summary>
+		readonly TimeSpan m_Shift;
+		readonly bool m_Session;
+		public DateTime Now { get { return DateTime.Now + m_Shift; } }
 		readonly Random m_Rng;
 		readonly Dictionary<string, string> m_Cache = new Dictionary<string, string>();
 		JObject m_Data;
 
-		public Market(string folder)
+		public Market(string folder, string clock = null)
 		{
-			Today = DateTime.Today;
+			if (clock != null)
+			{
+				m_Shift = DateTime.Today + TimeSpan.Parse(clock, CultureInfo.InvariantCulture) - DateTime.Now;
+				m_Session = true;
+			}
+			Today = Now.Date;
 			m_Rng = new Random((int)(Today.Ticks / TimeSpan.TicksPerDay));
 			LoadFields(Path.Combine(folder, "fields.tsv"));
 			m_Data = JObject.Parse(File.ReadAllText(Path.Combine(folder, "securities.json")));
@@ -137,7 +146,7 @@ namespace Stubs.CoreServer
 			BuildCpi(ParseDate((string)mk["cpi_from"]));
 			LoadSecurities();
 			LoadAccounts((JArray)m_Data["accounts"]);
-			Pregenerate(DateTime.Now);
+			Pregenerate(Now);
 		}
 
 		void LoadFields(string file)
@@ -227,9 +236,9 @@ namespace Stubs.CoreServer
 			}
 			foreach (Sec s in All)
 			{
-				s.UpdTime = DateTime.Now;
+				s.UpdTime = Now;
 				if (s.Kind == "fund") NewTrade(s, Today.AddHours(17), RoundTick(s, s.BasePx * Math.Exp(s.Vol / 16 * Gauss(s.Sym + "nav", Day(Today)))), 0, "", null);
-				if (s.HasBook) Requote(s, s.IsDerivative ? Theo(s, DateTime.Now) : s.Last);
+				if (s.HasBook) Requote(s, s.IsDerivative ? Theo(s, Now) : s.Last);
 			}
 		}
 
@@ -288,6 +297,7 @@ namespace Stubs.CoreServer
 		// ---- trading calendar ----
 		public bool IsTradingDay(Sec s, DateTime d)
 		{
+			if (m_Session && d == Today) return true;
 			return s.Exchange == "intl" ? d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday : d.DayOfWeek != DayOfWeek.Friday && d.DayOfWeek != DayOfWeek.Saturday;
 		}
 		public DateTime PrevTradingDay(Sec s, DateTime d) { do d = d.AddDays(-1); while (!IsTradingDay(s, d)); return d; }
@@ -456,7 +466,7 @@ namespace Stubs.CoreServer
 		/// <summary>Value of one unit under margin scenario n (1..44: the underlying +-0..10% with sigma +-5 points; 43/44: +-20% with double sigma), minus today's value, times the multiplier.</summary>
 		double Scenario(Sec o, int n)
 		{
-			double S = o.Und.Last, T = Years(o, DateTime.Today.AddMinutes((int)DateTime.Now.TimeOfDay.TotalMinutes)), sigma = o.Kind == "future" ? o.Vol : ModelVol(o, S, T);
+			double S = o.Und.Last, T = Years(o, Today.AddMinutes((int)Now.TimeOfDay.TotalMinutes)), sigma = o.Kind == "future" ? o.Vol : ModelVol(o, S, T);
 			double ch = 0.1 * ((n + 1) / 4), sch = n % 2 == 1 ? 1 : -1;
 			if ((n - 3) % 4 > 1) ch = -ch;
 			if (n >= 43) { ch = n == 43 ? 2 : -2; sch = 0; sigma *= 2; }
@@ -498,7 +508,7 @@ namespace Stubs.CoreServer
 				return AccountValue(s, fd, c);
 			}
 			string f = fd.Symbol.ToLowerInvariant();
-			DateTime now = DateTime.Now;
+			DateTime now = Now;
 			switch (f)
 			{
 				case "symbol": return s.Sym;
@@ -589,7 +599,7 @@ namespace Stubs.CoreServer
 
 		object DerivValue(Sec o, string f)
 		{
-			DateTime now = DateTime.Now;
+			DateTime now = Now;
 			now = now.AddSeconds(-now.Second).AddMilliseconds(-now.Millisecond);
 			double S = o.Und.Last, T = Years(o, now), r = Interest, sig = ModelVol(o, S, T), K = o.Strike;
 			// the market price: the book's middle when both sides exist, else the last trade, else the model

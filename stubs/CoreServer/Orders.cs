@@ -62,10 +62,10 @@ namespace Stubs.CoreServer
 			Sec s = Get(symbol);
 			string err = CheckOrder(account, op, subop, s, amount, rate, null, out a);
 			if (err != null) return "err:" + err;
-			Order o = new Order { Id = Orders.Count + 1, Account = account, Symbol = s.Sym, Op = op, SubOp = (subop ?? "limit").ToLowerInvariant(), Jumbo = jumbo ?? "", Rate = rate, Amount = amount, Time = DateTime.Now, UpdTime = DateTime.Now };
+			Order o = new Order { Id = Orders.Count + 1, Account = account, Symbol = s.Sym, Op = op, SubOp = (subop ?? "limit").ToLowerInvariant(), Jumbo = jumbo ?? "", Rate = rate, Amount = amount, Time = Now, UpdTime = Now };
 			Orders.Add(o);
 			OrdersVersion++;
-			Execute(o, DateTime.Now, null);
+			Execute(o, Now, null);
 			return "ok:" + o.Id;
 		}
 
@@ -97,9 +97,9 @@ namespace Stubs.CoreServer
 			string err = CheckOrder(account, op ?? o.Op, subop ?? o.SubOp, Get(o.Symbol), amount + o.Filled, rate, o, out a);
 			if (err != null) return "err:" + err;
 			o.Amount = amount + o.Filled; o.Rate = rate; o.Op = op ?? o.Op; o.SubOp = (subop ?? o.SubOp).ToLowerInvariant();
-			o.Status = "changed"; o.UpdTime = DateTime.Now;
+			o.Status = "changed"; o.UpdTime = Now;
 			OrdersVersion++;
-			Execute(o, DateTime.Now, null);
+			Execute(o, Now, null);
 			return "ok:" + o.Id;
 		}
 
@@ -108,7 +108,7 @@ namespace Stubs.CoreServer
 			Order o = Orders.FirstOrDefault(x => x.Id == id && x.Account == account);
 			if (o == null) return "err:הוראה לא קיימת";
 			if (!o.Open) return "err:ההוראה אינה פעילה";
-			o.Status = "cancelled"; o.UpdTime = DateTime.Now;
+			o.Status = "cancelled"; o.UpdTime = Now;
 			OrdersVersion++;
 			return "ok:" + o.Id;
 		}
