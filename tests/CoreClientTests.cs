@@ -77,6 +77,21 @@ namespace Ace.Tests
 		}
 
 		[Fact]
+		public void ChangedFieldsAreQueriedAgain()
+		{
+			RecordingUser user = RecordingUser.Open("select market_value from ta25");
+			ClusterUpdates u;
+			Assert.True(user.Updates.TryTake(out u, 10000));
+			// as the fields graph changes an axis: the columns rebuilt through AddFields, nothing else asked
+			user.Cluster.Columns.Clear();
+			user.Cluster.AddFields(new FieldInfoList { CoreClient.Instance.GetFieldInfo("Volume") });
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (DateTime.Now < end && user.Updates.TryTake(out u, 1000) && u.Cells.All(c => c.Field == null || c.Field.Symbol != "Volume")) { }
+			Assert.Contains(u.Cells, c => c.RowIndex > 0 && c.Field != null && c.Field.Symbol == "Volume" && c.Value != "");
+			CoreClient.Instance.UnRegisterCluster(user.Cluster);
+		}
+
+		[Fact]
 		public void HistoryRequestReturnsTheBarsOfItsRange()
 		{
 			DateTime from = DateTime.Today.AddMonths(-3), to = DateTime.Today.AddMonths(-1);

@@ -85,17 +85,32 @@ namespace Aoc.CoreClient
 			else if (o is Item) Elements.Add(new ClusterElement(ClusterElementKind.Item, ((Item)o).FullSymbol));
 			else if (o is ClusterElement) Elements.Add((ClusterElement)o);
 			else if (o != null) Elements.Add(new ClusterElement(ClusterElementKind.Item, o.ToString()));
+			SpecChanged();
 		}
 
 		public void AddRange(System.Collections.IEnumerable items) { foreach (object o in items) Add(o); }
 
-		public void Clear() { Elements.Clear(); }
+		public void Clear() { Elements.Clear(); SpecChanged(); }
 
+		/// <summary>Removes a row source; a member of a list source is removed by putting the list's other members in
+		/// the list's place (in the order the rows show them).</summary>
 		public void Remove(object item)
 		{
 			string s = item is Item ? ((Item)item).FullSymbol : Convert.ToString(item);
 			int i = Elements.FindIndex(e => e.Symbol == s);
 			if (i >= 0) Elements.RemoveAt(i);
+			else
+			{
+				var lists = Aoc.CoreClient.CoreClient.Instance.CatalogueItems.Where(x => x.FullSymbol == s && x.Lists != null).SelectMany(x => x.Lists).ToList();
+				i = Elements.FindIndex(e => e.Kind == ClusterElementKind.Item && lists.Contains(e.Symbol));
+				if (i < 0) return;
+				string list = Elements[i].Symbol;
+				List<string> members = Aoc.CoreClient.CoreClient.Instance.CatalogueItems.Where(x => x.Lists != null && x.Lists.Contains(list)).Select(x => x.FullSymbol).ToList();
+				List<string> shown = GetItems().Select(x => x.FullSymbol).Where(members.Contains).ToList();
+				Elements.RemoveAt(i);
+				Elements.InsertRange(i, shown.Concat(members.Except(shown)).Where(m => m != s).Select(m => new ClusterElement(ClusterElementKind.Item, m)));
+			}
+			SpecChanged();
 		}
 
 		/// <summary>Removes a header, and with children the items up to the next header of the same or a higher level.</summary>
@@ -126,9 +141,17 @@ namespace Aoc.CoreClient
 			}
 		}
 
-		public void AddField(FieldInfo field) { Columns.Add(field); }
-		public void AddFields(FieldInfoList fields) { Columns.AddRange(fields); }
-		public void SetColumns(FieldInfoList fields) { Columns = fields ?? new FieldInfoList(); }
+		public void AddField(FieldInfo field) { Columns.Add(field); SpecChanged(); }
+		public void AddFields(FieldInfoList fields) { Columns.AddRange(fields); SpecChanged(); }
+		public void SetColumns(FieldInfoList fields) { Columns = fields ?? new FieldInfoList(); SpecChanged(); }
+
+		/// <summary>The fields or items changed: once the caller is done (on the cluster's thread), a live cluster
+		/// sends its query again if it now differs from the one sent.</summary>
+		void SpecChanged()
+		{
+			Action resend = () => { if (IsLive && ServerQuery() != m_SentQuery) { Close(); Open(); } };
+			if (m_Sync != null) m_Sync.Post(_ => resend(), null); else resend();
+		}
 
 		public void GetTop(out Cluster.TopOperator op, out int count, out string field) { op = m_TopOp; count = m_TopCount; field = m_TopField; }
 		public void SetTop(Cluster.TopOperator op, int count, string field) { m_TopOp = op; m_TopCount = count; m_TopField = field; }
