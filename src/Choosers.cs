@@ -28,13 +28,20 @@ namespace Solvelin.Ace.UI
 				m_List.Columns.Add(c, 160);
 			m_All = rows.Select(r => new ListViewItem(r.Value) { Tag = r.Key }).ToList();
 			m_List.Items.AddRange(m_All.ToArray());
+			// the rows picked stay picked (and listed) whatever the filter
+			var picked = new HashSet<ListViewItem>();
+			bool filling = false;
+			m_List.ItemSelectionChanged += (s, e) => { if (filling) return; if (e.IsSelected) picked.Add(e.Item); else picked.Remove(e.Item); };
 			m_Filter.TextChanged += delegate
 			{
+				filling = true;
 				m_List.BeginUpdate();
 				m_List.Items.Clear();
-				m_List.Items.AddRange(m_All.Where(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>()
+				m_List.Items.AddRange(m_All.Where(i => picked.Contains(i) || i.SubItems.Cast<ListViewItem.ListViewSubItem>()
 					.Any(s => s.Text.IndexOf(m_Filter.Text, StringComparison.OrdinalIgnoreCase) >= 0)).ToArray());
+				foreach (ListViewItem i in picked) i.Selected = true;
 				m_List.EndUpdate();
+				filling = false;
 			};
 			m_List.DoubleClick += delegate { if (Modal) DialogResult = DialogResult.OK; };
 			m_List.ItemDrag += delegate
@@ -43,12 +50,15 @@ namespace Solvelin.Ace.UI
 				if (data != null) m_List.DoDragDrop(data, DragDropEffects.Copy);
 			};
 			AcceptButton = m_Ok;
+			CancelButton = m_Cancel;
 			Controls.Add(m_List);
 			Controls.Add(m_Filter);
 			Controls.Add(m_Ok);
+			Controls.Add(m_Cancel);
 		}
 
 		private readonly Button m_Ok = new Button { Text = "אישור", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+		private readonly Button m_Cancel = new Button { Text = "ביטול", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
 
 		/// <summary>What a drag of the chosen rows carries (null: they can't be dragged).</summary>
 		protected virtual DataObject DragData(IEnumerable<object> keys) { return null; }
@@ -59,7 +69,7 @@ namespace Solvelin.Ace.UI
 			TopLevel = false;
 			FormBorderStyle = FormBorderStyle.None;
 			Dock = DockStyle.Fill;
-			m_Ok.Visible = false;
+			m_Ok.Visible = m_Cancel.Visible = false;
 			parent.Controls.Add(this);
 			Show();
 		}
