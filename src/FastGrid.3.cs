@@ -155,6 +155,14 @@ namespace Solvelin.Ace.UI
         {
             base.OnContextChanged(newContext);
             this.SetToolStripItems();
+
+            // An account given to an empty grid shows its holdings (Portfolio) with the default fields.
+            if (IsLoading)
+                return;
+            bool containerEmpty = this.IsItemClusterEmpty();
+            base.FixClusterFromContextType(m_ContextClusterType);
+            if (containerEmpty && !this.IsItemClusterEmpty() && this.ContainsOnlyDefaultTabsAndFields())
+                this.AddTabs(this.GetDefaultFields());
         }
 
 		protected override bool OnConnectToCore()

@@ -310,8 +310,8 @@ namespace Solvelin.Ace.UI
         bool ContainsOnlyDefaultTabsAndFields()
         {
             // Compares only counts, so any single tab with as many columns as the defaults counts
-            // as default.
-            return TabCount == 1 && TabColumns.Count == m_DefaultColumns.Count;
+            // as default; a grid with no tab yet holds just the default columns.
+            return TabCount <= 1 && TabColumns.Count == m_DefaultColumns.Count;
         }
 
         bool IsItemClusterEmpty()

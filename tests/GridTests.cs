@@ -15,7 +15,7 @@ namespace Ace.Tests
 	[Collection("core")]
 	public class GridTests
 	{
-		/// <summary>A grid as the shell hands it: connected, active, a list from the ItemChooser and fields from the FieldChooser.</summary>
+		/// <summary>A grid as the shell hands it: connected, active, fields from the FieldChooser and a list from the ItemChooser.</summary>
 		static FastGrid OpenGrid(params string[] fields)
 		{
 			var g = new FastGrid();
@@ -24,8 +24,8 @@ namespace Ace.Tests
 			g.ActiveStatus = true;
 			g.Grouping = Solvelin.Ace.UI.GridGrouping.None;
 			g.GrandTotal = g.ShowTotals = false;
+			foreach (string f in fields) g.ChooserResult(null, CoreClient.Instance.GetField(f));   // chosen before the list: no default fields
 			g.ChooserResult(null, CoreClient.Instance.GetItem("ta25"));
-			foreach (string f in fields) g.ChooserResult(null, CoreClient.Instance.GetField(f));
 			return g;
 		}
 
@@ -68,6 +68,16 @@ namespace Ace.Tests
 			var changes = g.Cluster.GetItems().Select(i => Value(g, i, "Change")).ToList();
 			Assert.Equal(5, changes.Count);
 			Assert.Equal(changes.OrderByDescending(c => c), changes);
+		}
+
+		[Fact]
+		public void AListGivenToAnEmptyGridBringsTheDefaultFieldsWithPrices()
+		{
+			FastGrid g = OpenGrid();
+			WaitFor(() => g.DataGrid.RowCount > 0 && g.DataGrid.ColumnCount > 2, 8);
+			Assert.Equal("מסחר", g.TabsData.SelectedTabData.Caption);
+			Assert.Equal(new[] { "updatetime", "name", "Last", "PercentChange" }, g.TabColumns.Take(4).Select(c => c.Symbol));
+			Assert.True(Value(g, g.GetItemByRow(0), "Last") > 0);
 		}
 
 		static GridFilterControl FilterStrip(FastGrid g)
