@@ -1118,6 +1118,18 @@ namespace Solvelin.Ace.UI
             }
         }
 
+        /// <summary>
+        /// A field chosen in the field chooser becomes a column of both grids, each with its own copy.
+        /// </summary>
+        protected override void SetFieldChooserData(Field previousField, Field newField)
+        {
+            if (newField == null)
+                return;
+
+            callGrid.ChooserResult(previousField, new Field(newField.FullSymbol));
+            putGrid.ChooserResult(previousField, new Field(newField.FullSymbol));
+        }
+
         public override bool CanAcceptDragDrop(IDataObject data)
         {
             // A dragged Item is refused here; other data falls through to the base check.
@@ -1196,6 +1208,8 @@ namespace Solvelin.Ace.UI
             strikeGrid.RowTemplate.Height = putGrid.DataGrid.RowTemplate.Height;
             strikeGrid.RowTemplate.DefaultCellStyle.BackColor = drawStyle.BackColor;
             strikeGrid.RowTemplate.DefaultCellStyle.ForeColor = drawStyle.ForeColor;
+            // The strikes' own font (skin style "Strike"), small enough for the text to be drawn in the grids' row height.
+            strikeGrid.RowTemplate.DefaultCellStyle.Font = GetDrawStyle("Strike").Font;
             strikeGrid.RowTemplate.DefaultCellStyle.SelectionBackColor = selStyle.BackColor;
             strikeGrid.RowTemplate.DefaultCellStyle.SelectionForeColor = selStyle.ForeColor;
             strikeGrid.RowTemplate.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;

@@ -146,6 +146,28 @@ namespace Ace.Tests
 		}
 
 		[Fact]
+		public void AFieldChosenForTheChainBecomesAColumnOfTheCallsAndOfThePuts()
+		{
+			OptMaofGrid m = OpenChain("הכל");
+			FastGrid callGrid = Part<FastGrid>(m, "callGrid"), putGrid = Part<FastGrid>(m, "putGrid");
+			WaitFor(() => callGrid.DataGrid.RowCount > 0 && putGrid.DataGrid.RowCount > 0, 8);
+			int columns = callGrid.DataGrid.ColumnCount;
+			m.ChooserResult(null, CoreClient.Instance.GetField("Delta"));
+			Assert.Equal("Delta", callGrid.TabColumns.Last().Symbol);
+			Assert.Equal("Delta", putGrid.TabColumns.Last().Symbol);
+			Assert.Contains("Delta", m.CallColumns);   // saved with the layout
+			Func<FastGrid, int, string> delta = (g, r) => g.Cluster.GetLastUpdatedValue(g.GetItemByRow(r), new Field("Delta"));
+			WaitFor(() => callGrid.DataGrid.ColumnCount == columns + 1 && putGrid.DataGrid.ColumnCount == columns + 1 && !string.IsNullOrEmpty(delta(callGrid, 0)) && !string.IsNullOrEmpty(delta(putGrid, 0)), 8);
+			Assert.Equal(columns + 1, putGrid.DataGrid.ColumnCount);
+			// a call's delta lies between 0 and 1, its put's between -1 and 0
+			for (int r = 0; r < callGrid.DataGrid.RowCount; r++)
+			{
+				Assert.InRange(Value(callGrid, callGrid.GetItemByRow(r), "Delta"), 0, 1);
+				Assert.InRange(Value(putGrid, putGrid.GetItemByRow(r), "Delta"), -1, 0);
+			}
+		}
+
+		[Fact]
 		public void ExpiryGroupsGiveTheirExpirationDatesInTheChainQuery()
 		{
 			string asset = CoreClient.Instance.GetItemName("1025");
