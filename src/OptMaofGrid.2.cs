@@ -428,6 +428,21 @@ namespace Solvelin.Ace.UI
             return CoreClient.Instance.GetBaseAssetChain(s);
         }
 
+        /// <summary>
+        /// Given an asset, the chain shows the asset's option branch (as the branch drop-down names
+        /// it); an item with no options of its own changes nothing.
+        /// </summary>
+        protected override bool SetActiveItem(Item item)
+        {
+            string chain = (object)item == null || Locked ? "" : GetChain(item.Symbol);
+            string branch = CoreClient.GetAvailableBaseAssetsNames().FirstOrDefault(b => chain != "" && GetChain(b) == chain);
+            if (branch == null)
+                return false;
+
+            OptionBranch = branch;
+            return true;
+        }
+
         void SetStrikesGrid(ClientCluster cluster)
         {            
             DataTable t = new DataTable("Strike");            
