@@ -814,9 +814,10 @@ namespace Solvelin.Ace.UI
                     fst.Alignment = StringAlignment.Far;
                 }
 
-                // Only the name is drawn right-to-left. The flags are restored afterwards, before
-                // the location is worked out.
-                fst.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
+                // Only the name is drawn right-to-left, and without the line limit: a name measured
+                // a pixel taller than the box (a quote mark) is still drawn. The flags are restored
+                // afterwards, before the location is worked out.
+                fst.FormatFlags = (fst.FormatFlags | StringFormatFlags.DirectionRightToLeft) & ~StringFormatFlags.LineLimit;
                 p = new PointF(p.X, p.Y);
                 AceSkinManager.DrawTextWithStyle(g, ti.Name, r, this.TitleDrawStyle, fst);
 
