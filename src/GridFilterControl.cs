@@ -45,6 +45,9 @@ namespace Solvelin.Ace.UI
         {
             // This call is required by the Windows.Forms Designer.
             this.InitializeComponent();
+            // Mono lays the text box out 0 px wide unless its width is also its minimum (the
+            // strip's width leaves room for it beside Mono's wider drop-down button).
+            m_ValueEdit.TextBox.MinimumSize = new System.Drawing.Size(m_ValueEdit.Width, 0);
 
             //renderer
             this.Renderer = new MziToolStripRenderer();
@@ -462,7 +465,7 @@ namespace Solvelin.Ace.UI
             this.m_ValueEdit});
             this.Location = new System.Drawing.Point(0, 0);
             this.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
-            this.Size = new System.Drawing.Size(112, 25);
+            this.Size = new System.Drawing.Size(120, 25);
             this.Name = "GridFilterControl";
             this.ResumeLayout(false);
             this.PerformLayout();
