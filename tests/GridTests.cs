@@ -80,6 +80,35 @@ namespace Ace.Tests
 			Assert.True(Value(g, g.GetItemByRow(0), "Last") > 0);
 		}
 
+		[Fact]
+		public void BranchesShowTheKindAndSectorHeadersAndTheTotalsAsTheGridAsks()
+		{
+			FastGrid g = OpenGrid("Volume");
+			g.Grouping = Solvelin.Ace.UI.GridGrouping.All;
+			g.ShowTotals = g.GrandTotal = true;
+			Assert.True(WaitFor(() => g.Cluster.GetItems().OfType<ItemHeader>().Any(), 8), "no branch headers");
+			var rows = g.Cluster.GetItems();
+			var kind = (ItemHeader)rows[0];
+			Assert.Equal(1, kind.Level);
+			Assert.Equal("מניות", kind.Caption);
+			// each share right under the header of its sector
+			for (int i = 1; i < rows.Count; i++)
+				if (rows[i] is ClientItem)
+				{
+					var h = rows[i - 1] as ItemHeader;
+					Assert.NotNull(h);
+					Assert.Equal(2, h.Level);
+					Assert.Equal(CoreClient.Instance.GetData(rows[i], "sector").ToString(), h.Caption);
+				}
+			// the last row: the grand total, the list's whole volume
+			Assert.IsType<ItemFooter>(rows.Last());
+			Func<System.Collections.Generic.List<Item>> items = () => g.Cluster.GetItems().ToList();
+			Assert.True(WaitFor(() => Math.Abs(items().OfType<ClientItem>().Sum(i => Value(g, i, "Volume")) - Value(g, items().Last(), "Volume")) < 0.5, 8), "the total is not the sum");
+			g.Grouping = Solvelin.Ace.UI.GridGrouping.None;
+			g.GrandTotal = false;
+			Assert.True(WaitFor(() => g.Cluster.GetItems().Count > 0 && g.Cluster.GetItems().All(i => i is ClientItem), 8), "headers or totals left");
+		}
+
 		static GridFilterControl FilterStrip(FastGrid g)
 		{
 			Type t = typeof(FastGrid).Assembly.GetType("Solvelin.Ace.UI.GridFilterToolStrip");

@@ -4,6 +4,12 @@
 // of the raw value ("up", "down", "same"); a "raw" open (one-off fetches) sends the raw invariant values.
 //   select f1[:width|:#][{fmt:F}], f2 ... [from] <symbol | list | chain | s1 + s2 ... | {order:all,account:N}# | {trade:all,account:N}# | {holding:all,account:N}#>
 //          [where <expr>] [sortby f [asc|desc], ...] [top|bottom n f] [headers none|nototal|onelevel|footer, ...] [context '<ctx>']
+// A live cluster of several securities (a list, a chain, an account's rows, or s1 + s2 ...) with a headers clause comes in
+// branches as the clause asks: header rows "$h.level.0.branch.<caption as UTF-8 hex>" of the kind of security (level 1)
+// and of its sector (level 2), a total row "$f..." after each branch with "footer", and the grand total "$f.0." last;
+// "onelevel" gives the sectors alone, "none" no branches, "nototal" no grand total. Header and total rows hold the
+// branch's count in "name" and its sums in the whole-number (N0) columns. A query with no headers clause, of one
+// security, or a one-off ("raw") fetch gives the securities' rows alone.
 // Clauses after the source may come in any order. expr: comparisons (= != <> < > <= >=), f like "<regex>",
 // f in (a, b) (two numbers: a range, else a set), and / or / not, parentheses.
 using System;
@@ -17,7 +23,7 @@ namespace Stubs.CoreServer
 {
 	class CqlError : Exception { public CqlError(string m) : base(m) { } }
 
-	class Row { public string Key, Symbol, Name; public Sec Sec; public Ctx Ctx; }
+	class Row { public string Key, Symbol, Name; public Sec Sec; public Ctx Ctx; public List<Row> Of; }
 
 	abstract class Ex { public abstract object Eval(Func<FieldDef, object> get); }
 
@@ -74,7 +80,7 @@ namespace Stubs.CoreServer
 		public Ex Where;
 		public List<KeyValuePair<FieldDef, bool>> Sort = new List<KeyValuePair<FieldDef, bool>>();
 		public int Top = -1;
-		public bool Bottom, NoHeaders, NoTotal, From;
+		public bool Bottom, NoHeaders, NoTotal, OneLevel, Footer, From, Headers;
 		public FieldDef TopField;
 	}
 
@@ -203,12 +209,14 @@ namespace Stubs.CoreServer
 				else if (w == "headers" || w == "none" || w == "nototal")
 				{
 					if (w == "headers") p.m_P++;
-					// onelevel (one level of header rows) and footer (the totals row) are what the stand-in does anyway
+					q.Headers = true;
 					while (p.IsWord("none") || p.IsWord("nototal") || p.IsWord("onelevel") || p.IsWord("footer") || p.IsP(","))
 					{
 						string f = p.Next().ToLowerInvariant();
 						if (f == "none") q.NoHeaders = true;
 						if (f == "nototal") q.NoTotal = true;
+						if (f == "onelevel") q.OneLevel = true;
+						if (f == "footer") q.Footer = true;
 					}
 				}
 				else if (w == "context") { p.m_P++; q.Context = p.Next(); }
@@ -381,6 +389,59 @@ namespace Stubs.CoreServer
 			}
 			return rows;
 		}
+
+		static readonly Dictionary<string, string> KindNames = new Dictionary<string, string>
+		{
+			{ "share", "מניות" }, { "bond", "אג\"ח" }, { "option", "אופציות" }, { "future", "חוזים" }, { "fund", "קרנות נאמנות" },
+			{ "currency", "מט\"ח" }, { "foreign", "ניירות זרים" }, { "warrant", "כתבי אופציה" }, { "index", "מדדים" },
+		};
+
+		/// <summary>The rows in their branches with header and total rows, as the query's headers options ask (see the top).</summary>
+		public static List<Row> Branches(Market m, Query q, List<Row> rows)
+		{
+			bool several = q.Special != null || q.Source.Count > 1 || q.Source.Count == 1 && m.Get(q.Source[0]) == null;
+			if (!several || !q.Headers) return rows;
+			FieldDef sectorField = m.Field("sector");
+			Func<Row, string> kind = r => r.Sec == null ? "" : KindNames.TryGetValue(r.Sec.Kind, out string k) ? k : r.Sec.Kind;
+			Func<Row, string> sector = r => sectorField == null ? "" : Market.Format(Val(m, r, sectorField));
+			List<Row> res = new List<Row>();
+			Action<string, int, List<Row>, Action> branch = (caption, level, members, inner) =>
+			{
+				if (caption == "") { inner(); return; }
+				string hex = BitConverter.ToString(System.Text.Encoding.UTF8.GetBytes(caption)).Replace("-", "");
+				res.Add(new Row { Key = "h" + level + hex, Symbol = "$h." + level + ".0.branch." + hex, Name = caption, Of = members });
+				inner();
+				if (q.Footer) res.Add(new Row { Key = "f" + level + hex, Symbol = "$f." + level + "." + hex, Name = caption, Of = members });
+			};
+			if (q.NoHeaders)
+				res.AddRange(rows);
+			else if (q.OneLevel)
+				foreach (IGrouping<string, Row> g in rows.GroupBy(r => sector(r) != "" ? sector(r) : kind(r)))
+					branch(g.Key, 1, g.ToList(), () => res.AddRange(g));
+			else
+				foreach (IGrouping<string, Row> k in rows.GroupBy(kind))
+					branch(k.Key, 1, k.ToList(), () =>
+					{
+						foreach (IGrouping<string, Row> g in k.GroupBy(sector))
+							branch(g.Key, 2, g.ToList(), () => res.AddRange(g));
+					});
+			if (!q.NoTotal) res.Add(new Row { Key = "t", Symbol = "$f.0.", Name = "סה\"כ", Of = rows });
+			return res;
+		}
+
+		/// <summary>A header or total row's value of a column: the count of its securities in "name", the sum of a whole-number
+		/// (N0) column, else empty.</summary>
+		public static string Aggregate(Market m, Row r, FieldDef f)
+		{
+			List<Row> secs = r.Of.Where(x => x.Sec != null).ToList();
+			if (string.Equals(f.Symbol, "name", StringComparison.OrdinalIgnoreCase)) return secs.Count.ToString(CultureInfo.InvariantCulture);
+			if (f.Format != "N0") return "";
+			double sum = 0, d;
+			bool any = false;
+			foreach (Row x in secs)
+				if (Num(Val(m, x, f), out d) && !double.IsInfinity(d)) { sum += d; any = true; }
+			return any ? Market.Format(sum) : "";
+		}
 	}
 
 	/// <summary>An open cluster: evaluated on open and after every market step; pushes what changed.</summary>
@@ -406,6 +467,7 @@ namespace Stubs.CoreServer
 		JArray Eval(Market m)
 		{
 			List<Row> rows = Cql.Rows(m, Q, Ctx);
+			if (!Raw) rows = Cql.Branches(m, Q, rows);
 			m_Keys = rows.Select(r => r.Key).ToList();
 			m_Vals = rows.Select(r => Q.Cols.Select(f => Cell(m, r, f)).ToArray()).ToList();
 			m_Shown = m_Vals.Select(v => v.Select((x, c) => Raw ? x : Show(x, Q.Cols[c], Q.Formats[c])).ToArray()).ToList();
@@ -437,6 +499,7 @@ namespace Stubs.CoreServer
 
 		static string Cell(Market m, Row r, FieldDef f)
 		{
+			if (r.Of != null) return Cql.Aggregate(m, r, f);
 			if (r.Sec == null) return "";
 			try { return m.ValueString(r.Sec, f, r.Ctx); }
 			catch (FieldError e) { return e.Message; }
