@@ -156,13 +156,9 @@ namespace Solvelin.Ace.UI
             base.OnContextChanged(newContext);
             this.SetToolStripItems();
 
-            // An account given to an empty grid shows its holdings (Portfolio) with the default fields.
-            if (IsLoading)
-                return;
-            bool containerEmpty = this.IsItemClusterEmpty();
-            base.FixClusterFromContextType(m_ContextClusterType);
-            if (containerEmpty && !this.IsItemClusterEmpty() && this.ContainsOnlyDefaultTabsAndFields())
-                this.AddTabs(this.GetDefaultFields());
+            // An account given to an empty grid shows its holdings (Portfolio).
+            if (!IsLoading && this.IsItemClusterEmpty())
+                this.OnClusterChanged();
         }
 
 		protected override bool OnConnectToCore()
@@ -762,6 +758,11 @@ namespace Solvelin.Ace.UI
             base.OnClusterChanged();
 
             base.FixClusterFromContextType(m_ContextClusterType);
+
+            // A grid with no tab yet takes the default fields with its first securities, however they
+            // come (the choosers, a drop, a link, an account's holdings).
+            if (TabCount == 0 && !IsLoading && !this.IsItemClusterEmpty() && this.ContainsOnlyDefaultTabsAndFields())
+                this.AddTabs(this.GetDefaultFields());
         }
 
         public override void OnClusterUpdate(ClusterUpdates updates)

@@ -297,6 +297,8 @@ namespace Solvelin.Ace.UI
             AllowSort = false;
             Grouping = Aoc.Core.GridGrouping.None;
             ShowTotals = GrandTotal = false;
+            // The chain's grids show the options they are given, never the account's holdings.
+            ContextClusterType = Solvelin.Web.ContextClusterType.None;
 
             DataGrid.Dock = DockStyle.Top;
             m_HScrollBar = new HScrollBar();
