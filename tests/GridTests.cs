@@ -15,7 +15,7 @@ namespace Ace.Tests
 	[Collection("core")]
 	public class GridTests
 	{
-		/// <summary>A grid as the shell hands it: connected, active, a list from the ItemChooser and fields from the FieldChooser.</summary>
+		/// <summary>A grid as the shell hands it: connected, active, fields from the FieldChooser and a list from the ItemChooser.</summary>
 		static FastGrid OpenGrid(params string[] fields)
 		{
 			var g = new FastGrid();
@@ -24,8 +24,8 @@ namespace Ace.Tests
 			g.ActiveStatus = true;
 			g.Grouping = Solvelin.Ace.UI.GridGrouping.None;
 			g.GrandTotal = g.ShowTotals = false;
+			foreach (string f in fields) g.ChooserResult(null, CoreClient.Instance.GetField(f));   // chosen before the list: no default fields
 			g.ChooserResult(null, CoreClient.Instance.GetItem("ta25"));
-			foreach (string f in fields) g.ChooserResult(null, CoreClient.Instance.GetField(f));
 			return g;
 		}
 
@@ -68,6 +68,45 @@ namespace Ace.Tests
 			var changes = g.Cluster.GetItems().Select(i => Value(g, i, "Change")).ToList();
 			Assert.Equal(5, changes.Count);
 			Assert.Equal(changes.OrderByDescending(c => c), changes);
+		}
+
+		[Fact]
+		public void AListGivenToAnEmptyGridBringsTheDefaultFieldsWithPrices()
+		{
+			FastGrid g = OpenGrid();
+			WaitFor(() => g.DataGrid.RowCount > 0 && g.DataGrid.ColumnCount > 2, 8);
+			Assert.Equal("מסחר", g.TabsData.SelectedTabData.Caption);
+			Assert.Equal(new[] { "updatetime", "name", "Last", "PercentChange" }, g.TabColumns.Take(4).Select(c => c.Symbol));
+			Assert.True(Value(g, g.GetItemByRow(0), "Last") > 0);
+		}
+
+		[Fact]
+		public void BranchesShowTheKindAndSectorHeadersAndTheTotalsAsTheGridAsks()
+		{
+			FastGrid g = OpenGrid("Volume");
+			g.Grouping = Solvelin.Ace.UI.GridGrouping.All;
+			g.ShowTotals = g.GrandTotal = true;
+			Assert.True(WaitFor(() => g.Cluster.GetItems().OfType<ItemHeader>().Any(), 8), "no branch headers");
+			var rows = g.Cluster.GetItems();
+			var kind = (ItemHeader)rows[0];
+			Assert.Equal(1, kind.Level);
+			Assert.Equal("מניות", kind.Caption);
+			// each share right under the header of its sector
+			for (int i = 1; i < rows.Count; i++)
+				if (rows[i] is ClientItem)
+				{
+					var h = rows[i - 1] as ItemHeader;
+					Assert.NotNull(h);
+					Assert.Equal(2, h.Level);
+					Assert.Equal(CoreClient.Instance.GetData(rows[i], "sector").ToString(), h.Caption);
+				}
+			// the last row: the grand total, the list's whole volume
+			Assert.IsType<ItemFooter>(rows.Last());
+			Func<System.Collections.Generic.List<Item>> items = () => g.Cluster.GetItems().ToList();
+			Assert.True(WaitFor(() => Math.Abs(items().OfType<ClientItem>().Sum(i => Value(g, i, "Volume")) - Value(g, items().Last(), "Volume")) < 0.5, 8), "the total is not the sum");
+			g.Grouping = Solvelin.Ace.UI.GridGrouping.None;
+			g.GrandTotal = false;
+			Assert.True(WaitFor(() => g.Cluster.GetItems().Count > 0 && g.Cluster.GetItems().All(i => i is ClientItem), 8), "headers or totals left");
 		}
 
 		static GridFilterControl FilterStrip(FastGrid g)
@@ -133,6 +172,28 @@ namespace Ace.Tests
 				Assert.StartsWith("P ", put);
 			}
 			Assert.Equal(calls.Count, Part<DataGridView>(m, "strikeGrid").RowCount);
+		}
+
+		[Fact]
+		public void AFieldChosenForTheChainBecomesAColumnOfTheCallsAndOfThePuts()
+		{
+			OptMaofGrid m = OpenChain("הכל");
+			FastGrid callGrid = Part<FastGrid>(m, "callGrid"), putGrid = Part<FastGrid>(m, "putGrid");
+			WaitFor(() => callGrid.DataGrid.RowCount > 0 && putGrid.DataGrid.RowCount > 0, 8);
+			int columns = callGrid.DataGrid.ColumnCount;
+			m.ChooserResult(null, CoreClient.Instance.GetField("Delta"));
+			Assert.Equal("Delta", callGrid.TabColumns.Last().Symbol);
+			Assert.Equal("Delta", putGrid.TabColumns.Last().Symbol);
+			Assert.Contains("Delta", m.CallColumns);   // saved with the layout
+			Func<FastGrid, int, string> delta = (g, r) => g.Cluster.GetLastUpdatedValue(g.GetItemByRow(r), new Field("Delta"));
+			WaitFor(() => callGrid.DataGrid.ColumnCount == columns + 1 && putGrid.DataGrid.ColumnCount == columns + 1 && !string.IsNullOrEmpty(delta(callGrid, 0)) && !string.IsNullOrEmpty(delta(putGrid, 0)), 8);
+			Assert.Equal(columns + 1, putGrid.DataGrid.ColumnCount);
+			// a call's delta lies between 0 and 1, its put's between -1 and 0
+			for (int r = 0; r < callGrid.DataGrid.RowCount; r++)
+			{
+				Assert.InRange(Value(callGrid, callGrid.GetItemByRow(r), "Delta"), 0, 1);
+				Assert.InRange(Value(putGrid, putGrid.GetItemByRow(r), "Delta"), -1, 0);
+			}
 		}
 
 		[Fact]
