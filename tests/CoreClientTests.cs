@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Aoc.Core;
 using Aoc.CoreClient;
 using Xunit;
@@ -79,15 +80,14 @@ namespace Ace.Tests
 		[Fact]
 		public void ChangedFieldsAreQueriedAgain()
 		{
+			// on the UI thread, as a control's cluster
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 			RecordingUser user = RecordingUser.Open("select market_value from ta25");
-			ClusterUpdates u;
-			Assert.True(user.Updates.TryTake(out u, 10000));
+			Assert.True(Ui.WaitFor(() => user.Updates.Count > 0));
 			// as the fields graph changes an axis: the columns rebuilt through AddFields, nothing else asked
 			user.Cluster.Columns.Clear();
 			user.Cluster.AddFields(new FieldInfoList { CoreClient.Instance.GetFieldInfo("Volume") });
-			DateTime end = DateTime.Now.AddSeconds(10);
-			while (DateTime.Now < end && user.Updates.TryTake(out u, 1000) && u.Cells.All(c => c.Field == null || c.Field.Symbol != "Volume")) { }
-			Assert.Contains(u.Cells, c => c.RowIndex > 0 && c.Field != null && c.Field.Symbol == "Volume" && c.Value != "");
+			Assert.True(Ui.WaitFor(() => user.Updates.Any(u => u.Cells.Any(c => c.RowIndex > 0 && c.Field != null && c.Field.Symbol == "Volume" && c.Value != ""))));
 			CoreClient.Instance.UnRegisterCluster(user.Cluster);
 		}
 
