@@ -247,7 +247,9 @@ namespace Easychart.Finance
 			return double.NaN;
 		}
 
-		/// <summary>How main-area lines are shown: percent change from a base in percent view, or scaled to meet the
+		/// <summary>How main-area lines are shown: change from a base in percent view (a fraction: 0.01 is 1%, as the
+		/// percent format "0.0#%" shows it), else a line with a base of its own (PercentView) moved as far from the main
+		/// series' base as it is from its own, or scaled to meet the
 		/// main close at the first visible bar (FirstDataOfView).</summary>
 		void ComputeTransforms()
 		{
@@ -268,7 +270,7 @@ namespace Easychart.Finance
 						var m = MainData;
 						double bas = double.IsNaN(RefValue) || RefValue == 0 ? mainFirst : RefValue;
 						if (m is null || double.IsNaN(bas) || bas == 0) continue;
-						mainTx = new[] { 100 / bas, -100 };
+						mainTx = new[] { 1 / bas, -1 };
 					}
 					m_Tx[fd] = mainTx;
 				}
@@ -276,7 +278,14 @@ namespace Easychart.Finance
 				{
 					double bas = isMain ? (double.IsNaN(RefValue) || RefValue == 0 ? mainFirst : RefValue)
 						: fd.Has("PercentView") && !double.IsNaN(fd.PercentView) && fd.PercentView != 0 ? fd.PercentView : FirstVisible(fd.Data);
-					if (!double.IsNaN(bas) && bas != 0) m_Tx[fd] = new[] { 100 / bas, -100 };
+					if (!double.IsNaN(bas) && bas != 0) m_Tx[fd] = new[] { 1 / bas, -1 };
+				}
+				else if (!isMain && !percent && fd.Has("PercentView"))
+				{
+					// its change from its base (ITEMCP's base rate) drawn as the same change of the main series from its base
+					double bas = !double.IsNaN(fd.PercentView) && fd.PercentView != 0 ? fd.PercentView : FirstVisible(fd.Data);
+					double mainBas = double.IsNaN(RefValue) || RefValue == 0 ? mainFirst : RefValue;
+					if (!double.IsNaN(bas) && bas != 0 && !double.IsNaN(mainBas)) m_Tx[fd] = new[] { mainBas / bas, 0 };
 				}
 				else if (!isMain && !percent && (fd.Has("FirstDataOfView") || (fd.Has("MainTransform") && m_Owner.MainAreaNormalTransformType == MainTransformType.FirstDataOfView)))
 				{
@@ -516,9 +525,13 @@ namespace Easychart.Finance
 				{
 					var ticks = Ticks(a).ToList();
 					double step = ticks.Count > 1 ? Math.Abs(ticks[1] - ticks[0]) : 1;
-					string fmt = a == MainArea && PercentMode ? (string.IsNullOrEmpty(m_Owner.AxisYPFormat) ? "0.##'%'" : m_Owner.AxisYPFormat)
-						: !string.IsNullOrEmpty(m_Owner.AxisYFormat) && a == MainArea ? m_Owner.AxisYFormat
-						: step >= 1 ? "#,##0" : "0." + new string('0', Math.Min(8, (int)Math.Ceiling(-Math.Log10(step))));
+					bool pct = a == MainArea && PercentMode;
+					int dec = Math.Max(0, Math.Min(8, (int)Math.Ceiling(-Math.Log10(pct ? step * 100 : step) - 1e-9)));
+					string stepFmt = "#,##0" + (dec > 0 ? "." + new string('0', dec) : "") + (pct ? "%" : "");
+					string fmt = pct ? (string.IsNullOrEmpty(m_Owner.AxisYPFormat) ? stepFmt : m_Owner.AxisYPFormat)
+						: !string.IsNullOrEmpty(m_Owner.AxisYFormat) && a == MainArea ? m_Owner.AxisYFormat : stepFmt;
+					// the item's format where it tells the ticks apart, else as many decimals as the tick step needs
+					if (ticks.Select(v => v.ToString(fmt)).Distinct().Count() < ticks.Count) fmt = stepFmt;
 					foreach (double v in ticks)
 					{
 						float y = a.ToY(v);
