@@ -24,6 +24,26 @@ namespace Solvelin.Ace.UI
 			set { LoadFromXmlElement(value); }
 		}
 
+		/// <summary>The chart's style dialog: its skin edited on a preview (ChartSkinEditor, under a name of its own so
+		/// that Cancel leaves the chart as it was); OK keeps the edited skin, Default goes back to the skin's styles.</summary>
+		internal void ShowSkinEditor()
+		{
+			using (var editor = new ChartSkinEditor(m_Chart, GetPrivSkinName() + "." + Guid.NewGuid().ToString("N")))
+			{
+				editor.ShowDialog(this);
+				if (editor.SkinName == DefaultSkinName)
+				{
+					m_SkinName = string.Empty;
+					UpdateChartSkin(GetDrawStyle());
+				}
+				else if (m_Chart.Skin == editor.SkinName)
+				{
+					m_FormulaSkin = Easychart.Finance.FormulaSkin.GetSkinByName(editor.SkinName);
+					SkinName = editor.SkinName;
+				}
+			}
+		}
+
 		private EventHandler m_LockedChanged;
 		private bool m_LastLocked;
 

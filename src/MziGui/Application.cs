@@ -87,7 +87,12 @@ namespace MziGui
 			f.Show();
 		}
 
-		public void ShowStyleDialog(object obj) { AceSkinManager.Instance.ShowStyleDialog(obj, null); }
+		/// <summary>A control's style dialog; a chart's is its skin editor.</summary>
+		public void ShowStyleDialog(object obj)
+		{
+			if (obj is Chart) ((Chart)obj).ShowSkinEditor();
+			else AceSkinManager.Instance.ShowStyleDialog(obj, null);
+		}
 
 		public void NewZone()
 		{
