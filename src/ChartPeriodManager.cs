@@ -402,6 +402,12 @@ namespace Solvelin.Ace.UI
             return BursaTradePeriod.StartTradeTime(m_Chart.Symbol);
         }
 
+        DateTime GetNextSessionStartTime()
+        {
+            DateTime start = GetStartDateTime();
+            return DateTime.Now >= start ? start.AddDays(1) : start;
+        }
+
         /// <summary>
         /// Gets intraday info times from chart.
         /// </summary>
@@ -728,13 +734,14 @@ namespace Solvelin.Ace.UI
                     }
                     break;
                 case ChartPeriodOption.Days3:
-                    // The start goes back the given number of trading days from today's session
-                    // start. Holidays are skipped, so 5 days can cover more than a calendar week.
-                    m_StartTime = AddTradeDays(GetStartDateTime(), -3);
+                    // The start goes back the given number of trading days from the next session to
+                    // open, so today's is one of them once it has opened. Holidays are skipped, so 5
+                    // days can cover more than a calendar week.
+                    m_StartTime = AddTradeDays(GetNextSessionStartTime(), -3);
                     m_EndTime = GetDisplayedIntradayEndTradeTime();
                     break;
                 case ChartPeriodOption.Days5:
-                    m_StartTime = AddTradeDays(GetStartDateTime(), -5);
+                    m_StartTime = AddTradeDays(GetNextSessionStartTime(), -5);
                     m_EndTime = GetDisplayedIntradayEndTradeTime();
                     break;
                 case ChartPeriodOption.Month:

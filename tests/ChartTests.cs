@@ -47,7 +47,8 @@ namespace Ace.Tests
 			chart.MenuClick("", "HistDataKindAutoCommand", null);
 			chart.MenuClick("", "DayIntervalCommand", null);
 			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
-			Assert.True(Pump(() => history.Done && plot.Chart.DataProvider != null && plot.Chart.DataProvider.Count > 100));
+			// (daily bars in place of the intraday ones the chart opened with)
+			Assert.True(Pump(() => history.Done && plot.Chart.DataProvider != null && plot.Chart.DataProvider.Count > 100 && DateTime.FromOADate(plot.Chart.DataProvider["DATE"][0]).TimeOfDay == TimeSpan.Zero));
 
 			// History in, plotted series out: the daily closes drawn are the core's closes.
 			var closes = history.List.OrderBy(p => p.Time).ToList();
@@ -77,11 +78,13 @@ namespace Ace.Tests
 			Assert.Same(chart.ObjectToolPanel, All(tools).OfType<ObjectToolPanel>().Single());
 			All(chart.ObjectToolPanel).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).First(b => b.Text == "Line").PerformClick();
 			int last = plot.Chart.DataProvider.Count - 1;
-			System.Drawing.PointF from = plot.Chart.GetPointAt(last - 3, plotted[last - 3]), to = plot.Chart.GetPointAt(last - 1, plotted[last - 1]);
+			System.Drawing.PointF from = plot.Chart.GetPointAt(last - 2, plotted[last - 2]), to = plot.Chart.GetPointAt(last - 1, plotted[last - 1]);
 			Mouse(plot, "OnMouseDown", (int)from.X, (int)from.Y);
 			Mouse(plot, "OnMouseMove", (int)to.X, (int)to.Y);
 			Mouse(plot, "OnMouseUp", (int)to.X, (int)to.Y);
 			Assert.Contains("LineObject", chart.ObjectsXmlElementsString);
+			// in a colour of its own, not the area's background (the skin's DrawPanel style)
+			Assert.NotEqual(plot.Chart.MainArea.Back.BackGround.Color.ToArgb(), chart.ObjectManager.Objects.OfType<LineObject>().Single().LinePen.Color.ToArgb());
 
 			// A second share compared, as the item chooser hands it to the chart.
 			AceRTControlBase.OpenChooser = (c, tool, preset) => c.ChooserResult(null, CoreClient.Instance.GetItem(Share2));
@@ -181,18 +184,27 @@ namespace Ace.Tests
 
 			pm.ChartPeriodOption = ChartPeriodOption.YearStart;
 			Assert.Equal(new DateTime(DateTime.Today.Year, 1, 1), pm.ViewStartTime);
-
-			// Five trading days back from today's open, Friday and Saturday not counted for a Tel Aviv share.
-			pm.ChartPeriodOption = ChartPeriodOption.Days5;
-			DateTime d = BursaTradePeriod.StartTradeTime(Share);
-			for (int n = 0; n < 5; )
-			{
-				d = d.AddDays(-1);
-				if (d.DayOfWeek != DayOfWeek.Friday && d.DayOfWeek != DayOfWeek.Saturday) n++;
-			}
-			Assert.Equal(d, pm.ViewStartTime);
-			Assert.True(pm.ViewEndTime > pm.ViewStartTime);
 			pm.Destroy();
+		}
+
+		/// <summary>"5 ימים" on a share's intraday chart shows the bars of five trading days (today's among them once
+		/// it has opened), served by the core for the days before today too.</summary>
+		[Fact]
+		public void FiveDayIntradayViewShowsFiveTradingDays()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			AceFile.Instance.AceAppData = Path.Combine(Path.GetTempPath(), "chart-tests-" + Guid.NewGuid().ToString("N"));
+			var shell = new ShellForm();
+			shell.Show();
+			var chart = (Chart)shell.OpenControl("Chart", Share);
+			chart.MenuClick("", "Minute5IntervalCommand", null);
+			chart.MenuClick("", "Days5PeriodCommandClick", null);
+			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
+			Func<int> days = () => plot.Chart.DataProvider["DATE"].Select(DateTime.FromOADate)
+				.Where(t => t >= plot.StartTime && t <= plot.EndTime).Select(t => t.Date).Distinct().Count();
+			Pump(() => days() >= 5);
+			Assert.Equal(5, days());
+			shell.Close();
 		}
 
 		[Fact]

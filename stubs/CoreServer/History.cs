@@ -1,6 +1,7 @@
 // Stand-in for the market-data core server: daily history (about three years of trading days, generated
 // deterministically per security so that it ends at yesterday's close in the data), the series derived from it for each
-// HistSqlDataKind the charts ask for, today's intraday bars (built from the ticks), dividends and known rates.
+// HistSqlDataKind the charts ask for, intraday bars (today's built from the ticks, past days' drawn through each day's
+// open, high, low and close), dividends and known rates.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -166,13 +167,39 @@ namespace Stubs.CoreServer
 			return i < 0 ? double.NaN : d.C[i];
 		}
 
+		/// <summary>A past day's minute bars through its session: a bridge of noise from the day's open to its close, its rises
+		/// scaled to reach the day's high and its falls its low; the day's volume spread over the minutes.</summary>
+		IEnumerable<Bar> DayMinutes(Sec s, Daily d, int i)
+		{
+			if (double.IsNaN(d.C[i])) yield break;
+			int n = (int)(CloseTime(s) - OpenTime(s)).TotalMinutes;
+			long dn = Day(d.D[i]);
+			double[] w = new double[n + 1];
+			for (int k = 1; k <= n; k++) w[k] = w[k - 1] + Gauss(s.Sym + "m", dn * 1000 + k);
+			double up = 1e-9, down = -1e-9;
+			for (int k = 0; k <= n; k++) { w[k] -= w[n] * k / n; up = Math.Max(up, w[k]); down = Math.Min(down, w[k]); }
+			double prev = d.O[i];
+			for (int k = 1; k <= n; k++)
+			{
+				double line = d.O[i] + (d.C[i] - d.O[i]) * k / n;
+				double p = RoundTick(s, w[k] >= 0 ? line + w[k] / up * (d.H[i] - line) : line + w[k] / down * (d.L[i] - line));
+				yield return new Bar { T = d.D[i].Add(OpenTime(s)).AddMinutes(k - 1), O = prev, H = Math.Max(prev, p), L = Math.Min(prev, p), C = p, V = Math.Round(d.V[i] / n * Math.Exp(0.5 * Gauss(s.Sym + "mv", dn * 1000 + k) - 0.125)) };
+				prev = p;
+			}
+		}
+
 		/// <summary>Bars of a history kind between two dates (inclusive). Derived kinds put their value in o/h/l/c.</summary>
 		public List<Bar> Hist(Sec s, string kind, DateTime from, DateTime to)
 		{
 			kind = kind.ToLowerInvariant();
-			if (kind == "intraday" || kind == "price")
-				return s.Minutes.Values.Where(b => b.T >= from && b.T.Date <= to.Date).Select(b => new Bar { T = b.T, O = b.O, H = b.H, L = b.L, C = b.C, V = b.V }).ToList();
 			Daily dl = GetDaily(s);
+			if (kind == "intraday" || kind == "price")
+			{
+				List<Bar> mins = new List<Bar>();
+				int first = Array.BinarySearch(dl.D, from.Date);
+				for (int i = first < 0 ? ~first : first; i < dl.D.Length && dl.D[i] <= to.Date; i++) mins.AddRange(DayMinutes(s, dl, i));
+				return mins.Concat(s.Minutes.Values.Where(b => b.T >= from && b.T.Date <= to.Date).Select(b => new Bar { T = b.T, O = b.O, H = b.H, L = b.L, C = b.C, V = b.V })).ToList();
+			}
 			List<Bar> bars = new List<Bar>();
 			for (int i = 0; i < dl.D.Length; i++) bars.Add(new Bar { T = dl.D[i], O = dl.O[i], H = dl.H[i], L = dl.L[i], C = dl.C[i], V = dl.V[i] });
 			if (IsTradingDay(s, Today) && !double.IsNaN(s.LastPx) && (!s.IsDerivative || s.Expiry >= Today))

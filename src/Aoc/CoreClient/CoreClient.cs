@@ -553,12 +553,12 @@ namespace Aoc.CoreClient
 				(double?)b["c"] ?? double.NaN, (double?)b["o"] ?? double.NaN, (double?)b["h"] ?? double.NaN, (double?)b["l"] ?? double.NaN, (double?)b["v"] ?? 0);
 		}
 
-		/// <summary>Asks for the user's series; its listener hears OnDataUpdate, or OnDataTimeOut when the core doesn't answer.</summary>
+		/// <summary>Asks for the user's series (intraday with no dates: the last week, the longest an intraday period shows); its listener hears OnDataUpdate, or OnDataTimeOut when the core doesn't answer.</summary>
 		void RequestHist(AocHistUser u)
 		{
 			if (m_Status != ConnectionStatus.ONLINE) return;
 			DateTime to = u.EndDate == DateTime.MinValue ? DateTime.Today : u.EndDate;
-			DateTime from = u.StartDate != DateTime.MinValue ? u.StartDate : u.IsIntraday ? DateTime.Today : DateTime.Today.AddYears(-10);
+			DateTime from = u.StartDate != DateTime.MinValue ? u.StartDate : u.IsIntraday ? DateTime.Today.AddDays(-7) : DateTime.Today.AddYears(-10);
 			var req = new JObject
 			{
 				["op"] = "hist", ["symbol"] = u.Item.Symbol, ["kind"] = u.DataKind.ToString(),
