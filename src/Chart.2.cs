@@ -782,8 +782,9 @@ namespace Solvelin.Ace.UI
                     Logger.WriteError("Chart: fail to write file {0}", defaultFileName);
                     return;
                 }
-                // After a successful write, the file is opened with its associated program.
-                System.Diagnostics.Process.Start(defaultFileName);
+                // After a successful write, the file is opened with its associated program (where there is one).
+                try { System.Diagnostics.Process.Start(defaultFileName); }
+                catch (Exception ex) { Logger.WriteException(ex, "open " + defaultFileName); }
             }
         }
         public void CopyBitmapToClipboard()
@@ -816,7 +817,8 @@ namespace Solvelin.Ace.UI
                     Logger.WriteError("Chart: fail to write file {0}", defaultFileName);
                     return;
                 }
-                System.Diagnostics.Process.Start(defaultFileName);
+                try { System.Diagnostics.Process.Start(defaultFileName); }
+                catch (Exception ex) { Logger.WriteException(ex, "open " + defaultFileName); }
             }
         }
         #endregion
