@@ -200,10 +200,15 @@ namespace Ace.Tests
 			chart.MenuClick("", "Minute5IntervalCommand", null);
 			chart.MenuClick("", "Days5PeriodCommandClick", null);
 			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
-			Func<int> days = () => plot.Chart.DataProvider["DATE"].Select(DateTime.FromOADate)
-				.Where(t => t >= plot.StartTime && t <= plot.EndTime).Select(t => t.Date).Distinct().Count();
-			Pump(() => days() >= 5);
-			Assert.Equal(5, days());
+			// The sessions in the view that have opened by the wall clock the chart goes by (the core's own clock may be
+			// set ahead), each with its bars.
+			TimeSpan open = BursaTradePeriod.StartTradeTime(Share).TimeOfDay;
+			var sessions = Enumerable.Range(0, (plot.EndTime.Date - plot.StartTime.Date).Days + 1).Select(i => plot.StartTime.Date.AddDays(i))
+				.Where(d => !BursaTradePeriod.IsHolidayDate(Share, d) && d.Add(open) <= DateTime.Now).ToList();
+			Func<bool> bars = () => sessions.All(d => plot.Chart.DataProvider["DATE"].Any(t => DateTime.FromOADate(t).Date == d));
+			Pump(bars);
+			Assert.Equal(5, sessions.Count);
+			Assert.True(bars());
 			shell.Close();
 		}
 
