@@ -31,18 +31,14 @@ namespace Ace.Tests
 		public void ChartPlotsTheHistoryAndKeepsItsStudiesDrawingsPensAndComparedShareInTheLayout()
 		{
 			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-			// A fresh user folder of its own (the chart makes its Plugins folder there).
-			AceFile.Instance.AceAppData = Path.Combine(Path.GetTempPath(), "chart-tests-" + Guid.NewGuid().ToString("N"));
-
 			var history = new HistoryListener();
 			IAocHistUser user = CoreClient.Instance.CreateAocHistUser(new Item(Share), HistSqlDataKind.HistoryRates);
 			user.m_Listener = history;
 			user.Active = true;
 			CoreClient.Instance.RegisterAocHistUser(user);
 
-			var shell = new ShellForm();
-			shell.Show();
-			var chart = (Chart)shell.OpenControl("Chart", Share);
+			ShellForm shell;
+			Chart chart = OpenChart(out shell);
 			// History of the kind that suits the security (what Templates\Chart.default gives a new chart).
 			chart.MenuClick("", "HistDataKindAutoCommand", null);
 			chart.MenuClick("", "DayIntervalCommand", null);
@@ -132,6 +128,16 @@ namespace Ace.Tests
 			shell.Close();
 		}
 
+		/// <summary>The chart on the share in a new shell, with a fresh user folder of its own (the chart makes its Plugins
+		/// folder there).</summary>
+		static Chart OpenChart(out ShellForm shell)
+		{
+			AceFile.Instance.AceAppData = Path.Combine(Path.GetTempPath(), "chart-tests-" + Guid.NewGuid().ToString("N"));
+			shell = new ShellForm();
+			shell.Show();
+			return (Chart)shell.OpenControl("Chart", Share);
+		}
+
 		static void Mouse(Control c, string handler, int x, int y)
 		{
 			typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -193,10 +199,8 @@ namespace Ace.Tests
 		public void FiveDayIntradayViewShowsFiveTradingDays()
 		{
 			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-			AceFile.Instance.AceAppData = Path.Combine(Path.GetTempPath(), "chart-tests-" + Guid.NewGuid().ToString("N"));
-			var shell = new ShellForm();
-			shell.Show();
-			var chart = (Chart)shell.OpenControl("Chart", Share);
+			ShellForm shell;
+			Chart chart = OpenChart(out shell);
 			chart.MenuClick("", "Minute5IntervalCommand", null);
 			chart.MenuClick("", "Days5PeriodCommandClick", null);
 			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
