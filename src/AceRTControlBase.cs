@@ -906,9 +906,13 @@ namespace Solvelin.Ace.UI
 		/// menu, for the control itself, else the component), then the menu data of its type (MenuData).</summary>
 		public virtual void ShowMenu(string component, Point at)
 		{
+			// one at a time: a click on a part whose mouse events a MouseEventsDispatcher hands on reaches the control too
+			if (m_Menu != null && m_Menu.Visible) return;
 			ContextMenuStrip menu = BuildMenu(component, at);
-			if (menu.Items.Count > 0) menu.Show(this, at);
+			if (menu.Items.Count > 0) (m_Menu = menu).Show(this, at);
 		}
+
+		ContextMenuStrip m_Menu;
 
 		/// <summary>The menu ShowMenu shows.</summary>
 		public ContextMenuStrip BuildMenu(string component, Point at)
