@@ -168,7 +168,7 @@ namespace Stubs.CoreServer
 		}
 
 		/// <summary>A past day's minute bars through its session: a bridge of noise from the day's open to its close, its rises
-		/// scaled to reach the day's high and its falls its low; the day's volume spread over the minutes.</summary>
+		/// scaled to reach the day's high and its falls its low; the day's volume spread over the minutes (an index's none, as its ticks carry none).</summary>
 		IEnumerable<Bar> DayMinutes(Sec s, Daily d, int i)
 		{
 			if (double.IsNaN(d.C[i])) yield break;
@@ -183,7 +183,7 @@ namespace Stubs.CoreServer
 			{
 				double line = d.O[i] + (d.C[i] - d.O[i]) * k / n;
 				double p = RoundTick(s, w[k] >= 0 ? line + w[k] / up * (d.H[i] - line) : line + w[k] / down * (d.L[i] - line));
-				yield return new Bar { T = d.D[i].Add(OpenTime(s)).AddMinutes(k - 1), O = prev, H = Math.Max(prev, p), L = Math.Min(prev, p), C = p, V = Math.Round(d.V[i] / n * Math.Exp(0.5 * Gauss(s.Sym + "mv", dn * 1000 + k) - 0.125)) };
+				yield return new Bar { T = d.D[i].Add(OpenTime(s)).AddMinutes(k - 1), O = prev, H = Math.Max(prev, p), L = Math.Min(prev, p), C = p, V = s.Kind == "index" ? 0 : Math.Round(d.V[i] / n * Math.Exp(0.5 * Gauss(s.Sym + "mv", dn * 1000 + k) - 0.125)) };
 				prev = p;
 			}
 		}
