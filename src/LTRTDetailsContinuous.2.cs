@@ -59,9 +59,7 @@ namespace Solvelin.Ace.UI
 			last1PercentRTLable.Field = this.CoreClient.GetFieldInfo("last1_pcg", "");
 			avgPercentRTLable.Field = this.CoreClient.GetFieldInfo("average_rate_pcg", "");
 			lastPercentRTLable.Field = this.CoreClient.GetFieldInfo("PercentChange", "");
-			// The quantity label reads the same "PercentChange" field as the percent label beside
-			// it, so both show the same value.
-			quantityRTLable.Field = this.CoreClient.GetFieldInfo("PercentChange", "");
+			quantityRTLable.Field = this.CoreClient.GetFieldInfo("last_trans_size", "");
 
 			buyRate1RTLable.Field = this.CoreClient.GetFieldInfo("Bid", "");
 			buyRate2RTLable.Field = this.CoreClient.GetFieldInfo("Bid2", "");

@@ -165,6 +165,8 @@ namespace Stubs.CoreServer
 				case "next_coupon_date": { BondFlow x = b.Flows.FirstOrDefault(z => z.Date > Today && z.Coupon > 0); return x == null ? null : (object)x.Date; }
 				case "next_principal_date": { BondFlow x = b.Flows.FirstOrDefault(z => z.Date > Today && z.Principal > 0); return x == null ? null : (object)x.Date; }
 				case "maalot_rating": return s.Ps("rating");
+				case "expiration_date": return b.Maturity;
+				case "days_2expiration": return (b.Maturity - Today).Days;
 				case "next_month_inflation": return b.Cpi ? Nmi : double.NaN;
 				case "is_variable_coupon": return 0;
 				case "linked_asset": case "bond_linked_asset": return b.Cpi ? "מדד המחירים לצרכן" : "לא צמוד";

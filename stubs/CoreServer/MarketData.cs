@@ -524,7 +524,7 @@ namespace Stubs.CoreServer
 				case "low": return s.Low;
 				case "close": return now.TimeOfDay >= CloseTime(s) ? s.LastPx : double.NaN;
 				case "change": return s.Last - s.BasePx;
-				case "percentchange": return Pcg(s.Last, s.BasePx) * 100;   // in percent units (its readers parse it as a number)
+				case "percentchange": return Pcg(s.Last, s.BasePx);
 				case "last_known_pcg": case "ast_known_pcg": return Pcg(s.Last, s.BasePx);
 				case "open_pcg": return Pcg(s.Open, s.BasePx);
 				case "high_pcg": return Pcg(s.High, s.BasePx);
@@ -572,6 +572,7 @@ namespace Stubs.CoreServer
 				case "fund_secondary_sector": return s.Ps("secondary");
 				case "fund_super_title": return s.Ps("super");
 			}
+			if (s.Kind == "fund" && (f == "bid" || f == "ask")) return f == "bid" ? s.Last : s.Last * (1 - s.Pd("exitfee", 0));   // buy and redemption prices
 			if (s.HasBook && (f.StartsWith("bid") || f.StartsWith("ask")))
 			{
 				bool bid = f.StartsWith("bid");

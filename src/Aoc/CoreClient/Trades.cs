@@ -107,7 +107,7 @@ namespace Aoc.CoreClient
 			if (b != null && b.Rate != 0) ti.RateChange = ti.Rate / b.Rate - 1;
 			if (prev != null && prev.Rate != 0 && ti.TradeStage != TradeStage.Base) ti.PrevRateChange = ti.Rate / prev.Rate - 1;
 			Values.Add(ti);
-			ti.Trades = Values.Count;
+			ti.Trades = ti.TradeStage == TradeStage.Base ? 0 : b != null ? Values.Count - 1 : Values.Count;   // the base row is no trade
 			if (ti.IsRealTrade()) { TotalTrade.Volume += ti.Volume; TotalTrade.ExVolume += ti.ExVolume; TotalTrade.RateChange = ti.RateChange; }
 			TotalTrade.Trades = Values.Count;
 		}

@@ -195,7 +195,7 @@ namespace Stubs.CoreServer
 				string v;
 				try { v = m_Market.ValueString(s, f, null); } catch (FieldError e) { v = e.Message; }
 				double d;
-				return new[] { Enc(f.Header), double.TryParse(v, NumberStyles.Float, Inv, out d) ? N(d) : Enc(v) };
+				return new[] { Enc(f.Header), double.TryParse(v, NumberStyles.Float, Inv, out d) ? ((f.Format ?? "").Contains("%") ? d.ToString(f.Format, Inv) : N(d)) : Enc(v) };
 			}));
 		}
 		#endregion
