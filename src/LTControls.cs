@@ -354,7 +354,8 @@ namespace Solvelin.Ace.UI
 			var labels = Labels.Where(l => l.Field != null).ToLookup(l => l.Field.FullSymbol, StringComparer.OrdinalIgnoreCase);
 			foreach (ClusterCellUpdate c in updates.Cells)
 			{
-				if (c.RowIndex < 1 || c.Field == null || c.Item is ItemHeader || c.Item is ItemFooter) continue;
+				// only the layout's item's row: the labels show one security
+				if (c.RowIndex < 1 || c.Field == null || c.Item is ItemHeader || c.Item is ItemFooter || (m_Item != null && c.Item != null && c.Item.Symbol != m_Item.Symbol)) continue;
 				foreach (LTRTLabel l in labels[c.Field.FullSymbol])
 				{
 					l.UpdateAndHighlight(this, c);

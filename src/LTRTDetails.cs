@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Reflection;
 
 using Aoc.Core;
+using Aoc.CoreClient;
 using FieldInfo = Aoc.Core.FieldInfo;
 
 namespace Solvelin.Ace.UI
@@ -33,6 +34,8 @@ namespace Solvelin.Ace.UI
 
 		private	bool	m_NeedUpdate = true;
 		private	Set<Item>	m_UpdatedItems = new Set<Item>();
+		/// <summary>The chain's values of Field, live: its updates tell which members changed.</summary>
+		private ClientCluster m_ChainCluster;
 
 		public LTRTDetails()
 		{
@@ -61,6 +64,7 @@ namespace Solvelin.Ace.UI
 				{
 					m_IsChain = true;
 				}
+				ResetChain();
 			}
 		}
 
@@ -74,6 +78,7 @@ namespace Solvelin.Ace.UI
 			set
 			{
 				m_Field = value;
+				ResetChain();
 			}
 		}
 
@@ -109,8 +114,7 @@ namespace Solvelin.Ace.UI
 		{
 			get
 			{
-				// Chain captions assume Field and Chain are both set; either being null throws.
-				if( m_IsChain )
+				if( m_IsChain && m_Field != null && m_Chain != null )
 				{
 					DrawStyle ds = MziGui.Application.GetDrawStyle( "ArticleTitleLink" );
 					string st = String.Format( "<btn id={0} color={2} style=Underline>{1}</btn> ", "Field-" + m_Field.FullSymbol, m_Field.Name, MziControlHelper.Color2LinkString( ds.ForeColor ) );
@@ -130,19 +134,116 @@ namespace Solvelin.Ace.UI
 			}
 		}
 
+		/// <summary>A chain (list) chosen or given makes the panel show its member that leads in Field.</summary>
+		protected override bool SetActiveItem( Item item )
+		{
+			ItemInfo info = (object)item == null ? null : CoreClient.GetItemInfo( item );
+			if( info == null || !info.IsChain )
+			{
+				// a single security leaves the chain mode
+				if( m_Chain != null )
+					Chain = null;
+				return base.SetActiveItem( item );
+			}
+			Chain = new ChainNode { Name = info.Symbol, Symbol = info.Name };
+			return true;
+		}
+
+		/// <summary>The field chosen is the one the chain's members are compared by.</summary>
+		protected override void SetFieldChooserData( Field previousField, Field newField )
+		{
+			FieldInfo fi = newField as FieldInfo ?? ((object)newField == null ? null : CoreClient.GetFieldInfo( newField.FullSymbol ));
+			if( fi != null )
+				Field = fi;
+		}
+
+		/// <summary>Members whose value of Field changed are looked at on the next timer tick.</summary>
+		public override void OnClusterUpdate( ClusterUpdates updates )
+		{
+			base.OnClusterUpdate( updates );
+			if( m_ChainCluster == null || m_Field == null )
+				return;
+			foreach( ClusterCellUpdate c in updates.Cells )
+				if( c.RowIndex > 0 && c.Field != null && c.Field.FullSymbol == m_Field.FullSymbol && !(c.Item is ItemHeader) && !(c.Item is ItemFooter) )
+					m_UpdatedItems.Add( CoreClient.GetItemInfo( c.Item ) ?? new ItemInfo( c.Item ) );
+		}
+
+		protected override void HandleGuiTimer( object sender, EventArgs e )
+		{
+			base.HandleGuiTimer( sender, e );
+			if( m_NeedUpdate )
+				FindExtremeValuedItem();
+			else if( m_UpdatedItems.Count > 0 )
+				FindExtremeValuedItemUpdated();
+		}
+
 		protected override void Dispose( bool disposing )
 		{
+			if( disposing && m_ChainCluster != null )
+				CoreClient.UnRegisterCluster( m_ChainCluster );
 			base.Dispose(disposing);
 		}
 
+		/// <summary>A new chain or field: the chain's values of the field are asked for again and the whole
+		/// chain is searched.</summary>
 		private void ResetChain()
 		{
+			if( m_ChainCluster != null )
+				CoreClient.UnRegisterCluster( m_ChainCluster );
+			m_ChainCluster = null;
+			m_UpdatedItems.Clear();
+			m_CurrentItem = null;
+			if( m_Chain == null || m_Field == null || string.IsNullOrEmpty( m_Chain.Name ) )
+				return;
+			m_ChainCluster = CoreClient.CreateCluster( "select " + m_Field.FullSymbol + " from " + m_Chain.Name, this );
+			m_ChainCluster.HeadersOption.Add( "none" );
+			m_ChainCluster.HeadersOption.Add( "nototal" );
+			CoreClient.RegisterCluster( m_ChainCluster, false );
+			m_ChainCluster.Enabled = true;
+			FindExtremeValuedItem();
 		}
 
+		/// <summary>Searches the whole chain for its extreme value of Field and shows that member.</summary>
 		private void FindExtremeValuedItem()
 		{
 			if( !m_IsChain )
 				return;
+			m_NeedUpdate = true;
+			if( m_Chain == null || m_Field == null || CoreClient.GetConnectionStatus() != ConnectionStatus.ONLINE )
+				return;
+			ClusterValues values = CoreClient.GetClusterValuesInChunks( "select " + m_Field.FullSymbol + " from " + m_Chain.Name, 100, 10 );
+			if( values.Error != "" )
+				return;
+			m_UpdatedItems.Clear();
+			string symbol = null, extreme = null;
+			double max = double.NaN;
+			foreach( ClusterValue v in values.Cells )
+			{
+				if( v.Column == 0 )
+				{
+					symbol = v.Value;
+					continue;
+				}
+				object val = Formatter.Convert( v.Value, typeof(double) );
+				if( val != null && !double.IsNaN( (double)val ) && (extreme == null || CompareVal( (double)val, max )) )
+				{
+					extreme = symbol;
+					max = (double)val;
+				}
+			}
+			// with no member valued yet, the search is tried again on the next timer tick
+			m_NeedUpdate = extreme == null;
+			if( extreme != null )
+				ShowExtremeItem( CoreClient.GetItemInfo( extreme ) ?? new ItemInfo( extreme, extreme ), max );
+			OnCaptionChanged();
+		}
+
+		/// <summary>Shows item, the chain's extreme member at value val.</summary>
+		private void ShowExtremeItem( ItemInfo item, double val )
+		{
+			m_CurrentValue = val;
+			if( NeedChangeItem( item ) )
+				base.SetActiveItem( item );
 		}
 
 		private void FindExtremeValuedItemUpdated()
@@ -153,9 +254,14 @@ namespace Solvelin.Ace.UI
 			// extreme.
 			double max = (double) m_CurrentValue;
 			double val;
-			foreach( ItemInfo item in m_UpdatedItems )
+			ItemInfo extreme = null;
+			Item[] updated = new Item[m_UpdatedItems.Count];
+			m_UpdatedItems.CopyTo( updated );
+			m_UpdatedItems.Clear();
+			foreach( ItemInfo item in updated )
 			{
-				val = (double) CoreClient.GetData( item, m_Field, null );
+				object data = CoreClient.GetData( item, m_Field, null );
+				val = data is double ? (double) data : double.NaN;
 				if( double.IsNaN( val ) )
 					continue;
 				// If the shown item itself no longer beats its stored value, the whole chain is
@@ -167,8 +273,13 @@ namespace Solvelin.Ace.UI
 						return;
 					}
 				if( CompareVal( val, max ) )
+				{
 					max = val;
+					extreme = item;
+				}
 			}
+			if( extreme != null )
+				ShowExtremeItem( extreme, max );
 		}
 
 		/// <summary>
