@@ -39,6 +39,7 @@ namespace Ace.Tests
 			feed.Helper.AxisXField = core.GetFieldInfo("market_value", "");
 			feed.Helper.AxisYField = core.GetFieldInfo("PercentChange", "");
 			feed.Cluster = core.CreateCluster("select market_value,PercentChange from ta25 headers none,nototal", feed);
+			foreach (FieldInfo f in feed.Cluster.Columns) f.Formatter = new Formatter("0.####################");   // as the control asks for its axes' fields: plain numbers
 			core.RegisterCluster(feed.Cluster, false);
 			feed.Cluster.Enabled = true;
 			FieldInfo x = feed.Cluster.Columns[0], y = feed.Cluster.Columns[1];
