@@ -86,6 +86,43 @@ namespace Ace.Tests
 				}
 		}
 
+		/// <summary>The member of ta25 whose PercentChange is the highest (or lowest), as the core has it now.</summary>
+		static string Extreme(bool highest)
+		{
+			var cells = CoreClient.Instance.GetClusterValuesInChunks("select PercentChange from ta25", 100, 10).Cells;
+			var members = cells.Where(c => c.Column == 0).Select(c => new { c.Value, Change = double.Parse(cells.Single(v => v.Row == c.Row && v.Column == 1).Value, System.Globalization.CultureInfo.InvariantCulture) });
+			return (highest ? members.OrderByDescending(m => m.Change) : members.OrderBy(m => m.Change)).First().Value;
+		}
+
+		[Fact]
+		public void InChainModeThePanelShowsTheMemberThatLeadsOrTrailsInTheChosenField()
+		{
+			using (var form = new Form())
+			{
+				var details = new LTRTDetails { Dock = DockStyle.Fill };
+				form.Controls.Add(details);
+				form.Show();
+				details.ActiveStatus = true;
+				// as the shell hands over the choosers' results: the list, then the field
+				details.ChooserResult(null, CoreClient.Instance.GetItem("ta25"));
+				details.ChooserResult(null, CoreClient.Instance.GetFieldInfo("PercentChange"));
+				Func<LTRTDetailsBase> panel = () => details.Controls.OfType<LTRTDetailsBase>().SingleOrDefault();
+				Func<string> shown = () => panel() == null || panel().Labels.First().Item == null ? null : panel().Labels.First().Item.Symbol;
+
+				Assert.True(WaitFor(() => shown() == Extreme(true)), "the leader: " + shown());
+				// every label shows the one member
+				AssertShowsValue(panel(), shown(), "Base");
+				AssertShowsValue(panel(), shown(), "Low");
+				Assert.Contains(CoreClient.Instance.GetItemName(shown()) + " מוביל ב% שינוי", details.Title);
+				Assert.Contains("מתוך ta25", details.Title);
+
+				details.Filter = FilterDirection.Minimal;
+				Assert.True(WaitFor(() => shown() == Extreme(false)), "the last: " + shown());
+				AssertShowsValue(panel(), shown(), "Base");
+				Assert.Contains(CoreClient.Instance.GetItemName(shown()) + " אחרון ב% שינוי", details.Title);
+			}
+		}
+
 		[Fact]
 		public void BookShowsFiveLevelsInOrderOnBothSides()
 		{

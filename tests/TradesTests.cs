@@ -69,6 +69,7 @@ namespace Ace.Tests
 
 			// Trades in, rows out: every trade once, newest first.
 			Assert.Equal(table.TradeClient.Values.Where(t => t.IsRealTrade()).Select(t => t.Time).OrderByDescending(t => t), Column<DateTime>(grid, 0));
+			Assert.Equal(Enumerable.Range(1, grid.RowCount).Reverse(), Column<int>(grid, 8));   // "עיסקות": the day's first trade is 1
 			int count = trades();
 			Assert.True(WaitFor(() => trades() > count && grid.RowCount == trades(), 120), "a new trade");   // the core trades a few securities a second
 			Assert.Equal(table.TradeClient.Values.Last().Time, Column<DateTime>(grid, 0)[0]);
@@ -81,6 +82,25 @@ namespace Ace.Tests
 			string[] lines = csv.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
 			Assert.Equal(grid.RowCount + 3, lines.Length);   // a title, the headers, a line a trade, the totals
 			Assert.StartsWith("סה\"כ", lines.Last());
+			shell.Close();
+		}
+
+		[Fact]
+		public void TheChangeColumnsShowTheTradesChangeAsPercentChangeShowsIt()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			var shell = new ShellForm();
+			shell.Show();
+			var table = (TradesControl)shell.OpenControl("TradesControl", "1101011");
+			var grid = (DataGridView)typeof(TradesControl).GetField("m_DataGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+			MethodInfo shown = typeof(TradesControl).GetMethod("GetFormattedValue", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(int), typeof(int), typeof(bool) }, null);
+			Func<string> newest = () => (string)shown.Invoke(table, new object[] { grid.Rows[0].Cells[4].Value, 4, 80, false });   // the change column of the newest row
+			Func<string> core = () => Aoc.CoreClient.CoreClient.Instance.GetFieldInfo("PercentChange").Formatter.ToString(Aoc.CoreClient.CoreClient.Instance.GetData("1101011", "PercentChange"), typeof(double), 0);
+			Assert.True(WaitFor(() => grid.RowCount > 0 && (double)grid.Rows[0].Cells[1].Value != (double)Aoc.CoreClient.CoreClient.Instance.GetData("1101011", "base")));
+			// as the core shows the security's change at that trade's price (a move from 4,868 to 4,904: 0.74%)
+			Assert.True(WaitFor(() => newest() == core()), newest() + " / " + core());
+			double rate = (double)grid.Rows[0].Cells[1].Value, base_ = (double)Aoc.CoreClient.CoreClient.Instance.GetData("1101011", "base");
+			Assert.Equal((rate / base_ - 1).ToString("0.00%"), newest());
 			shell.Close();
 		}
 	}
