@@ -120,8 +120,8 @@ namespace Aoc.Core
 	/// <summary>A named option chain or list.</summary>
 	public class ChainNode
 	{
-		public string Name { get; set; }
-		public string Symbol { get; set; }
+		[Solvelin.Ace.Saveable] public string Name { get; set; }
+		[Solvelin.Ace.Saveable] public string Symbol { get; set; }
 	}
 
 	/// <summary>An account/order context: "key:value,key:value" (braces optional; a bare value is the account).</summary>
