@@ -56,14 +56,23 @@ namespace Ace.Tests
 			return Enumerable.Range(0, grid.RowCount).Select(r => (T)grid.Rows[r].Cells[col].Value).ToList();
 		}
 
+		/// <summary>Opens the trades table on 1101011 from the shell; grid: its rows.</summary>
+		static TradesControl Open(out ShellForm shell, out DataGridView grid)
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			shell = new ShellForm();
+			shell.Show();
+			var table = (TradesControl)shell.OpenControl("TradesControl", "1101011");
+			grid = (DataGridView)typeof(TradesControl).GetField("m_DataGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+			return table;
+		}
+
 		[Fact]
 		public void TradesTableListsTheSharesTradesNewestFirstTakesNewOnesSortsByAmountAndExports()
 		{
-			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-			var shell = new ShellForm();
-			shell.Show();
-			var table = (TradesControl)shell.OpenControl("TradesControl", "1101011");
-			var grid = (DataGridView)typeof(TradesControl).GetField("m_DataGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+			ShellForm shell;
+			DataGridView grid;
+			TradesControl table = Open(out shell, out grid);
 			Func<int> trades = () => table.TradeClient == null ? 0 : table.TradeClient.Values.Count(t => t.IsRealTrade());   // the base rate is no row
 			Assert.True(WaitFor(() => trades() > 0 && grid.RowCount == trades()));
 
@@ -88,11 +97,9 @@ namespace Ace.Tests
 		[Fact]
 		public void TheChangeColumnsShowTheTradesChangeAsPercentChangeShowsIt()
 		{
-			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-			var shell = new ShellForm();
-			shell.Show();
-			var table = (TradesControl)shell.OpenControl("TradesControl", "1101011");
-			var grid = (DataGridView)typeof(TradesControl).GetField("m_DataGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+			ShellForm shell;
+			DataGridView grid;
+			TradesControl table = Open(out shell, out grid);
 			MethodInfo shown = typeof(TradesControl).GetMethod("GetFormattedValue", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(int), typeof(int), typeof(bool) }, null);
 			Func<string> newest = () => (string)shown.Invoke(table, new object[] { grid.Rows[0].Cells[4].Value, 4, 80, false });   // the change column of the newest row
 			Func<string> core = () => Aoc.CoreClient.CoreClient.Instance.GetFieldInfo("PercentChange").Formatter.ToString(Aoc.CoreClient.CoreClient.Instance.GetData("1101011", "PercentChange"), typeof(double), 0);
