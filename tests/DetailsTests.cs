@@ -109,15 +109,16 @@ namespace Ace.Tests
 				Func<LTRTDetailsBase> panel = () => details.Controls.OfType<LTRTDetailsBase>().SingleOrDefault();
 				Func<string> shown = () => panel() == null || panel().Labels.First().Item == null ? null : panel().Labels.First().Item.Symbol;
 
-				Assert.True(WaitFor(() => shown() == Extreme(true)), "the leader: " + shown());
+				Assert.True(WaitFor(() => shown() != null && shown() == Extreme(true)), "the leader: " + shown());
 				// every label shows the one member
 				AssertShowsValue(panel(), shown(), "Base");
 				AssertShowsValue(panel(), shown(), "Low");
 				Assert.Contains(CoreClient.Instance.GetItemName(shown()) + " מוביל ב% שינוי", details.Title);
 				Assert.Contains("מתוך ta25", details.Title);
 
+				string leader = shown();
 				details.Filter = FilterDirection.Minimal;
-				Assert.True(WaitFor(() => shown() == Extreme(false)), "the last: " + shown());
+				Assert.True(WaitFor(() => shown() != leader && shown() == Extreme(false)), "the last: " + shown());
 				AssertShowsValue(panel(), shown(), "Base");
 				Assert.Contains(CoreClient.Instance.GetItemName(shown()) + " אחרון ב% שינוי", details.Title);
 			}
