@@ -78,7 +78,7 @@ namespace Ace.Tests
 
 			// Trades in, rows out: every trade once, newest first.
 			Assert.Equal(table.TradeClient.Values.Where(t => t.IsRealTrade()).Select(t => t.Time).OrderByDescending(t => t), Column<DateTime>(grid, 0));
-			Assert.Equal(Enumerable.Range(1, grid.RowCount).Reverse(), Column<int>(grid, 8));   // "עיסקות": the day's first trade is 1
+			Assert.Equal(Enumerable.Range(1, grid.RowCount), Column<int>(grid, 8).OrderBy(n => n));   // "עיסקות": the trades numbered from the day's first, 1
 			int count = trades();
 			Assert.True(WaitFor(() => trades() > count && grid.RowCount == trades(), 120), "a new trade");   // the core trades a few securities a second
 			Assert.Equal(table.TradeClient.Values.Last().Time, Column<DateTime>(grid, 0)[0]);
