@@ -145,6 +145,7 @@ namespace Solvelin.Ace.UI
 					Chain = null;
 				return base.SetActiveItem( item );
 			}
+			// the caption links the chain by its Name and shows its Symbol
 			Chain = new ChainNode { Name = info.Symbol, Symbol = info.Name };
 			return true;
 		}
