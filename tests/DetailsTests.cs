@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Aoc.CoreClient;
 using Solvelin.Ace.UI;
@@ -22,10 +23,10 @@ namespace Ace.Tests
 			return v.Cells.First(c => c.Column == 0).Value;
 		}
 
-		/// <summary>Pumps the UI thread until the condition holds (or 10 s pass).</summary>
 		/// <summary>Opens the details on a security as the shell does: in a window, given the item, active.</summary>
 		static LTRTDetailsBase Open(Form form, string symbol)
 		{
+			UiThread();
 			var details = new LTRTDetails { Dock = DockStyle.Fill };
 			form.Controls.Add(details);
 			if (!form.Visible) form.Show();
@@ -94,9 +95,13 @@ namespace Ace.Tests
 			return (highest ? members.OrderByDescending(m => m.Change) : members.OrderBy(m => m.Change)).First().Value;
 		}
 
+		/// <summary>The clusters' updates come to this thread, which the test pumps (not to the test runner's threads).</summary>
+		static void UiThread() { SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext()); }
+
 		[Fact]
 		public void InChainModeThePanelShowsTheMemberThatLeadsOrTrailsInTheChosenField()
 		{
+			UiThread();
 			using (var form = new Form())
 			{
 				var details = new LTRTDetails { Dock = DockStyle.Fill };
@@ -127,6 +132,7 @@ namespace Ace.Tests
 		[Fact]
 		public void BookShowsFiveLevelsInOrderOnBothSides()
 		{
+			UiThread();
 			using (var form = new Form())
 			{
 				var book = new LTRTBook(null) { Dock = DockStyle.Fill };
