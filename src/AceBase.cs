@@ -204,7 +204,8 @@ namespace Solvelin.Ace.UI
 	}
 
 	/// <summary>The application's settings (all static; only tests change them). Trading is an
-	/// entitlement and stays NotIncluded; the pages are the file names of the embedded pages under web\html.</summary>
+	/// entitlement and stays NotIncluded; the pages are the file names of the embedded pages under web\html. The quick
+	/// order's settings are the user's, read from the program's configuration ("FastOrder.&lt;property&gt;").</summary>
 	public class ApplicationOptions
 	{
 		static ApplicationOptions()
@@ -212,6 +213,12 @@ namespace Solvelin.Ace.UI
 			TradingMode = TradingModeOptions.NotIncluded;
 			HighlightTime = 2;
 			FastOrderOptions = new FastOrderOptions { Behavior = UI.FastOrderOptions.DoubleClickBehavior.None };
+			foreach (PropertyInfo p in typeof(FastOrderOptions).GetProperties())
+			{
+				string v = System.Configuration.ConfigurationManager.AppSettings["FastOrder." + p.Name];
+				try { if (v != null) p.SetValue(FastOrderOptions, p.PropertyType.IsEnum ? Enum.Parse(p.PropertyType, v, true) : Convert.ChangeType(v, p.PropertyType, CultureInfo.InvariantCulture)); }
+				catch (Exception ex) { Logger.WriteException(ex, "setting FastOrder." + p.Name); }
+			}
 		}
 
 		public static TradingModeOptions TradingMode { get; set; }

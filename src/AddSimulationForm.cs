@@ -432,7 +432,7 @@ namespace Solvelin.Ace.UI
 			else if (amountBefore*amount >= 0)
 			{
 				valueAfter = moveValue + valueBefore;
-				rateAfter = valueAfter / amountAfter;
+				rateAfter = valueAfter / (amountAfter * m_Mult);
 			}
 
 			// The box being typed in is not rewritten, so the caret and partial input like "1."

@@ -365,10 +365,12 @@ namespace Solvelin.Ace.UI
 			TrySetHtmlCluster();
 		}
 
+		/// <summary>The page shows the account: it is loaded again (its template sent anew) and renews the query when ready.</summary>
 		protected override void OnContextChanged(Context newContext)
 		{
 			base.OnContextChanged(newContext);
-			if (m_HtmlReady) TrySetHtmlCluster();
+			lock (m_SyncObj) m_ppdPushed.Clear();
+			DoItemNavigate(new Item(m_HtmlSymbol));
 		}
 	}
 

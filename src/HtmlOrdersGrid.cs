@@ -30,6 +30,7 @@ namespace Solvelin.Ace.UI
             : base(AceBase.ApplicationOptions.OrdersPage)
         {
             m_HtmlTemplate = "ordersgrid";
+            IsAccountable = true;
             m_SupportAccount = true;
             m_SupportItems = false;
             SupportSetCodeJS = false;

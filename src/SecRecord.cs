@@ -126,7 +126,8 @@ namespace Solvelin.Ace.UI
         {
             get
             {
-                return 0;
+                // The holding's quantity: the filled position and the simulated one together.
+                return Convert.ToDecimal(m_AceHoldings.CurrentParVal + m_AceHoldings.SimParVal);
             }
         }
         public decimal LastKnownPrice

@@ -317,12 +317,9 @@ namespace Solvelin.Ace.UI
         {
             Logger.WriteVerbose("FastOrder::TransmitFastOrder({0},{1})", field.FullSymbol, item.Symbol);
             OrderParams order = GetOrderParams(field, item);
-            if (order == null || !ValidateOrder(order))
+            if (order == null)
                 return false;
-            // The submit result is discarded, so a failure on the server side still returns true
-            // here. The overload that takes a quantity shows the result instead.
-            AceBase.TradeHelper.SubmitOrder(Context, item, order);
-            return true;
+            return ApplyOrder(item, (int)order.Amount, order.Rate, order.Op, true);
         }
         private bool ValidateOrder(OrderParams p)
         {
@@ -582,6 +579,7 @@ namespace Solvelin.Ace.UI
             : base(AceBase.ApplicationOptions.TradesPage)
         {
             m_HtmlTemplate = "tradesgrid";
+            IsAccountable = true;
             m_SupportAccount = true;//multiple accounts; 
             m_SupportItems = true;
             SupportSetCodeJS = false;

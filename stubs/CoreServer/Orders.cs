@@ -149,7 +149,11 @@ namespace Stubs.CoreServer
 			if (c.Account == null || !Accounts.TryGetValue(c.Account, out a)) return "err:חשבון לא קיים";
 			if (Get(symbol) == null) return "err:נייר לא קיים";
 			Holding h = Hold(a, symbol);
-			if (amount > 0) h.SimAvg = (h.SimAvg * h.SimAmount + rate * amount) / (h.SimAmount + amount);
+			// The position's average rate after the move: a move that adds to it averages in its rate, one that reduces it
+			// keeps the average, one that turns it over takes its rate; the simulated part's average is what makes it so.
+			double held = h.Amount + h.SimAmount, after = held + amount, avg = held != 0 ? (h.Avg * h.Amount + h.SimAvg * h.SimAmount) / held : 0;
+			avg = after == 0 ? 0 : held * amount >= 0 ? (avg * held + rate * amount) / after : held * after > 0 ? avg : rate;
+			h.SimAvg = h.SimAmount + amount != 0 ? (avg * after - h.Avg * h.Amount) / (h.SimAmount + amount) : 0;
 			h.SimAmount += amount;
 			return "ok:" + symbol;
 		}
