@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Aoc;
 using Aoc.Core;
 using AceBase;
@@ -100,6 +101,10 @@ namespace Solvelin.Ace.UI
 			{
 				m_PendingMessages.Clear();
 				m_ppdPushed.Clear();
+				// The account (none: empty) and its holding of the security, which the order form shows and sends.
+				string account = Context == null ? null : Context["account"];
+				ArrayResponse held = string.IsNullOrEmpty(account) ? null : CoreClient.GetManyFields(m_HtmlSymbol, "simamount", Context.Symbol);
+				Send("order.account", "", new { account = account ?? "", held = held == null || held.Error.Length > 0 ? "0" : held.Values[0] });
 				TrySendTemplate("stock");
 				TrySendTemplate("order");
 			}
@@ -183,26 +188,42 @@ namespace Solvelin.Ace.UI
             p.Close();
         }
 
+        /// <summary>A number the page sent: 0 when its box was left empty or holds no number.</summary>
+        static decimal Number(Dictionary<string, object> obj, string key)
+        {
+            object v;
+            decimal d;
+            return obj.TryGetValue(key, out v) && decimal.TryParse(Convert.ToString(v, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out d) ? d : 0;
+        }
+
         private void AddOrder(string orderJson)
         {
-            // Every key read below must be present and convertible. Nothing in this method catches
-            // a failure.
+            // The text keys read below must be present. The numbers are 0 when left empty, and the
+            // checks below tell what is missing.
             var obj = fastJSON.JSON.Instance.Parse(orderJson) as Dictionary<string, object>;
-            int accountId = Convert.ToInt32(obj["AccountId"]);
+            int accountId = (int)Number(obj, "AccountId");
             string op = Convert.ToString(obj["Op"]);
             string opDesc = Convert.ToString(obj["OpDesc"]);
             string subOp = Convert.ToString(obj["SubOp"]);
 		    string symbol = Convert.ToString(obj["Symbol"]);
             bool isJumbo = Convert.ToBoolean(obj["Jumbo"]);
-		    decimal amount = Convert.ToDecimal(obj["Amount"]);
-		    decimal rate = Convert.ToDecimal(obj["Rate"]);
+		    decimal amount = Number(obj, "Amount");
+		    decimal rate = Number(obj, "Rate");
             string sellState = Convert.ToString(obj["SellState"]);
             string buyState = Convert.ToString(obj["BuyState"]);
-            int buyAmount = Convert.ToInt32(obj["BuyAmount"]);
+            int buyAmount = (int)Number(obj, "BuyAmount");
 		    string name = Convert.ToString(obj["Name"]);
-		    string changePct = Convert.ToString(obj["ChangePct"]);
-		    double valueNis = Convert.ToDouble(obj["ValueNis"]);
+		    // The change from the base rate and the value in shekels of what was typed.
+		    ItemInfo info = CoreClient.GetItemInfo(symbol);
+		    string changePct = OrderFeedBase.GetPercentFromRate(info, rate.ToString());
+		    double valueNis;
+		    double.TryParse(OrderFeedBase.GetValueFromQuantity(info, amount, rate.ToString()), out valueNis);
 
+			if (accountId <= 0)
+			{
+				AceMessageBox.Show("לא נבחר חשבון", "הוראה לא חוקית", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
 			// Invalid orders show their errors and never reach the dialog or the server.
 			if (!ValidateOrder(op, subOp, symbol, isJumbo, amount, rate, sellState, buyState, buyAmount))
 				return;
@@ -250,14 +271,14 @@ namespace Solvelin.Ace.UI
         private void UpdateOrder(string orderJson)
         {
             var obj = fastJSON.JSON.Instance.Parse(orderJson) as Dictionary<string, object>;
-            int accountId = Convert.ToInt32(obj["AccountId"]);
-            int orderId = Convert.ToInt32(obj["OrderId"]);
+            int accountId = (int)Number(obj, "AccountId");
+            int orderId = (int)Number(obj, "OrderId");
             string op = Convert.ToString(obj["Op"]);
             string subOp = Convert.ToString(obj["SubOp"]);
             string symbol = Convert.ToString(obj["Symbol"]);
             bool isJumbo = Convert.ToBoolean(obj["Jumbo"]);
-            decimal amount = Convert.ToDecimal(obj["Amount"]);
-            decimal rate = Convert.ToDecimal(obj["Rate"]);
+            decimal amount = Number(obj, "Amount");
+            decimal rate = Number(obj, "Rate");
 
             string jumbo = isJumbo ? "jumbo" : "";
 

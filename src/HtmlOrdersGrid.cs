@@ -76,6 +76,24 @@ namespace Solvelin.Ace.UI
         }
 
         /// <summary>
+        /// The page's "delete all" link sends back the open orders shown, as PerforCancellAllOrders takes them
+        /// ({"cancelall":[{AccountId,OrderId,Symbol},...]}): they go to the page with the rows.
+        /// </summary>
+        public override void OnClusterUpdate(Aoc.CoreClient.ClusterUpdates updates)
+        {
+            base.OnClusterUpdate(updates);
+            var open = new List<object>();
+            foreach (Item it in Cluster.GetItems())
+            {
+                Context c = new Context(it.GetContextString());
+                string x = Cluster.GetLastUpdatedValue(it, "orderxstatus_internal") ?? "accepted";
+                if (c["id"] != null && Cluster.GetLastUpdatedValue(it, "orderstatus_internal") != "cancelled" && (x == "accepted" || x == "partfill"))
+                    open.Add(new { AccountId = c["account"], OrderId = c["id"], Symbol = it.Symbol });
+            }
+            Send("orders.open", m_HtmlTemplate, new { cancelall = fastJSON.JSON.Instance.ToJSON(new { cancelall = open }, jsonParams) });
+        }
+
+        /// <summary>
         /// Each handler takes Aoc.rx.Post from the comparison made just before it, so nothing may
         /// run between a match and its handler call. URLs that match nothing fall through to the
         /// base handler.

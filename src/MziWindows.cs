@@ -398,7 +398,8 @@ namespace Solvelin.Ace.UI
 			rt.ActiveStatus = true;
 		}
 
-		/// <summary>Opens a control of that type in a floating window (modal: shown as a dialog).</summary>
+		/// <summary>Opens a control of that type in a floating window (modal: kept above the window it was opened from);
+		/// the window is shown at once and the control returned, for the caller to fill.</summary>
 		public static IMziControl OpenFloating(Type type, Size size, bool modal)
 		{
 			IMziControl c;
@@ -415,7 +416,8 @@ namespace Solvelin.Ace.UI
 			var w = new MziFrameWin(c, mesh);
 			if (!size.IsEmpty) w.ClientSize = size;
 			Start(c, null, null);
-			if (modal) w.ShowDialog(); else w.Show();
+			if (modal) w.Owner = MziNotebook.GetWindow(mesh) as Form;
+			w.Show();
 			return control;
 		}
 

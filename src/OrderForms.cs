@@ -23,17 +23,19 @@ namespace Solvelin.Ace.UI
 
 		static string Text(double d, string format) { return double.IsNaN(d) || double.IsInfinity(d) ? "" : d.ToString(format); }
 
-		double BaseRate { get { return m_SelectedItem == null ? double.NaN : PortfolioDataGridViewBase.GetDouble(m_SelectedItem, "base", null); } }
+		static double BaseRate(ItemInfo item) { return item == null ? double.NaN : PortfolioDataGridViewBase.GetDouble(item, "base", null); }
 
 		/// <summary>The rate's change from the day's base rate, in percent.</summary>
-		public string GetPercentFromRate(string rate) { return Text((Num(rate) / BaseRate - 1) * 100, "0.##"); }
+		public string GetPercentFromRate(string rate) { return GetPercentFromRate(m_SelectedItem, rate); }
+		public static string GetPercentFromRate(ItemInfo item, string rate) { return Text((Num(rate) / BaseRate(item) - 1) * 100, "0.##"); }
 
-		public string GetRateFromPercent(string percent) { return Text(BaseRate * (1 + Num(percent) / 100), "0.##"); }
+		public string GetRateFromPercent(string percent) { return Text(BaseRate(m_SelectedItem) * (1 + Num(percent) / 100), "0.##"); }
 
 		/// <summary>The value in shekels of a quantity at a rate (rates of shares and bonds are in agorot).</summary>
-		public string GetValueFromQuantity(object quantity, string rate)
+		public string GetValueFromQuantity(object quantity, string rate) { return GetValueFromQuantity(m_SelectedItem, quantity, rate); }
+		public static string GetValueFromQuantity(ItemInfo item, object quantity, string rate)
 		{
-			return Text(Num(Convert.ToString(quantity)) * Num(rate) * (double)PortfolioDataGridViewBase.DisplayToNIS(m_SelectedItem), "0.##");
+			return Text(Num(Convert.ToString(quantity)) * Num(rate) * (double)PortfolioDataGridViewBase.DisplayToNIS(item), "0.##");
 		}
 
 		/// <summary>The whole quantity a value in shekels buys at a rate.</summary>
@@ -55,7 +57,8 @@ namespace Solvelin.Ace.UI
 		{
 			if (field == null || m_SelectedItem == null || Context == null) return;
 			FastOrder.Instance.Context = Context;
-			FastOrder.Instance.ApplyOrder(this, field, m_SelectedItem, ModifierKeys == Keys.Shift);
+			// The book is the sender: an order form that hosts it is the one an order is opened in.
+			FastOrder.Instance.ApplyOrder((object)Controls.OfType<LTRTBook>().FirstOrDefault() ?? this, field, m_SelectedItem, ModifierKeys == Keys.Shift);
 		}
 	}
 
@@ -123,8 +126,8 @@ namespace Solvelin.Ace.UI
 		}
 	}
 
-	/// <summary>The order form: account, security, side and type, quantity and rate; orders go to a basket (OrdersGrid)
-	/// that sends them all.</summary>
+	/// <summary>The order form: account, security, side and type, quantity and rate, the security's book (a double click
+	/// on a price is the quick order); orders go to a basket (OrdersGrid) that sends them all.</summary>
 	[MziControl("טופס הוראה", "טופס הוראה", "__orders.png", MziControlUsage.None, "מסחר")]
 	public class OrderFeedBigControl : OrderFeedBase
 	{
@@ -134,6 +137,7 @@ namespace Solvelin.Ace.UI
 		readonly NumericUpDown m_Amount = new NumericUpDown { Maximum = 1000000000, Width = 90 };
 		readonly NumericUpDown m_Rate = new NumericUpDown { Maximum = 100000000, DecimalPlaces = 2, Width = 90 };
 		readonly OrdersGrid m_Basket = new OrdersGrid { Dock = DockStyle.Fill };
+		readonly LTRTBook m_Book;
 
 		public OrderFeedBigControl()
 		{
@@ -144,9 +148,11 @@ namespace Solvelin.Ace.UI
 			send.Click += delegate { m_Basket.Context = Context; m_Basket.TransmitAll(); };
 			bar.Controls.AddRange(new Control[] { m_Account, m_Security, m_Type, new Label { Text = "כמות", AutoSize = true }, m_Amount,
 				new Label { Text = "שער", AutoSize = true }, m_Rate, add, send });
+			m_Book = new LTRTBook(this) { Dock = DockStyle.Top };
 			Controls.Add(m_Basket);
+			Controls.Add(m_Book);
 			Controls.Add(bar);
-			Size = new Size(640, 320);
+			Size = new Size(640, 460);
 		}
 
 		public bool ActiveStatus { get; set; }
@@ -166,6 +172,11 @@ namespace Solvelin.Ace.UI
 		public void SetControlsParams(ItemInfo item, object amount, object rate, object op, object subOp, bool fromOwner)
 		{
 			m_SelectedItem = item;
+			if (item != null)
+			{
+				m_Book.ActiveStatus = true;
+				m_Book.Cluster = CoreClient.CreateCluster("select name from " + item.Symbol, m_Book);
+			}
 			decimal code;
 			if (item != null && decimal.TryParse(item.Symbol, out code)) m_Security.m_SecCodeTextBox.Value = code;
 			if (item != null) m_Type.SetControls(item);

@@ -528,6 +528,7 @@ namespace Solvelin.Ace.UI
         public HtmlGreeksControl()
             : base(AceBase.ApplicationOptions.GreeksPage)
         {
+            m_HtmlTemplate = "greeks";
             IsAccountable = true;
             m_SupportAccount = true;//multiple accounts; 
             m_SupportItems = false;//but no items
@@ -553,6 +554,21 @@ namespace Solvelin.Ace.UI
         {
             base.OnHtmlReady();
             TrySendTemplate("greeks");
+            TrySetHtmlCluster();
+        }
+        /// <summary>The page shows the account: a new one loads it again.</summary>
+        protected override void OnContextChanged(Context newContext)
+        {
+            base.OnContextChanged(newContext);
+            DoItemNavigate(new Item(string.Empty));
+        }
+        /// <summary>The account's option positions (its holdings with a strike): each one's quantity and Greeks.</summary>
+        protected override string GetCql()
+        {
+            string account = Context == null ? null : Context["account"];
+            if (string.IsNullOrEmpty(account))
+                return null;
+            return "select " + ClustersFields[m_HtmlTemplate] + " from {holding:all,account:" + account + "}# where exercise_price_nominal > 0 headers none,nototal Context '" + account + "'";
         }
         protected override void TrySendTemplate(string template)
         {
