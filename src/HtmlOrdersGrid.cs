@@ -135,8 +135,9 @@ namespace Solvelin.Ace.UI
         private void NotifyDelOrder(string orderJson)
         {
             Dictionary<string, object> param = fastJSON.JSON.Instance.Parse(orderJson) as Dictionary<string, object>;
-            int accountId = Convert.ToInt32(param["AccountId"]);
-            int orderId = Convert.ToInt32(param["OrderId"]);
+            int accountId, orderId;
+            int.TryParse(Convert.ToString(param["AccountId"]), out accountId);
+            int.TryParse(Convert.ToString(param["OrderId"]), out orderId);
             string symbol = Convert.ToString(param["Symbol"]);
             string orderContext = string.Format("{{account:{0},type:order,id:{1}}}", accountId, orderId);
             // The field request runs off the UI thread; the dialog is marshalled back with
@@ -145,7 +146,8 @@ namespace Solvelin.Ace.UI
             {
                 //get order sec fileds
                 ArrayResponse ar  = CoreClient.GetManyFields(symbol, "name,orderop,ordersubop,orderrate,orderamount", orderContext);
-                if (ar.Error.Length > 0)
+                // No such order (none chosen, or not of the account): its fields are empty.
+                if (ar.Error.Length > 0 || ar.Values.Count < 5 || ar.Values[4] == "")
                 {
                     //error
                     AceMessageBox.Show(AceMessageBoxButtons.OK, AceMessageBoxResult.Ok, "מחיקת הוראה", "לא ניתן לאחזר פרטי הוראה");

@@ -316,11 +316,11 @@ namespace Solvelin.Ace.UI
 			}
 		}
 
-		/// <summary>The label at a point of the layout (null if none).</summary>
+		/// <summary>The label at a point of the screen (null if none).</summary>
 		public LTRTLabel GetLabel(Point pos)
 		{
 			Control c = this;
-			Point p = pos;
+			Point p = PointToClient(pos);
 			while (true)
 			{
 				Control child = c.GetChildAtPoint(p, GetChildAtPointSkip.Invisible);

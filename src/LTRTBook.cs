@@ -94,6 +94,9 @@ namespace Solvelin.Ace.UI
             this.LTPanel.BackColor = Color.Transparent;
             this.caplabel13.BackColor = Color.Transparent;
             this.m_Owner = owner;
+            // A double click on a price (a label of the book) is the book's double click, at that point.
+            foreach (LTRTLabel l in Labels)
+                l.MouseDoubleClick += (s, e) => { Point p = PointToClient(((Control)s).PointToScreen(e.Location)); OnDoubleClick(new MouseEventArgs(e.Button, e.Clicks, p.X, p.Y, 0)); };
         }
 
         /// <summary>

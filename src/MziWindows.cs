@@ -413,8 +413,8 @@ namespace Solvelin.Ace.UI
 			var c = control as Control;
 			if (c == null) return control;
 			MziMesh mesh = GetMeshAtPoint(Cursor.Position);
-			var w = new MziFrameWin(c, mesh);
-			if (!size.IsEmpty) w.ClientSize = size;
+			if (size.IsEmpty) size = c.Size;
+			var w = new MziFrameWin(c, mesh) { ClientSize = size };
 			Start(c, null, null);
 			if (modal) w.Owner = MziNotebook.GetWindow(mesh) as Form;
 			w.Show();

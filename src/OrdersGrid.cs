@@ -37,9 +37,10 @@ namespace Solvelin.Ace.UI
 			InitializeComponent();
 
 			// This replaces the row template set by InitializeComponent. Row headers are turned
-			// back on here, even though the designer hides them.
+			// back on here, even though the designer hides them. A row is as high as its text
+			// (a row shorter than the text shows none of it under Mono).
 			DataGridViewRow template = new DataGridViewRow(); 
-			template.Height = 15;
+			template.Height = Math.Max(15, TextRenderer.MeasureText("כמות", m_OrdersGrid.Font).Height + 6);
 			m_OrdersGrid.RowTemplate = template;
 			m_OrdersGrid.RowHeadersVisible = true;
 
@@ -207,6 +208,7 @@ namespace Solvelin.Ace.UI
 					m_OrdersGrid.Rows[rowIndex].DefaultCellStyle.BackColor = ds.BackColor;
 					m_OrdersGrid.Rows[rowIndex].DefaultCellStyle.ForeColor = ds.ForeColor;
 					m_OrdersGrid.Rows[rowIndex].DefaultCellStyle.Font = ds.Font;
+					m_OrdersGrid.Rows[rowIndex].Height = Math.Max(m_OrdersGrid.Rows[rowIndex].Height, TextRenderer.MeasureText("כמות", ds.Font ?? m_OrdersGrid.Font).Height + 6);
 					
 					// The selection colours of the account and security cells are set to the
 					// normal colours, so a selected row still shows its side colour in those two
