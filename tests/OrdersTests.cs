@@ -24,6 +24,8 @@ namespace Ace.Tests
 
 		public OrdersTests()
 		{
+			// Cluster updates reach the controls on this thread, as the program's do on its UI thread.
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 			// Trading is an entitlement: these tests include it themselves.
 			ApplicationOptions.TradingMode = TradingModeOptions.Included;
 			AceMessageBox.Answer = (t, m) => { lock (m_Shown) m_Shown.Add(t + ": " + m); return t == "מחיקת הוראה" || t == "שידור הוראות" ? AceMessageBoxResult.Yes : AceMessageBoxResult.Ok; };
@@ -141,32 +143,69 @@ namespace Ace.Tests
 		}
 
 		[Fact]
-		public void AccountPagesSwitchAccountAndGreeksGetTheirTemplate()
+		public void AccountStatusSwitchesAccount()
 		{
 			var status = Open<AccountStatus>(null, "account:" + Acc);
 			Follow(status, "1002");
 			WaitFor(() => status.Browser.ShownText.Contains("1002 - חשבון משני"), "the other account's status");
 			Assert.Equal("1002", status.Context["account"]);
-			var greeks = Open<HtmlGreeksControl>(null, "account:" + Acc);
-			WaitFor(() => greeks.Browser.ShownText.Contains("אין נתונים לחשבון"), "greeks template");
-			status.Dispose(); greeks.Dispose();
+			status.Dispose();
 		}
 
 		[Fact]
-		public void QuickOrderFromADoubleClickedPrice()
+		public void GreeksOfTheAccountsOptionPositions()
 		{
-			ApplicationOptions.FastOrderOptions = new FastOrderOptions { Behavior = FastOrderOptions.DoubleClickBehavior.QuickOrdeR, ILSValue = 1000 };
-			ItemInfo item = CoreClient.Instance.GetItemInfo(Share);
-			double bid = Num(Field(Share, "Bid", ""));
-			int before = Rows("select orderid from {order:all,account:" + Acc + "}#").Count;
-			FastOrder.Instance.Context = new Context(Acc);
-			Assert.True(FastOrder.Instance.ApplyOrder(this, CoreClient.Instance.GetFieldInfo("Bid"), item, false), string.Join("; ", m_Shown));
-			var cells = Rows("select orderid, orderop, orderamount, orderrate from {order:all,account:" + Acc + "}# sortby orderid desc");
-			Assert.True(cells.Count > before);
-			// A sell at the bid, worth 1000 shekels: floor(1000 / (bid * 0.01)) shares.
-			Assert.Equal("sell", cells[0][2]);
-			Assert.Equal(Math.Floor(1000 / (bid * 0.01)), Num(cells[0][3]));
+			// The Greeks of the other account's option positions (a call and a put on the index).
+			var greeks = Open<HtmlGreeksControl>(null, "account:1002");
+			WaitFor(() => greeks.Browser.ShownText.Split('\n').Count(l => l.StartsWith("810020") && l.Split('|').Length == 9) == 2, "the option positions' Greeks");
+			string call = greeks.Browser.ShownText.Split('\n').First(l => l.StartsWith("81002010 |"));
+			Assert.InRange(Num(call.Split('|')[4].Trim()), 0.01, 0.99);
+			greeks.Dispose();
 		}
+
+		[Fact]
+		public void OrderFormWithItsBookAndTheQuickOrderSendOrders()
+		{
+			const string acc = "1002";
+			Func<int> count = () => Rows("select orderid from {order:all,account:" + acc + "}#").Count;
+			Func<string[]> last = () => Rows("select orderid, orderop, orderamount, orderrate from {order:all,account:" + acc + "}# sortby orderid desc")[0];
+			ItemInfo item = CoreClient.Instance.GetItemInfo(Share);
+			FastOrder.Instance.Context = new Context("account:" + acc);
+
+			// A double click set to open the order form: the floating form comes back at once, filled; its basket sends.
+			ApplicationOptions.FastOrderOptions = new FastOrderOptions { Behavior = FastOrderOptions.DoubleClickBehavior.OrderForm, ILSValue = 1000 };
+			int before = count();
+			Assert.True(FastOrder.Instance.ApplyOrder(this, item, 3, 100, "buy", "limit", false));
+			MziFrameWin win = Application.OpenForms.OfType<MziFrameWin>().Last(w => All(w).OfType<OrderFeedBigControl>().Any());
+			OrderFeedBigControl form = All(win).OfType<OrderFeedBigControl>().Single();
+			Func<string, Button> button = t => All(form).OfType<Button>().Single(b => b.Text == t);
+			button("הוסף לסל").PerformClick();
+			button("שדר הכל").PerformClick();
+			Assert.Equal(before + 1, count());
+			Assert.Equal(new[] { "buy", "3", "100" }, last().Skip(2).ToArray());
+
+			// Its book: a double click on the best ask is the quick order, a buy worth 1000 shekels at that price.
+			ApplicationOptions.FastOrderOptions = new FastOrderOptions { Behavior = FastOrderOptions.DoubleClickBehavior.QuickOrdeR, ILSValue = 1000 };
+			LTRTBook book = form.Controls.OfType<LTRTBook>().Single();
+			LTRTLabel ask = book.Labels.Single(l => l.Field != null && l.Field.Symbol.Equals("Ask", StringComparison.OrdinalIgnoreCase));
+			WaitFor(() => ask.Text != "", "the book's best ask");
+			Action doubleClick = () => typeof(Control).GetMethod("OnMouseDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(ask, new object[] { new MouseEventArgs(MouseButtons.Left, 2, ask.Width / 2, ask.Height / 2, 0) });
+			double price = Num(Field(Share, "Ask", ""));
+			doubleClick();
+			Assert.Equal(before + 2, count());
+			Assert.Equal(new[] { "buy", Math.Floor(1000 / (price * 0.01)).ToString(CultureInfo.InvariantCulture), price.ToString(CultureInfo.InvariantCulture) }, last().Skip(2).ToArray());
+			Assert.Contains(m_Shown, m => m.Contains("הוראה " + last()[1] + " הועברה לשרת"));
+
+			// Without the entitlement the quick order is refused, and says so.
+			ApplicationOptions.TradingMode = TradingModeOptions.NotIncluded;
+			doubleClick();
+			Assert.Equal(before + 2, count());
+			Assert.Contains(m_Shown, m => m.Contains("שליחת הוראה נכשלה") && m.Contains("מסחר אינו כלול בהרשאות"));
+			win.Close();
+		}
+
+		static IEnumerable<Control> All(Control c) { return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x))); }
 
 		[Fact]
 		public void BasketTransmitsTheValidOrders()
@@ -183,17 +222,49 @@ namespace Ace.Tests
 			Assert.True(before + 1 == Rows("select orderid from {order:all,account:1002}#").Count, string.Join("; ", m_Shown));
 		}
 
-		[Fact]
-		public void SimulationChangesThePosition()
+		/// <summary>A simulation of 1105012 in account 1001, entered on its form: the form's rate and value after.</summary>
+		Func<string, Control> Simulate(string amount, string rate)
 		{
-			double before = Num(Field("1105012", "simamount", Acc));
-			using (var f = new AddSimulationForm(new Item("1105012"), new Context("account:" + Acc)))
-			{
-				f.Controls.Find("m_Amount", true)[0].Text = "100";
-				f.Show();
-				((Button)f.Controls.Find("m_ButtonSend", true)[0]).PerformClick();
-			}
-			Assert.Equal(before + 100, Num(Field("1105012", "simamount", Acc)));
+			var f = new AddSimulationForm(new Item("1105012"), new Context("account:" + Acc));
+			Func<string, Control> c = n => f.Controls.Find(n, true)[0];
+			f.Show();
+			c("m_Amount").Text = amount;
+			c("m_Rate").Text = rate;
+			typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(c("m_Rate"), new object[] { new KeyEventArgs(Keys.D0) });
+			return c;
+		}
+
+		[Fact]
+		public void SimulationRateAfterAndTheSimulatedPosition()
+		{
+			// 1105012 in account 1001: 2,000 at 2,600 (52,000 shekels). 100 more at 2,750: 54,750 shekels for 2,100.
+			Func<string, Control> f = Simulate("100", "2750");
+			Assert.Equal("52000", f("m_ValueBefore").Text);
+			Assert.Equal("54750", f("m_ValueAfter").Text);
+			Assert.Equal("2607.14", f("m_Rateafter").Text);
+			((Button)f("m_ButtonSend")).PerformClick();
+			Assert.Equal(2100, Num(Field("1105012", "simamount", Acc)));
+			Assert.Equal(2607.14, Num(Field("1105012", "avgsimbuyrate", Acc)), 2);
+			// A simulated sale leaves the average: what is left is valued at it.
+			f = Simulate("-500", "2800");
+			Assert.Equal("2607.14", f("m_RateBefore").Text);
+			Assert.Equal("2607.14", f("m_Rateafter").Text);
+			((Button)f("m_ButtonSend")).PerformClick();
+			Assert.Equal(2607.14, Num(Field("1105012", "avgsimbuyrate", Acc)), 2);
+			Assert.Equal(54750 * 1600 / 2100.0, Num(Field("1105012", "simprincipal", Acc)), 2);
+		}
+
+		[Fact]
+		public void PositionIsTheHoldingWithItsSimulations()
+		{
+			// A short option position: 3 written, 2 more in simulation.
+			string call = Rows("select IsCall from maofalon").First(r => r[1].ToLowerInvariant() == "true")[0];
+			var rec = new WhatIFSecRecord(new SecRecord(new AceHolding(CoreClient.Instance.GetItemInfo(call), -3, -2)))
+			{ m_Sigamp = 5, m_Idxamp = 10, m_UnderlyingAssetPrice = 4868, m_Days = 30, m_Sigma = 0.26, m_Interest = 0.04, m_BaseCurrInterest = 0, m_DeltaMult = 1 };
+			Assert.Equal(-5, rec.Position);
+			Assert.Equal(rec.FilledHoldingsTheoreticalValue + rec.SimulationsTheoreticalValue, rec.TheoreticalValue);
+			Assert.True(rec.WorstMargin > 0);
+			Assert.Equal(Math.Abs(rec.Scenarios.Max() * 5), rec.WorstMargin);
 		}
 
 		[Fact]
