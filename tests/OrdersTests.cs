@@ -102,6 +102,8 @@ namespace Ace.Tests
 			var grid = Open<HtmlOrdersGrid>(null, "account:" + Acc);
 			WaitFor(() => grid.Browser.ShownText.Split('\n').Any(l => l.StartsWith(Share + " | " + id + " |") && l.Contains(" | 10 | "))
 				&& grid.Browser.ShownText.Split('\n').Any(l => l.StartsWith(Share + " | " + other + " |") && l.Contains(" | 7 | ")), "the orders in the orders table");
+			// Its "delete all" carries the open orders.
+			WaitFor(() => grid.Browser.Links.Any(l => l.Key == "מחיקת כל ההוראות" && l.Value.Contains("\"OrderId\":\"" + id + "\"") && l.Value.Contains("\"OrderId\":\"" + other + "\"")), "the open orders in delete all");
 
 			// Change: the order page with the order in its context.
 			var edit = Open<HtmlOrderFeed>(null, "account:" + Acc + ",type:order,id:" + id);
