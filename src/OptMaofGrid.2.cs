@@ -428,6 +428,21 @@ namespace Solvelin.Ace.UI
             return CoreClient.Instance.GetBaseAssetChain(s);
         }
 
+        /// <summary>
+        /// Given an asset, the chain shows the asset's option branch (as the branch drop-down names
+        /// it); an item with no options of its own changes nothing.
+        /// </summary>
+        protected override bool SetActiveItem(Item item)
+        {
+            string chain = (object)item == null || Locked ? "" : GetChain(item.Symbol);
+            string branch = CoreClient.GetAvailableBaseAssetsNames().FirstOrDefault(b => chain != "" && GetChain(b) == chain);
+            if (branch == null)
+                return false;
+
+            OptionBranch = branch;
+            return true;
+        }
+
         void SetStrikesGrid(ClientCluster cluster)
         {            
             DataTable t = new DataTable("Strike");            
@@ -1118,6 +1133,18 @@ namespace Solvelin.Ace.UI
             }
         }
 
+        /// <summary>
+        /// A field chosen in the field chooser becomes a column of both grids, each with its own copy.
+        /// </summary>
+        protected override void SetFieldChooserData(Field previousField, Field newField)
+        {
+            if (newField == null)
+                return;
+
+            callGrid.ChooserResult(previousField, new Field(newField.FullSymbol));
+            putGrid.ChooserResult(previousField, new Field(newField.FullSymbol));
+        }
+
         public override bool CanAcceptDragDrop(IDataObject data)
         {
             // A dragged Item is refused here; other data falls through to the base check.
@@ -1196,6 +1223,8 @@ namespace Solvelin.Ace.UI
             strikeGrid.RowTemplate.Height = putGrid.DataGrid.RowTemplate.Height;
             strikeGrid.RowTemplate.DefaultCellStyle.BackColor = drawStyle.BackColor;
             strikeGrid.RowTemplate.DefaultCellStyle.ForeColor = drawStyle.ForeColor;
+            // The strikes' own font (skin style "Strike"), small enough for the text to be drawn in the grids' row height.
+            strikeGrid.RowTemplate.DefaultCellStyle.Font = GetDrawStyle("Strike").Font;
             strikeGrid.RowTemplate.DefaultCellStyle.SelectionBackColor = selStyle.BackColor;
             strikeGrid.RowTemplate.DefaultCellStyle.SelectionForeColor = selStyle.ForeColor;
             strikeGrid.RowTemplate.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
