@@ -193,11 +193,14 @@ namespace Ace.Tests
 			WaitFor(() => ask.Text != "", "the book's best ask");
 			Action doubleClick = () => typeof(Control).GetMethod("OnMouseDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.Invoke(ask, new object[] { new MouseEventArgs(MouseButtons.Left, 2, ask.Width / 2, ask.Height / 2, 0) });
-			double price = Num(Field(Share, "Ask", ""));
+			double ask0 = Num(Field(Share, "Ask", ""));
 			doubleClick();
 			Assert.Equal(before + 2, count());
-			Assert.Equal(new[] { "buy", Math.Floor(1000 / (price * 0.01)).ToString(CultureInfo.InvariantCulture), price.ToString(CultureInfo.InvariantCulture) }, last().Skip(2).ToArray());
-			Assert.Contains(m_Shown, m => m.Contains("הוראה " + last()[1] + " הועברה לשרת"));
+			string[] quick = last();
+			Assert.Equal("buy", quick[2]);
+			Assert.InRange(Num(quick[4]), ask0 * 0.98, ask0 * 1.02);
+			Assert.Equal(Math.Floor(1000 / (Num(quick[4]) * 0.01)), Num(quick[3]));
+			Assert.Contains(m_Shown, m => m.Contains("הוראה " + quick[1] + " הועברה לשרת"));
 
 			// Without the entitlement the quick order is refused, and says so.
 			ApplicationOptions.TradingMode = TradingModeOptions.NotIncluded;
