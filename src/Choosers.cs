@@ -28,20 +28,50 @@ namespace Solvelin.Ace.UI
 				m_List.Columns.Add(c, 160);
 			m_All = rows.Select(r => new ListViewItem(r.Value) { Tag = r.Key }).ToList();
 			m_List.Items.AddRange(m_All.ToArray());
+			// the rows picked stay picked (and listed) whatever the filter
+			var picked = new HashSet<ListViewItem>();
+			bool filling = false;
+			m_List.ItemSelectionChanged += (s, e) => { if (filling) return; if (e.IsSelected) picked.Add(e.Item); else picked.Remove(e.Item); };
 			m_Filter.TextChanged += delegate
 			{
+				filling = true;
 				m_List.BeginUpdate();
 				m_List.Items.Clear();
-				m_List.Items.AddRange(m_All.Where(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>()
+				m_List.Items.AddRange(m_All.Where(i => picked.Contains(i) || i.SubItems.Cast<ListViewItem.ListViewSubItem>()
 					.Any(s => s.Text.IndexOf(m_Filter.Text, StringComparison.OrdinalIgnoreCase) >= 0)).ToArray());
+				foreach (ListViewItem i in picked) i.Selected = true;
 				m_List.EndUpdate();
+				filling = false;
 			};
-			var ok = new Button { Text = "אישור", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
-			m_List.DoubleClick += delegate { DialogResult = DialogResult.OK; };
-			AcceptButton = ok;
+			m_List.DoubleClick += delegate { if (Modal) DialogResult = DialogResult.OK; };
+			m_List.ItemDrag += delegate
+			{
+				DataObject data = DragData(Selected);
+				if (data != null) m_List.DoDragDrop(data, DragDropEffects.Copy);
+			};
+			AcceptButton = m_Ok;
+			CancelButton = m_Cancel;
 			Controls.Add(m_List);
 			Controls.Add(m_Filter);
-			Controls.Add(ok);
+			Controls.Add(m_Ok);
+			Controls.Add(m_Cancel);
+		}
+
+		private readonly Button m_Ok = new Button { Text = "אישור", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+		private readonly Button m_Cancel = new Button { Text = "ביטול", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
+
+		/// <summary>What a drag of the chosen rows carries (null: they can't be dragged).</summary>
+		protected virtual DataObject DragData(IEnumerable<object> keys) { return null; }
+
+		/// <summary>Shows the list inside parent, kept open (nothing to confirm): its rows are dragged from there.</summary>
+		public void ShowAsList(Control parent)
+		{
+			TopLevel = false;
+			FormBorderStyle = FormBorderStyle.None;
+			Dock = DockStyle.Fill;
+			m_Ok.Visible = m_Cancel.Visible = false;
+			parent.Controls.Add(this);
+			Show();
 		}
 
 		/// <summary>The chosen rows' keys.</summary>
@@ -69,6 +99,12 @@ namespace Solvelin.Ace.UI
 		public ItemChooser() : base("בחירת נייר", false, new[] { "מספר", "שם", "סוג" },
 			Aoc.CoreClient.CoreClient.Instance.CatalogueItems.OrderBy(i => !i.IsChain).ThenBy(i => i.Name)
 				.Select(i => new KeyValuePair<object, string[]>(i.Symbol, new[] { i.Symbol, i.Name, i.IsChain ? "רשימה" : i.ItemType.ToString() }))) { }
+
+		/// <summary>The rows' securities, as the controls take a drop (CommonDragArgs).</summary>
+		protected override DataObject DragData(IEnumerable<object> keys)
+		{
+			return CommonDragArgs.MakeData(keys.Cast<string>().Select(s => Aoc.CoreClient.CoreClient.Instance.GetItem(s)));
+		}
 
 		/// <summary>A security or list chosen by the user (null: none).</summary>
 		public static Item Choose(IWin32Window owner, string preset)
