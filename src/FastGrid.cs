@@ -103,6 +103,7 @@ namespace Solvelin.Ace.UI
 			m_DataGridView.RowPrePaint += new DataGridViewRowPrePaintEventHandler(m_DataGridView_RowPrePaint);
 			m_DataGridView.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(DataGridView_ColumnHeaderMouseClick);
 			m_DataGridView.MouseDown += new MouseEventHandler(DataGridView_MouseDown);
+			m_DataGridView.DoubleClick += new EventHandler(HandleDoubleClick);
 			m_DataGridView.MouseMove += new MouseEventHandler(HandleGridMouseMove);
 			m_DataGridView.CellMouseEnter += new DataGridViewCellEventHandler(m_DataGridView_CellMouseEnter);
 			m_DataGridView.CellMouseLeave += new DataGridViewCellEventHandler(m_DataGridView_CellMouseLeave);

@@ -217,5 +217,41 @@ namespace Ace.Tests
 			WaitFor(() => longOnes.Cluster.GetItems().Count > 0, 8);
 			Assert.All(longOnes.Cluster.GetItems(), c => Assert.True(DateTime.Parse(CoreClient.Instance.GetData(c, "expiration_date").ToString(), CultureInfo.InvariantCulture) >= mo[1]));
 		}
+
+		[Fact]
+		public void ADoubleClickOnAPriceCellIsTheQuickOrder()
+		{
+			string shown = null;
+			AceMessageBox.Answer = (t, m) => { shown = m; return AceMessageBoxResult.Ok; };
+			ApplicationOptions.FastOrderOptions = new FastOrderOptions { Behavior = FastOrderOptions.DoubleClickBehavior.QuickOrdeR, ILSValue = 1000 };
+			var open = Application.OpenForms.Cast<Form>().ToList();
+			var form = new Form { Width = 800, Height = 400 };
+			try
+			{
+				FastGrid g = OpenGrid("Last");
+				g.Dock = DockStyle.Fill;
+				form.Controls.Add(g);
+				form.Show();
+				g.ChooserResult(null, new Context("account:1001"));
+				Func<int> col = () => g.TabColumns.Select(c => c.Symbol).ToList().IndexOf("Last");
+				Assert.True(WaitFor(() => g.DataGrid.RowCount > 0 && col() >= 0 && g.DataGrid.ColumnCount > col() && g.GetItemByRow(0) != null, 8));
+				// the pointer on the first row's last price; the double click raised as Mono raises it (a second press, then DoubleClick)
+				System.Drawing.Rectangle r = g.DataGrid.GetCellDisplayRectangle(col(), 0, false);
+				var at = new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+				Cursor.Position = g.DataGrid.PointToScreen(at);
+				WaitFor(() => Control.MousePosition == g.DataGrid.PointToScreen(at), 2);
+				var click = new MouseEventArgs(MouseButtons.Left, 2, at.X, at.Y, 0);
+				foreach (string on in new[] { "OnMouseDown", "OnDoubleClick" })
+					typeof(Control).GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g.DataGrid, new object[] { click });
+				// trading is off as shipped: the quick order reaches the core, which refuses it, and the user is told
+				Assert.Contains("מסחר אינו כלול בהרשאות", shown);
+			}
+			finally
+			{
+				AceMessageBox.Answer = null;
+				ApplicationOptions.FastOrderOptions = new FastOrderOptions();
+				foreach (Form f in Application.OpenForms.Cast<Form>().Except(open).ToList()) f.Close();   // the grid's and the details window it opens after the refusal
+			}
+		}
 	}
 }

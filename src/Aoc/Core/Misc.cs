@@ -162,14 +162,14 @@ namespace Aoc.Core
 			if ((events & Events.Up) != 0) source.MouseUp += (s, e) => Raise("OnMouseUp", e);
 			if ((events & Events.Move) != 0) source.MouseMove += (s, e) => Raise("OnMouseMove", e);
 			if ((events & Events.Click) != 0) source.MouseClick += (s, e) => Raise("OnMouseClick", e);
-			if ((events & Events.DoubleClick) != 0) source.MouseDoubleClick += (s, e) => Raise("OnMouseDoubleClick", e);
+			if ((events & Events.DoubleClick) != 0) source.MouseDoubleClick += (s, e) => { Raise("OnDoubleClick", e); Raise("OnMouseDoubleClick", e); };
 			if ((events & Events.Wheel) != 0) source.MouseWheel += (s, e) => Raise("OnMouseWheel", e);
 		}
 
 		void Raise(string method, MouseEventArgs e)
 		{
 			var p = m_Target.PointToClient(m_Source.PointToScreen(e.Location));
-			var m = typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null);
+			var m = typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic); // OnDoubleClick takes EventArgs, the others MouseEventArgs
 			m.Invoke(m_Target, new object[] { new MouseEventArgs(e.Button, e.Clicks, p.X, p.Y, e.Delta) });
 		}
 	}
