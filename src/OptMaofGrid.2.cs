@@ -614,6 +614,9 @@ namespace Solvelin.Ace.UI
 
             this.callGrid.DataGrid.Scroll += new System.Windows.Forms.ScrollEventHandler(this.CallGridScroll);
             this.callGrid.SelectedRowChanged += new System.EventHandler(this.CallGrid_SelectionChanged);
+            // A double click on either grid comes here first (synthetic buy/sell), then the grid's own (HandleDoubleClick).
+            this.callGrid.DataGrid.DoubleClick += new System.EventHandler(this.HandleDoubleClick);
+            this.putGrid.DataGrid.DoubleClick += new System.EventHandler(this.HandleDoubleClick);
 
             callGrid.ContextChanged += new EventHandler(grid_ContextChanged);
             putGrid.ContextChanged += new EventHandler(grid_ContextChanged);
