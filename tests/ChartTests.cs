@@ -85,7 +85,8 @@ namespace Ace.Tests
 			// A second share compared, as the item chooser hands it to the chart.
 			AceRTControlBase.OpenChooser = (c, tool, preset) => c.ChooserResult(null, CoreClient.Instance.GetItem(Share2));
 			chart.MenuClick("", "AddGraphCommand", null);
-			Assert.True(Pump(() => plot.Chart.MainArea.FormulaDataArray.Any(d => d.Name == Share2 || (d.Name ?? "").Contains(CoreClient.Instance.GetItemInfo(Share2).Name))));
+			// (the chart asks anew for the history of all its items: the daily bars come back beside the compared share)
+			Assert.True(Pump(() => plot.Chart.MainArea.FormulaDataArray.Any(d => d.Name == Share2 || (d.Name ?? "").Contains(CoreClient.Instance.GetItemInfo(Share2).Name)) && plot.Chart.DataProvider.Count > 100));
 
 			// The moving average's pen made red in the chart's colour editor.
 			string before = chart.StudiesPens;
@@ -201,9 +202,11 @@ namespace Ace.Tests
 			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 			ShellForm shell;
 			Chart chart = OpenChart(out shell);
+			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
+			// (once the chart has its share: the view goes by the share's exchange, its sessions and days off)
+			Assert.True(Pump(() => plot.Symbol == Share));
 			chart.MenuClick("", "Minute5IntervalCommand", null);
 			chart.MenuClick("", "Days5PeriodCommandClick", null);
-			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
 			// The sessions in the view that have opened by the wall clock the chart goes by (the core's own clock may be
 			// set ahead), each with its bars.
 			TimeSpan open = BursaTradePeriod.StartTradeTime(Share).TimeOfDay;
