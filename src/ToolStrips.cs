@@ -67,7 +67,7 @@ namespace Solvelin.Ace.UI
 			foreach (object v in Enum.GetValues(pi.PropertyType))
 			{
 				var item = new ToolStripMenuItem(Reflection.GetEnumValueDescription(v)) { Name = v.ToString(), Tag = v };
-				item.Click += (s, e) => PropertyBinding.Set(m_Control, m_Property, ((ToolStripItem)s).Tag);
+				item.Click += (s, e) => { PropertyBinding.Set(m_Control, m_Property, ((ToolStripItem)s).Tag); ControlChanged(null, EventArgs.Empty); };
 				DropDownItems.Add(item);
 			}
 			c.PropertyChanged += ControlChanged;
