@@ -2482,7 +2482,8 @@ string GetFormattedFieldValue(Item item, FieldInfo field)
 
 string GetFormattedValue(FieldInfo field, object val)
 {
-	if(val == null) return string.Empty;
+	// A field the core has no value for (NaN: e.g. a fixed-rate bond's next month inflation) leaves its box empty.
+	if(val == null || val is double && double.IsNaN((double)val)) return string.Empty;
 	if(field == null) return val.ToString();
 	return GetFormattedValue(field.Formatter, val);
 }
