@@ -370,9 +370,9 @@ namespace Solvelin.Ace.UI
             // 
             // YieldCurveControl
             // 
+            this.Controls.Add(this.m_Chart);
             this.Controls.Add(this.aceToolBar1);
             this.Controls.Add(this.aceToolBar2);
-            this.Controls.Add(this.m_Chart);
             this.Name = "YieldCurveControl";
             this.RightToLeft = System.Windows.Forms.RightToLeft.No;
             this.Size = new System.Drawing.Size(945, 332);
