@@ -3,7 +3,10 @@
 // fields and inline frames in reading order, shows the data the program posts (PostMessage) inside the page element whose
 // id is the message's command (or "command:id"), fills "{name}" in text and links from the page's query, the posted data
 // and the input fields, and hands a followed link of the "aie:" scheme back to the program as the page's notification
-// (HTMLNotify, with the text after "aie:"). Other links navigate.
+// (HTMLNotify, with the text after "aie:"). Other links navigate. As a page's script would, it applies posted cell updates
+// ({rows, cells:[{row, col, value}]}) to a table kept per command and id, repeats an element's content once per item of
+// a posted list (data-each), and fills a check box group's "{name}" with its ticked values; the tables shown are
+// readable (Tables).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -33,6 +36,12 @@ namespace Solvelin.AIEBrowser
 		readonly Dictionary<string, string> m_Values = new Dictionary<string, string>();
 		readonly Dictionary<string, string> m_Inputs = new Dictionary<string, string>();
 		readonly List<List<object>> m_Lines = new List<List<object>>();
+		readonly List<CellTable> m_CellTables = new List<CellTable>();
+		readonly Dictionary<string, string> m_Resets = new Dictionary<string, string>();
+		readonly HashSet<string> m_Checked = new HashSet<string>();
+		readonly List<Box> m_Boxes = new List<Box>();
+		readonly List<List<List<string>>> m_Tables = new List<List<List<string>>>();
+		readonly List<List<List<string>>> m_Open = new List<List<List<string>>>();
 		readonly FlowLayoutPanel m_View = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, RightToLeft = RightToLeft.Yes };
 
 		public AIEBrowser() { Controls.Add(m_View); }
@@ -45,17 +54,23 @@ namespace Solvelin.AIEBrowser
 		public string Url { get { return m_Url; } }
 		public string DocumentText { get { return m_Html; } }
 		/// <summary>The text shown, one line per line of the page.</summary>
-		public string ShownText { get { return string.Join("\n", m_Lines.Select(l => string.Concat(l.Select(r => r is Link ? ((Link)r).Text : r is Input ? "[" + ((Input)r).Name + "]" : (string)r)))); } }
+		public string ShownText { get { return string.Join("\n", m_Lines.Select(l => string.Concat(l.Select(r => r is Link ? ((Link)r).Text : r is Input ? "[" + ((Input)r).Name + "]" : r is Box ? (m_Checked.Contains(((Box)r).Key) ? "[x]" : "[ ]") : (string)r)))); } }
 		/// <summary>The links shown: their text and their target as it stands now.</summary>
 		public List<KeyValuePair<string, string>> Links { get { return m_Lines.SelectMany(l => l.OfType<Link>()).Select(k => new KeyValuePair<string, string>(k.Text, Fill(k.Href))).ToList(); } }
 
+		/// <summary>The tables shown, in page order: each its rows of cell texts (the heading row first).</summary>
+		public List<List<string[]>> Tables { get { return m_Tables.Select(t => t.Select(r => r.Select(c => c.Trim()).ToArray()).ToList()).ToList(); } }
+
 		class Link { public string Text, Href; }
 		class Input { public string Name; }
+		class Box { public string Name, Value; public string Key { get { return Name + "=" + Value; } } }
+		/// <summary>Cells posted as updates for a command and id: row (0 the headings) → column → text.</summary>
+		class CellTable { public string Key; public int Rows; public readonly SortedDictionary<int, SortedDictionary<int, string>> Cells = new SortedDictionary<int, SortedDictionary<int, string>>(); }
 
 		public void Navigate(string url)
 		{
 			m_Url = string.IsNullOrEmpty(url) ? "about:blank" : url;
-			m_Query.Clear(); m_Messages.Clear(); m_Values.Clear(); m_Inputs.Clear();
+			m_Query.Clear(); m_Messages.Clear(); m_Values.Clear(); m_Inputs.Clear(); m_CellTables.Clear(); m_Resets.Clear(); m_Checked.Clear();
 			int q = m_Url.IndexOf('?');
 			if (q >= 0)
 				foreach (string p in m_Url.Substring(q + 1).Split('&'))
@@ -85,15 +100,33 @@ namespace Solvelin.AIEBrowser
 		}
 
 		/// <summary>Data from the program (its text as a JavaScript string literal holds it): shown in the element whose id
-		/// is cmd or "cmd:id"; its values fill the page's "{name}"s.</summary>
+		/// is cmd or "cmd:id"; its values fill the page's "{name}"s. Cell updates change the table of cmd:id; a list posted
+		/// with an element's data-reset command drops those ids' tables of the element.</summary>
 		public void PostMessage(string cmd, string id, string jsData)
 		{
 			string data;
 			try { data = JsonConvert.DeserializeObject<string>("\"" + (jsData ?? "") + "\""); }
 			catch (JsonException) { data = jsData ?? ""; }
+			JToken t = Json(data);
+			string reset;
+			if (m_Resets.TryGetValue(cmd, out reset) && t is JArray)
+				m_CellTables.RemoveAll(x => t.Any(i => x.Key == reset + ":" + Text(i)));
+			if (t is JObject && t["cells"] is JArray)
+			{
+				CellTable tab = m_CellTables.FirstOrDefault(x => x.Key == cmd + ":" + id);
+				if (tab == null) m_CellTables.Add(tab = new CellTable { Key = cmd + ":" + id });
+				if (t["rows"] is JValue) tab.Rows = (int)t["rows"];
+				foreach (JObject c in t["cells"].OfType<JObject>())
+				{
+					SortedDictionary<int, string> row;
+					if (!tab.Cells.TryGetValue((int)c["row"], out row)) tab.Cells[(int)c["row"]] = row = new SortedDictionary<int, string>();
+					row[(int)c["col"]] = c["value"] == null ? "" : Text(c["value"]);
+				}
+				Render();
+				return;
+			}
 			m_Messages[cmd] = data;
 			if (!string.IsNullOrEmpty(id)) m_Messages[cmd + ":" + id] = data;
-			JToken t = Json(data);
 			if (t is JObject)
 				foreach (var p in (JObject)t)
 					foreach (JProperty v in p.Value is JObject ? ((JObject)p.Value).Properties().Concat(new[] { new JProperty(p.Key, p.Value) }) : new[] { new JProperty(p.Key, p.Value) })
@@ -122,10 +155,17 @@ namespace Solvelin.AIEBrowser
 		/// <summary>Types text into the page's input field of that name.</summary>
 		public void SetInput(string name, string value) { m_Inputs[name] = value; }
 
+		/// <summary>Ticks (or clears) the page's check box of that name and value.</summary>
+		public void SetChecked(string name, string value, bool on) { if (on) m_Checked.Add(name + "=" + value); else m_Checked.Remove(name + "=" + value); }
+
+		/// <summary>An input's text; a check box group's ticked values (each filled) joined by commas; else a posted value
+		/// or the page query's.</summary>
 		string Value(string name)
 		{
 			string v;
-			return m_Inputs.TryGetValue(name, out v) || m_Values.TryGetValue(name, out v) || m_Query.TryGetValue(name, out v) ? v : null;
+			if (m_Inputs.TryGetValue(name, out v)) return v;
+			if (m_Boxes.Any(b => b.Name == name)) return string.Join(",", m_Boxes.Where(b => b.Name == name && m_Checked.Contains(b.Key)).Select(b => Fill(b.Value)));
+			return m_Values.TryGetValue(name, out v) || m_Query.TryGetValue(name, out v) ? v : null;
 		}
 
 		string Fill(string s) { return Regex.Replace(s ?? "", @"\{([\w.]+)\}", m => Value(m.Groups[1].Value) ?? m.Value); }
@@ -135,13 +175,27 @@ namespace Solvelin.AIEBrowser
 		{
 			m_Lines.Clear();
 			m_Lines.Add(new List<object>());
+			m_Boxes.Clear(); m_Tables.Clear(); m_Open.Clear();
 			RenderHtml(m_Html, 0);
 			m_Lines.RemoveAll(l => l.Count == 0 || l.All(r => r is string && string.IsNullOrWhiteSpace((string)r)));
 			Show();
 		}
 
 		void Break() { if (m_Lines[m_Lines.Count - 1].Count > 0) m_Lines.Add(new List<object>()); }
-		void Add(object run) { m_Lines[m_Lines.Count - 1].Add(run); }
+		void Add(object run)
+		{
+			m_Lines[m_Lines.Count - 1].Add(run);
+			List<List<string>> t = m_Open.LastOrDefault();
+			if (t != null && t.Count > 0 && t[t.Count - 1].Count > 0 && (run is string || run is Link))
+				t[t.Count - 1][t[t.Count - 1].Count - 1] += run is Link ? ((Link)run).Text : (string)run;
+		}
+
+		/// <summary>Shows rows as a table: a line each, its cells parted by " | ".</summary>
+		void AddTable(List<List<string>> rows)
+		{
+			m_Tables.Add(rows);
+			foreach (List<string> r in rows) { m_Lines[m_Lines.Count - 1].Add(string.Join(" | ", r)); Break(); }
+		}
 
 		void RenderHtml(string html, int depth)
 		{
@@ -155,11 +209,25 @@ namespace Solvelin.AIEBrowser
 				string tag = m.Groups[3].Value.ToLowerInvariant();
 				bool close = m.Groups[2].Value == "/";
 				if (s_Blocks.Contains(tag)) Break();
+				if (close && tag == "table" && m_Open.Count > 0) m_Open.RemoveAt(m_Open.Count - 1);
 				if (close) continue;
 				Dictionary<string, string> a = s_Attr.Matches(m.Groups[4].Value).Cast<Match>()
 					.GroupBy(x => x.Groups[1].Value.ToLowerInvariant()).ToDictionary(g => g.Key, g => WebUtility.HtmlDecode(g.First().Groups[2].Value.Trim('"', '\'')));
 				string v;
-				if ((tag == "td" || tag == "th") && m_Lines[m_Lines.Count - 1].Count > 0) Add(" | ");
+				List<List<string>> table = m_Open.LastOrDefault();
+				if (tag == "table") { m_Tables.Add(table = new List<List<string>>()); m_Open.Add(table); }
+				else if (tag == "tr" && table != null) table.Add(new List<string>());
+				if (tag == "td" || tag == "th")
+				{
+					if (m_Lines[m_Lines.Count - 1].Count > 0) m_Lines[m_Lines.Count - 1].Add(" | ");
+					if (table != null && table.Count > 0) table[table.Count - 1].Add("");
+				}
+				else if (tag == "input" && a.TryGetValue("type", out v) && v == "checkbox" && a.ContainsKey("name"))
+				{
+					var b = new Box { Name = a["name"], Value = a.ContainsKey("value") ? a["value"] : "on" };
+					m_Boxes.Add(b);
+					Add(b);
+				}
 				else if (tag == "input" && a.TryGetValue("name", out v))
 				{
 					if (!m_Inputs.ContainsKey(v)) m_Inputs[v] = a.ContainsKey("value") ? Fill(a["value"]) : "";
@@ -178,8 +246,34 @@ namespace Solvelin.AIEBrowser
 					Add(new Link { Text = Fill(text == "" ? v : text), Href = v });
 					i = end;
 				}
-				string content;
-				if (a.TryGetValue("id", out v) && m_Messages.TryGetValue(v, out content) && !m.Value.EndsWith("/>"))
+				string content, each, reset;
+				if (!a.TryGetValue("id", out v) || m.Value.EndsWith("/>")) continue;
+				if (a.TryGetValue("data-reset", out reset)) m_Resets[reset] = v;
+				List<CellTable> tabs = m_CellTables.Where(x => x.Key == v || x.Key.StartsWith(v + ":")).ToList();
+				if (tabs.Count > 0)
+				{
+					i = Closing(toks, i, tag);
+					Break();
+					foreach (CellTable x in tabs)
+					{
+						string title;
+						if (a.ContainsKey("data-title") && m_Messages.TryGetValue(a["data-title"] + x.Key.Substring(x.Key.IndexOf(':')), out title)) { Add(title); Break(); }
+						AddTable(x.Cells.Where(r => r.Key <= x.Rows).Select(r => Enumerable.Range(0, r.Value.Keys.Max() + 1).Select(c => r.Value.ContainsKey(c) ? r.Value[c] : "").ToList()).ToList());
+					}
+					Break();
+				}
+				else if (a.TryGetValue("data-each", out each))
+				{
+					int end = Closing(toks, i, tag);
+					string inner = end > i ? html.Substring(m.Index + m.Length, toks[end].Index - m.Index - m.Length) : "";
+					JToken j = m_Messages.TryGetValue(v, out content) ? Json(content) : null;
+					JToken list = j is JObject ? ((JObject)j).GetValue(each, StringComparison.OrdinalIgnoreCase) : j;
+					i = end;
+					if (list is JArray)
+						foreach (JObject item in list.OfType<JObject>())
+							RenderHtml(Regex.Replace(inner, @"\{([\w.]+)\}", f => item[f.Groups[1].Value] is JValue ? WebUtility.HtmlEncode(Text(item[f.Groups[1].Value])) : f.Value), depth + 1);
+				}
+				else if (m_Messages.TryGetValue(v, out content))
 				{
 					i = Closing(toks, i, tag);
 					Break();
@@ -214,8 +308,8 @@ namespace Solvelin.AIEBrowser
 			JToken r = o == null ? null : o.GetValue("records", StringComparison.OrdinalIgnoreCase);
 			if (f is JArray && r is JArray)
 			{
-				Add(string.Join(" | ", f.Select(Text))); Break();
-				foreach (JToken row in r) { Add(row is JArray ? string.Join(" | ", row.Select(Text)) : Text(row)); Break(); }
+				foreach (var p in o.Properties().Where(p => p.Value is JValue && Text(p.Value) != "")) { Add(p.Name + ": " + Text(p.Value)); Break(); }
+				AddTable(new[] { f }.Concat(r).Where(x => x.Any()).Select(x => x is JArray ? x.Select(Text).ToList() : new List<string> { Text(x) }).ToList());
 			}
 			else if (o != null)
 				foreach (var p in o)
@@ -255,6 +349,13 @@ namespace Solvelin.AIEBrowser
 						var tb = new TextBox { Text = m_Inputs[name], Width = 90, Name = name };
 						tb.TextChanged += (s, e) => m_Inputs[name] = tb.Text;
 						last = tb;
+					}
+					else if (run is Box)
+					{
+						string key = ((Box)run).Key;
+						var cb = new CheckBox { Checked = m_Checked.Contains(key), AutoSize = true, Margin = new Padding(2) };
+						cb.CheckedChanged += (s, e) => { if (cb.Checked) m_Checked.Add(key); else m_Checked.Remove(key); };
+						last = cb;
 					}
 					else last = new Label { Text = (string)run, AutoSize = true, Margin = new Padding(0, 3, 0, 3) };
 					m_View.Controls.Add(last);
