@@ -225,12 +225,15 @@ namespace Solvelin.Ace.UI
 			Logger.WriteWarning("{0}: no action for the page's button {1}", GetType().Name, text);
 		}
 
-		/// <summary>Writes the control's data (its cluster's table) to a CSV file under Export\ and opens it; the file's path.</summary>
+		/// <summary>Writes what the page shows (its tables, a blank line between two; the control's cluster when it shows
+		/// none) to a CSV file under Export\ and opens it; the file's path.</summary>
 		public string ExportPageData()
 		{
 			string file = Path.Combine(AceFile.Instance.CreateUserFolder(null, "Export"),
 				AceFile.GetValidFileName(GetType().Name + "_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".csv"));
-			if (!AceBase.SaveToCSVFile(file, Cluster))
+			List<List<string[]>> tables = browser_.Tables.Where(t => t.Count > 0).ToList();
+			string csv = string.Join(Environment.NewLine, tables.Select(t => string.Concat(t.Select(r => string.Join(",", r.Select(AceBase.ToCsvValue)) + Environment.NewLine))));
+			if (tables.Count > 0 ? !AceFile.Instance.TryWriteUserFile(null, file, csv, new System.Text.UTF8Encoding(true)) : !AceBase.SaveToCSVFile(file, Cluster))
 			{
 				AceMessageBox.Show(Caption, "לא ניתן לכתוב לקובץ " + file);
 				return null;

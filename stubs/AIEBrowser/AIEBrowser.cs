@@ -30,7 +30,7 @@ namespace Solvelin.AIEBrowser
 		static readonly Regex s_Attr = new Regex(@"([\w-]+)\s*=\s*(""[^""]*""|'[^']*'|[^\s>]+)");
 		static readonly HashSet<string> s_Blocks = new HashSet<string> { "p", "div", "br", "tr", "li", "h1", "h2", "h3", "h4", "table", "ul", "hr", "title", "form" };
 
-		string m_Html = "", m_Url = "about:blank";
+		string m_Html = "", m_Url = "about:blank", m_Shape;
 		readonly Dictionary<string, string> m_Query = new Dictionary<string, string>();
 		readonly Dictionary<string, string> m_Messages = new Dictionary<string, string>();
 		readonly Dictionary<string, string> m_Values = new Dictionary<string, string>();
@@ -42,9 +42,15 @@ namespace Solvelin.AIEBrowser
 		readonly List<Box> m_Boxes = new List<Box>();
 		readonly List<List<List<string>>> m_Tables = new List<List<List<string>>>();
 		readonly List<List<List<string>>> m_Open = new List<List<List<string>>>();
-		readonly FlowLayoutPanel m_View = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, RightToLeft = RightToLeft.Yes };
+		readonly FlowLayoutPanel m_View = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, RightToLeft = RightToLeft.Yes };
 
-		public AIEBrowser() { Controls.Add(m_View); }
+		/// <summary>The page's lines in a panel that scrolls them (and keeps its place as they change).</summary>
+		public AIEBrowser()
+		{
+			var scroll = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
+			scroll.Controls.Add(m_View);
+			Controls.Add(scroll);
+		}
 
 		/// <summary>The page tells the program something: a followed "aie:" link, the text after the scheme.</summary>
 		public event HTMLNotifyHandler HTMLNotify;
@@ -326,8 +332,25 @@ namespace Solvelin.AIEBrowser
 			else { Add(Text(t)); Break(); }
 		}
 
+		/// <summary>Shows the lines. When the page keeps its shape (its lines and the kind of each run), the controls shown
+		/// stay and take the new texts, as a page's script changes the page in place; else they are made anew.</summary>
 		void Show()
 		{
+			string shape = string.Join("\n", m_Lines.Select(l => string.Concat(l.Select(r => r is Link ? "a;" : r is Input ? "i:" + ((Input)r).Name + ";" : r is Box ? "b:" + ((Box)r).Key + ";" : "t;"))));
+			if (shape == m_Shape)
+			{
+				m_View.SuspendLayout();
+				List<object> runs = m_Lines.SelectMany(l => l).ToList();
+				for (int i = 0; i < runs.Count; i++)
+				{
+					string text = runs[i] is Link ? ((Link)runs[i]).Text : runs[i] as string;
+					if (runs[i] is Link) m_View.Controls[i].Tag = runs[i];
+					if (text != null && m_View.Controls[i].Text != text) m_View.Controls[i].Text = text;
+				}
+				m_View.ResumeLayout();
+				return;
+			}
+			m_Shape = shape;
 			m_View.SuspendLayout();
 			foreach (Control c in m_View.Controls.Cast<Control>().ToList()) c.Dispose();
 			m_View.Controls.Clear();
@@ -338,9 +361,8 @@ namespace Solvelin.AIEBrowser
 				{
 					if (run is Link)
 					{
-						var k = (Link)run;
-						var l = new LinkLabel { Text = k.Text, AutoSize = true, Margin = new Padding(2) };
-						l.LinkClicked += (s, e) => FollowLink(k.Href);
+						var l = new LinkLabel { Text = ((Link)run).Text, Tag = run, AutoSize = true, Margin = new Padding(2) };
+						l.LinkClicked += (s, e) => FollowLink(((Link)l.Tag).Href);
 						last = l;
 					}
 					else if (run is Input)

@@ -149,7 +149,7 @@ namespace Stubs.CoreServer
 						if (page == "assetprovidentfundsmanagers")
 							return Doc("מנהלי קופות המחזיקים בנייר - " + title, Table(new[] { "מנהל", "מספר קופות", "שווי (ש\"ח)" },
 								funds.GroupBy(p => (string)p["manager"]).Select(g => new[] { Enc(g.Key), g.Count().ToString(Inv), N(g.Sum(p => (double)p["holdings"][s.Sym] * (double)p["assets"])) })));
-						return Doc("הרכב קופות המחזיקות בנייר - " + title, string.Concat(funds.Select(p => "<h3>" + Enc((string)p["name"]) + "</h3>"
+						return Doc("הרכב קופות המחזיקות בנייר - " + title, funds.Count == 0 ? "<p>אין נתונים</p>" : string.Concat(funds.Select(p => "<h3>" + Enc((string)p["name"]) + "</h3>"
 							+ Composition(((JObject)p["holdings"]).Properties().Select(h => new KeyValuePair<Sec, double>(m.Get(h.Name), (double)h.Value)).Where(h => h.Key != null), (double)p["assets"]))));
 					}
 			}
