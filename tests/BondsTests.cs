@@ -169,14 +169,26 @@ namespace Ace.Tests
 				Assert.Equal(5m, Convert.ToDecimal(table.Rows[49][0]));
 				double x = 5 / p.tau, f1 = (1 - Math.Exp(-x)) / x, zc = p.beta0 + p.beta1 * f1 + p.beta2 * (f1 - Math.Exp(-x));
 				Assert.Equal(Math.Exp(zc / 100) - 1, (double)table.Rows[49][1], 9);
+				// the fixed-rate group chosen on the page: its curve, and the table of its bonds in place of the other group's
+				c.Browser.SetChecked("ממשלתי שקלי", true);
+				Follow(c, "הצג קבוצות נבחרות");
+				Assert.True(WaitFor(() => Field<List<NsGroup>>(c, "m_Groups").Single().id == "gov_ils_fix"));
+				Assert.True(WaitFor(() => c.Browser.Tables.Count == 1 && c.Browser.Tables[0].Any(r => r.Contains(Shahar))));
+				List<string[]> bonds = c.Browser.Tables[0];
+				Assert.Contains(CoreClient.Instance.GetData(Shahar, "name"), bonds.Single(r => r.Contains(Shahar)));
+				object nsc = ((System.Collections.IDictionary)Field<object>(c, "m_NsClusters"))["gov_ils_fix"];
+				Assert.Equal(((ClientCluster)nsc.GetType().GetProperty("Cluster").GetValue(nsc)).GetItems().Count(), bonds.Count - 1);
 				// a past date from the page: the parameters are the items' known rates of that date
 				DateTime d = DateTime.Today.AddMonths(-1);
-				c.Browser.FollowLink("aie:setgroups:{\"nsgroups\":[{\"id\":\"gov_ils_fix\",\"date\":\"" + d.ToString("dd/MM/yyyy") + "\"}],\"showrates\":false}");
+				c.Browser.SetInput("date.gov_ils_fix", d.ToString("dd/MM/yyyy"));
+				Follow(c, "הצג קבוצות נבחרות");
 				var past = Tuple.Create("gov_ils_fix", d.ToString("dd/MM/yyyy"));
 				Assert.True(WaitFor(() => ps.ContainsKey(past) && ps[past].beta2 != 0));
 				Assert.Equal(double.Parse(CoreClient.Instance.GetKnownRate("9996380", d), Inv) - 100, ps[past].beta0, 6);
 			}
 		}
+
+		static void Follow(HtmlCtrlBase c, string text) { c.Browser.FollowLink(c.Browser.Links.First(l => l.Key == text).Value); }
 
 		static double Last(string sym) { return Convert.ToDouble(CoreClient.Instance.GetData(sym, "last_known"), Inv); }
 

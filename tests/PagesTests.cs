@@ -51,8 +51,10 @@ namespace Ace.Tests
 			WaitFor(() => page.Browser.ShownText.Contains("1101011 | אלון תעשיות"), "live data pushed to the page");
 
 			Follow(page, "ייצוא לאקסל");
-			string file = Directory.GetFiles(Path.Combine(data, "Export"), "HistoricData_*.csv").Single();
-			Assert.Contains("אלון תעשיות", File.ReadAllText(file));
+			// what the page shows: its 30 days, then the live row
+			string[] csv = File.ReadAllLines(Directory.GetFiles(Path.Combine(data, "Export"), "HistoricData_*.csv").Single());
+			Assert.Equal(30, csv.Count(l => l.Contains("/20")));
+			Assert.Contains(csv, l => l.StartsWith("1101011,אלון תעשיות,"));
 			page.Dispose();
 		}
 

@@ -161,8 +161,13 @@ namespace Solvelin.AIEBrowser
 		/// <summary>Types text into the page's input field of that name.</summary>
 		public void SetInput(string name, string value) { m_Inputs[name] = value; }
 
-		/// <summary>Ticks (or clears) the page's check box of that name and value.</summary>
-		public void SetChecked(string name, string value, bool on) { if (on) m_Checked.Add(name + "=" + value); else m_Checked.Remove(name + "=" + value); }
+		/// <summary>Ticks (or clears) the check box of the first shown line that has one and holds text.</summary>
+		public void SetChecked(string text, bool on)
+		{
+			Box b = m_Lines.Where(l => l.OfType<string>().Any(r => r.Contains(text))).SelectMany(l => l.OfType<Box>()).First();
+			if (on) m_Checked.Add(b.Key); else m_Checked.Remove(b.Key);
+			foreach (CheckBox cb in m_View.Controls.OfType<CheckBox>().Where(x => (string)x.Tag == b.Key)) cb.Checked = on;
+		}
 
 		/// <summary>An input's text; a check box group's ticked values (each filled) joined by commas; else a posted value
 		/// or the page query's.</summary>
@@ -375,7 +380,7 @@ namespace Solvelin.AIEBrowser
 					else if (run is Box)
 					{
 						string key = ((Box)run).Key;
-						var cb = new CheckBox { Checked = m_Checked.Contains(key), AutoSize = true, Margin = new Padding(2) };
+						var cb = new CheckBox { Checked = m_Checked.Contains(key), Tag = key, AutoSize = true, Margin = new Padding(2) };
 						cb.CheckedChanged += (s, e) => { if (cb.Checked) m_Checked.Add(key); else m_Checked.Remove(key); };
 						last = cb;
 					}
