@@ -159,14 +159,14 @@ namespace Solvelin.AIEBrowser
 		}
 
 		/// <summary>Types text into the page's input field of that name.</summary>
-		public void SetInput(string name, string value) { m_Inputs[name] = value; }
+		public void SetInput(string name, string value) { m_Inputs[name] = value; Show(); }
 
 		/// <summary>Ticks (or clears) the check box of the first shown line that has one and holds text.</summary>
 		public void SetChecked(string text, bool on)
 		{
 			Box b = m_Lines.Where(l => l.OfType<string>().Any(r => r.Contains(text))).SelectMany(l => l.OfType<Box>()).First();
 			if (on) m_Checked.Add(b.Key); else m_Checked.Remove(b.Key);
-			foreach (CheckBox cb in m_View.Controls.OfType<CheckBox>().Where(x => (string)x.Tag == b.Key)) cb.Checked = on;
+			Show();
 		}
 
 		/// <summary>An input's text; a check box group's ticked values (each filled) joined by commas; else a posted value
@@ -348,9 +348,10 @@ namespace Solvelin.AIEBrowser
 				List<object> runs = m_Lines.SelectMany(l => l).ToList();
 				for (int i = 0; i < runs.Count; i++)
 				{
-					string text = runs[i] is Link ? ((Link)runs[i]).Text : runs[i] as string;
+					string text = runs[i] is Link ? ((Link)runs[i]).Text : runs[i] is Input ? m_Inputs[((Input)runs[i]).Name] : runs[i] as string;
 					if (runs[i] is Link) m_View.Controls[i].Tag = runs[i];
-					if (text != null && m_View.Controls[i].Text != text) m_View.Controls[i].Text = text;
+					if (runs[i] is Box) ((CheckBox)m_View.Controls[i]).Checked = m_Checked.Contains(((Box)runs[i]).Key);
+					else if (m_View.Controls[i].Text != text) m_View.Controls[i].Text = text;
 				}
 				m_View.ResumeLayout();
 				return;
@@ -380,7 +381,7 @@ namespace Solvelin.AIEBrowser
 					else if (run is Box)
 					{
 						string key = ((Box)run).Key;
-						var cb = new CheckBox { Checked = m_Checked.Contains(key), Tag = key, AutoSize = true, Margin = new Padding(2) };
+						var cb = new CheckBox { Checked = m_Checked.Contains(key), AutoSize = true, Margin = new Padding(2) };
 						cb.CheckedChanged += (s, e) => { if (cb.Checked) m_Checked.Add(key); else m_Checked.Remove(key); };
 						last = cb;
 					}
