@@ -782,9 +782,8 @@ namespace Solvelin.Ace.UI
                     Logger.WriteError("Chart: fail to write file {0}", defaultFileName);
                     return;
                 }
-                // After a successful write, the file is opened with its associated program (where there is one).
-                try { System.Diagnostics.Process.Start(defaultFileName); }
-                catch (Exception ex) { Logger.WriteException(ex, "open " + defaultFileName); }
+                // After a successful write, the file is opened with its associated program.
+                System.Diagnostics.Process.Start(defaultFileName);
             }
         }
         public void CopyBitmapToClipboard()
@@ -817,8 +816,7 @@ namespace Solvelin.Ace.UI
                     Logger.WriteError("Chart: fail to write file {0}", defaultFileName);
                     return;
                 }
-                try { System.Diagnostics.Process.Start(defaultFileName); }
-                catch (Exception ex) { Logger.WriteException(ex, "open " + defaultFileName); }
+                System.Diagnostics.Process.Start(defaultFileName);
             }
         }
         #endregion
