@@ -308,9 +308,10 @@ namespace Solvelin.Ace.UI
 			FieldInfo fi = newField as FieldInfo ?? (newField == null ? null : CoreClient.GetFieldInfo(newField.FullSymbol));
 			if (fi == null) return;
 			int i = previousField == null ? -1 : Cluster.Columns.FindIndex(c => c.FullSymbol == previousField.FullSymbol);
-			if (i >= 0) Cluster.Columns[i] = fi; else Cluster.Columns.Add(fi);
-			OnClusterChanged();
-			Cluster.GetNewClusterId(true);
+			var columns = new FieldInfoList();
+			columns.AddRange(Cluster.Columns);
+			if (i >= 0) { columns[i] = fi; OnReplaceFields(columns); }
+			else OnInsertFields(Cluster.Columns.Count, new FieldInfoList { fi });
 		}
 
 		/// <summary>Hands a chooser's result to the control (the shell calls it).</summary>
@@ -906,9 +907,13 @@ namespace Solvelin.Ace.UI
 		/// menu, for the control itself, else the component), then the menu data of its type (MenuData).</summary>
 		public virtual void ShowMenu(string component, Point at)
 		{
+			// one at a time: a click on a part whose mouse events a MouseEventsDispatcher hands on reaches the control too
+			if (m_Menu != null && m_Menu.Visible) return;
 			ContextMenuStrip menu = BuildMenu(component, at);
-			if (menu.Items.Count > 0) menu.Show(this, at);
+			if (menu.Items.Count > 0) (m_Menu = menu).Show(this, at);
 		}
+
+		ContextMenuStrip m_Menu;
 
 		/// <summary>The menu ShowMenu shows.</summary>
 		public ContextMenuStrip BuildMenu(string component, Point at)

@@ -30,6 +30,7 @@ namespace Solvelin.Ace.UI
             : base(AceBase.ApplicationOptions.OrdersPage)
         {
             m_HtmlTemplate = "ordersgrid";
+            IsAccountable = true;
             m_SupportAccount = true;
             m_SupportItems = false;
             SupportSetCodeJS = false;
@@ -75,6 +76,24 @@ namespace Solvelin.Ace.UI
         }
 
         /// <summary>
+        /// The page's "delete all" link sends back the open orders shown, as PerforCancellAllOrders takes them
+        /// ({"cancelall":[{AccountId,OrderId,Symbol},...]}): they go to the page with the rows.
+        /// </summary>
+        public override void OnClusterUpdate(Aoc.CoreClient.ClusterUpdates updates)
+        {
+            base.OnClusterUpdate(updates);
+            var open = new List<object>();
+            foreach (Item it in Cluster.GetItems())
+            {
+                Context c = new Context(it.GetContextString());
+                string x = Cluster.GetLastUpdatedValue(it, "orderxstatus_internal") ?? "accepted";
+                if (c["id"] != null && Cluster.GetLastUpdatedValue(it, "orderstatus_internal") != "cancelled" && (x == "accepted" || x == "partfill"))
+                    open.Add(new { AccountId = c["account"], OrderId = c["id"], Symbol = it.Symbol });
+            }
+            Send("orders.open", m_HtmlTemplate, new { cancelall = fastJSON.JSON.Instance.ToJSON(new { cancelall = open }, jsonParams) });
+        }
+
+        /// <summary>
         /// Each handler takes Aoc.rx.Post from the comparison made just before it, so nothing may
         /// run between a match and its handler call. URLs that match nothing fall through to the
         /// base handler.
@@ -116,8 +135,9 @@ namespace Solvelin.Ace.UI
         private void NotifyDelOrder(string orderJson)
         {
             Dictionary<string, object> param = fastJSON.JSON.Instance.Parse(orderJson) as Dictionary<string, object>;
-            int accountId = Convert.ToInt32(param["AccountId"]);
-            int orderId = Convert.ToInt32(param["OrderId"]);
+            int accountId, orderId;
+            int.TryParse(Convert.ToString(param["AccountId"]), out accountId);
+            int.TryParse(Convert.ToString(param["OrderId"]), out orderId);
             string symbol = Convert.ToString(param["Symbol"]);
             string orderContext = string.Format("{{account:{0},type:order,id:{1}}}", accountId, orderId);
             // The field request runs off the UI thread; the dialog is marshalled back with
@@ -126,7 +146,8 @@ namespace Solvelin.Ace.UI
             {
                 //get order sec fileds
                 ArrayResponse ar  = CoreClient.GetManyFields(symbol, "name,orderop,ordersubop,orderrate,orderamount", orderContext);
-                if (ar.Error.Length > 0)
+                // No such order (none chosen, or not of the account): its fields are empty.
+                if (ar.Error.Length > 0 || ar.Values.Count < 5 || ar.Values[4] == "")
                 {
                     //error
                     AceMessageBox.Show(AceMessageBoxButtons.OK, AceMessageBoxResult.Ok, "מחיקת הוראה", "לא ניתן לאחזר פרטי הוראה");

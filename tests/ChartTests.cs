@@ -31,23 +31,20 @@ namespace Ace.Tests
 		public void ChartPlotsTheHistoryAndKeepsItsStudiesDrawingsPensAndComparedShareInTheLayout()
 		{
 			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-			// A fresh user folder of its own (the chart makes its Plugins folder there).
-			AceFile.Instance.AceAppData = Path.Combine(Path.GetTempPath(), "chart-tests-" + Guid.NewGuid().ToString("N"));
-
 			var history = new HistoryListener();
 			IAocHistUser user = CoreClient.Instance.CreateAocHistUser(new Item(Share), HistSqlDataKind.HistoryRates);
 			user.m_Listener = history;
 			user.Active = true;
 			CoreClient.Instance.RegisterAocHistUser(user);
 
-			var shell = new ShellForm();
-			shell.Show();
-			var chart = (Chart)shell.OpenControl("Chart", Share);
+			ShellForm shell;
+			Chart chart = OpenChart(out shell);
 			// History of the kind that suits the security (what Templates\Chart.default gives a new chart).
 			chart.MenuClick("", "HistDataKindAutoCommand", null);
 			chart.MenuClick("", "DayIntervalCommand", null);
 			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
-			Assert.True(Pump(() => history.Done && plot.Chart.DataProvider != null && plot.Chart.DataProvider.Count > 100));
+			// (daily bars in place of the intraday ones the chart opened with)
+			Assert.True(Pump(() => history.Done && plot.Chart.DataProvider != null && plot.Chart.DataProvider.Count > 100 && DateTime.FromOADate(plot.Chart.DataProvider["DATE"][0]).TimeOfDay == TimeSpan.Zero));
 
 			// History in, plotted series out: the daily closes drawn are the core's closes.
 			var closes = history.List.OrderBy(p => p.Time).ToList();
@@ -77,16 +74,19 @@ namespace Ace.Tests
 			Assert.Same(chart.ObjectToolPanel, All(tools).OfType<ObjectToolPanel>().Single());
 			All(chart.ObjectToolPanel).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).First(b => b.Text == "Line").PerformClick();
 			int last = plot.Chart.DataProvider.Count - 1;
-			System.Drawing.PointF from = plot.Chart.GetPointAt(last - 3, plotted[last - 3]), to = plot.Chart.GetPointAt(last - 1, plotted[last - 1]);
+			System.Drawing.PointF from = plot.Chart.GetPointAt(last - 2, plotted[last - 2]), to = plot.Chart.GetPointAt(last - 1, plotted[last - 1]);
 			Mouse(plot, "OnMouseDown", (int)from.X, (int)from.Y);
 			Mouse(plot, "OnMouseMove", (int)to.X, (int)to.Y);
 			Mouse(plot, "OnMouseUp", (int)to.X, (int)to.Y);
 			Assert.Contains("LineObject", chart.ObjectsXmlElementsString);
+			// in a colour of its own, not the area's background (the skin's DrawPanel style)
+			Assert.NotEqual(plot.Chart.MainArea.Back.BackGround.Color.ToArgb(), chart.ObjectManager.Objects.OfType<LineObject>().Single().LinePen.Color.ToArgb());
 
 			// A second share compared, as the item chooser hands it to the chart.
 			AceRTControlBase.OpenChooser = (c, tool, preset) => c.ChooserResult(null, CoreClient.Instance.GetItem(Share2));
 			chart.MenuClick("", "AddGraphCommand", null);
-			Assert.True(Pump(() => plot.Chart.MainArea.FormulaDataArray.Any(d => d.Name == Share2 || (d.Name ?? "").Contains(CoreClient.Instance.GetItemInfo(Share2).Name))));
+			// (the chart asks anew for the history of all its items: the daily bars come back beside the compared share)
+			Assert.True(Pump(() => plot.Chart.MainArea.FormulaDataArray.Any(d => d.Name == Share2 || (d.Name ?? "").Contains(CoreClient.Instance.GetItemInfo(Share2).Name)) && plot.Chart.DataProvider.Count > 100));
 
 			// The moving average's pen made red in the chart's colour editor.
 			string before = chart.StudiesPens;
@@ -127,6 +127,16 @@ namespace Ace.Tests
 			Assert.Equal(drawings, reopened.ObjectsXmlElementsString);
 			shell2.Close();
 			shell.Close();
+		}
+
+		/// <summary>The chart on the share in a new shell, with a fresh user folder of its own (the chart makes its Plugins
+		/// folder there).</summary>
+		static Chart OpenChart(out ShellForm shell)
+		{
+			AceFile.Instance.AceAppData = Path.Combine(Path.GetTempPath(), "chart-tests-" + Guid.NewGuid().ToString("N"));
+			shell = new ShellForm();
+			shell.Show();
+			return (Chart)shell.OpenControl("Chart", Share);
 		}
 
 		static void Mouse(Control c, string handler, int x, int y)
@@ -181,18 +191,32 @@ namespace Ace.Tests
 
 			pm.ChartPeriodOption = ChartPeriodOption.YearStart;
 			Assert.Equal(new DateTime(DateTime.Today.Year, 1, 1), pm.ViewStartTime);
-
-			// Five trading days back from today's open, Friday and Saturday not counted for a Tel Aviv share.
-			pm.ChartPeriodOption = ChartPeriodOption.Days5;
-			DateTime d = BursaTradePeriod.StartTradeTime(Share);
-			for (int n = 0; n < 5; )
-			{
-				d = d.AddDays(-1);
-				if (d.DayOfWeek != DayOfWeek.Friday && d.DayOfWeek != DayOfWeek.Saturday) n++;
-			}
-			Assert.Equal(d, pm.ViewStartTime);
-			Assert.True(pm.ViewEndTime > pm.ViewStartTime);
 			pm.Destroy();
+		}
+
+		/// <summary>"5 ימים" on a share's intraday chart shows the bars of five trading days (today's among them once
+		/// it has opened), served by the core for the days before today too.</summary>
+		[Fact]
+		public void FiveDayIntradayViewShowsFiveTradingDays()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			ShellForm shell;
+			Chart chart = OpenChart(out shell);
+			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
+			// (once the chart has its share: the view goes by the share's exchange, its sessions and days off)
+			Assert.True(Pump(() => plot.Symbol == Share));
+			chart.MenuClick("", "Minute5IntervalCommand", null);
+			chart.MenuClick("", "Days5PeriodCommandClick", null);
+			// The sessions in the view that have opened by the wall clock the chart goes by (the core's own clock may be
+			// set ahead), each with its bars.
+			TimeSpan open = BursaTradePeriod.StartTradeTime(Share).TimeOfDay;
+			var sessions = Enumerable.Range(0, (plot.EndTime.Date - plot.StartTime.Date).Days + 1).Select(i => plot.StartTime.Date.AddDays(i))
+				.Where(d => !BursaTradePeriod.IsHolidayDate(Share, d) && d.Add(open) <= DateTime.Now).ToList();
+			Func<bool> bars = () => sessions.All(d => plot.Chart.DataProvider["DATE"].Any(t => DateTime.FromOADate(t).Date == d));
+			Pump(bars);
+			Assert.Equal(5, sessions.Count);
+			Assert.True(bars());
+			shell.Close();
 		}
 
 		[Fact]
