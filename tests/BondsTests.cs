@@ -242,6 +242,7 @@ namespace Ace.Tests
 		[Fact]
 		public void TradeCurveFitsTheGroupBonds()
 		{
+			SynchronizationContext.SetSynchronizationContext(null); // its cluster is called on the client's reader thread
 			var tc = new TradeCurveMath(0, "FROM galil WHERE duration_bruto >= 0.5 AND duration_bruto <= 12", CoreClient.Instance);
 			try
 			{

@@ -44,6 +44,9 @@ namespace Ace.Tests
 	[Collection("core")]
 	public class CoreClientTests
 	{
+		// The users here wait on their own: the client calls them on its reader thread.
+		public CoreClientTests() { SynchronizationContext.SetSynchronizationContext(null); }
+
 		static double Num(string s) { return double.Parse(s, CultureInfo.InvariantCulture); }
 
 		[Fact]

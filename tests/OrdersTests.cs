@@ -130,7 +130,7 @@ namespace Ace.Tests
 		{
 			double held = Num(Field(Share, "simamount", Acc));
 			double ask = Num(Field(Share, "Ask", ""));
-			Enter("buy", 5, ask);
+			Enter("buy", 5, Math.Round(ask * 1.01)); // above the ask, which may move before the order arrives
 			string id = LastOrderId();
 			Assert.Equal("filled", Order(id, "orderxstatus_internal"));
 			Assert.Equal(held + 5, Num(Field(Share, "simamount", Acc)));
