@@ -308,10 +308,11 @@ namespace Solvelin.Ace.UI
 			FieldInfo fi = newField as FieldInfo ?? (newField == null ? null : CoreClient.GetFieldInfo(newField.FullSymbol));
 			if (fi == null) return;
 			int i = previousField == null ? -1 : Cluster.Columns.FindIndex(c => c.FullSymbol == previousField.FullSymbol);
+			if (i < 0) { OnInsertFields(Cluster.Columns.Count, new FieldInfoList { fi }); return; }
 			var columns = new FieldInfoList();
 			columns.AddRange(Cluster.Columns);
-			if (i >= 0) { columns[i] = fi; OnReplaceFields(columns); }
-			else OnInsertFields(Cluster.Columns.Count, new FieldInfoList { fi });
+			columns[i] = fi;
+			OnReplaceFields(columns);
 		}
 
 		/// <summary>Hands a chooser's result to the control (the shell calls it).</summary>

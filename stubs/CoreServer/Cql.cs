@@ -416,7 +416,7 @@ namespace Stubs.CoreServer
 			if (q.NoHeaders)
 				res.AddRange(rows);
 			else if (q.OneLevel)
-				foreach (IGrouping<string, Row> g in rows.GroupBy(r => sector(r) != "" ? sector(r) : kind(r)))
+				foreach (IGrouping<string, Row> g in rows.GroupBy(r => { string sec = sector(r); return sec != "" ? sec : kind(r); }))
 					branch(g.Key, 1, g.ToList(), () => res.AddRange(g));
 			else
 				foreach (IGrouping<string, Row> k in rows.GroupBy(kind))
