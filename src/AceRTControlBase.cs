@@ -266,15 +266,18 @@ namespace Solvelin.Ace.UI
 		}
 
 		/// <summary>The control's first item (with its catalogue data when the core knows it).</summary>
-		public virtual Item GetActiveItem()
+		public virtual Item GetActiveItem() { return FirstItem(); }
+
+		Item FirstItem()
 		{
 			ClusterElement e = Cluster == null ? null : Cluster.Elements.FirstOrDefault(x => x.Kind == ClusterElementKind.Item);
 			if (e == null) return null;
 			return (Item)CoreClient.GetItemInfo(e.Symbol) ?? new Item(e.Symbol);
 		}
 
-		/// <summary>The item last handed to the control, even before it took it.</summary>
-		public Item GetPendingItem() { return m_PendingItem ?? GetActiveItem(); }
+		/// <summary>The item last handed to the control, even before it took it (else its first item: not GetActiveItem,
+		/// which a control may answer from this).</summary>
+		public Item GetPendingItem() { return m_PendingItem ?? FirstItem(); }
 
 		public string CurrentItemName
 		{
@@ -511,7 +514,8 @@ namespace Solvelin.Ace.UI
 
 		#region activation, timer, skin
 		/// <summary>Whether the control is active (shown and getting data). Activating the first time
-		/// applies the saved layout; each activation calls OnControlActivate then OnControlActivateDone.</summary>
+		/// applies the saved layout; each activation calls OnControlActivate then OnControlActivateDone;
+		/// deactivating keeps the control's state as its XmlElement.</summary>
 		[Browsable(false)]
 		public bool ActiveStatus
 		{
@@ -519,6 +523,7 @@ namespace Solvelin.Ace.UI
 			set
 			{
 				if (value == m_Active) return;
+				if (!value) m_XmlElement = GetXmlElement(new XmlDocument()); // kept as it stands, for a save while inactive
 				m_Active = value;
 				if (!value)
 				{
@@ -713,8 +718,26 @@ namespace Solvelin.Ace.UI
 		public virtual int SelectedIndex
 		{
 			get { return m_TabsData == null ? -1 : m_TabsData.SelectedIndex; }
-			set { if (m_TabsData != null) m_TabsData.SelectedIndex = value; }
+			set
+			{
+				if (m_TabsData == null || value == m_TabsData.SelectedIndex || value < 0 || value >= m_TabsData.Count) return;
+				// the tab left keeps its [TabData] values, the chosen one's are applied
+				MziControlTabData left = m_TabsData.SelectedTabData;
+				if (left != null)
+					foreach (PropertyInfo pi in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.IsDefined(typeof(TabDataAttribute), true) && p.CanRead))
+					{
+						left.Properties.RemoveAll(p => p.Name == pi.Name);
+						left.Properties.Add(new NamedProperty(pi.Name, pi.PropertyType, pi.GetValue(this, null)));
+					}
+				ApplyProperties(m_TabsData[value].Properties);
+				m_TabsData.SelectedIndex = value;
+			}
 		}
+
+		/// <summary>Tabs were added, removed or loaded (the host's tab strip follows).</summary>
+		public event EventHandler TabsChanged;
+
+		void OnTabsChanged() { if (TabsChanged != null) TabsChanged(this, EventArgs.Empty); }
 
 		public virtual MultiTabMziControlOrientation Orientation
 		{
@@ -732,7 +755,8 @@ namespace Solvelin.Ace.UI
 			if (olist is IEnumerable<NamedProperty>) tab.Properties.AddRange((IEnumerable<NamedProperty>)olist);
 			else if (olist is FieldInfoList) tab.Properties.Add(new NamedProperty("TabColumnsAsString", typeof(string), ClientCluster.FieldInfoListTostring((FieldInfoList)olist, CoreClient)));
 			m_TabsData.Add(tab);
-			if (select || m_TabsData.SelectedIndex < 0) m_TabsData.SelectedIndex = m_TabsData.Count - 1;
+			if (select || m_TabsData.SelectedIndex < 0) SelectedIndex = m_TabsData.Count - 1;
+			OnTabsChanged();
 		}
 
 		public void RemoveTab(int index)
@@ -741,6 +765,7 @@ namespace Solvelin.Ace.UI
 			int sel = m_TabsData.SelectedIndex;
 			m_TabsData.RemoveAt(index);
 			if (sel >= m_TabsData.Count) m_TabsData.SelectedIndex = m_TabsData.Count - 1;
+			OnTabsChanged();
 		}
 
 		/// <summary>Sets the control's properties of the given names (List&lt;NamedProperty&gt;).</summary>
@@ -860,6 +885,7 @@ namespace Solvelin.Ace.UI
 				int sel;
 				int.TryParse(tabs.GetAttribute("Selected"), out sel);
 				m_TabsData.SelectedIndex = Math.Min(sel, m_TabsData.Count - 1);
+				OnTabsChanged();
 			}
 			MziSaver.Load(this, el);
 			OnClusterChanged();

@@ -13,6 +13,7 @@ using Solvelin.Ace.Ref;
 using Solvelin.Ace.CoreObjects;
 using Solvelin.Ace.Util;
 using Solvelin.Web;
+using Infragistics.Win.UltraWinTabControl;
 
 namespace Solvelin.Ace.UI
 {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Aoc;
 using Aoc.Core;
+using Infragistics.Win.UltraWinTabControl;
 
 namespace Solvelin.Ace.UI
 {
@@ -115,10 +116,61 @@ namespace Solvelin.Ace.UI
 				else
 					AceControlsManager.Instance.ApplyDefault(rt);
 				rt.ConnectToCore();
+				if (rt.IsMultiTab)
+					AddTabStrip(rt);
 			}
 			m_Tabs.SelectedTab = page;
 			Activate(page);
 			return control;
+		}
+
+		/// <summary>A multi-tab control's tab strip: first of its parent's controls (where the control looks for it), on the
+		/// side its Orientation gives, with its tabs' captions; choosing a tab selects the control's.</summary>
+		private static void AddTabStrip(AceRTControlBase rt)
+		{
+			Control view = rt.Parent;
+			var strip = new UltraTabSelectionControl { Multiline = true };
+			bool syncing = false;
+			Action sync = delegate
+			{
+				syncing = true;
+				TabDataCollection tabs = rt.TabsData;
+				while (strip.TabCount > tabs.Count)
+					strip.TabPages.RemoveAt(strip.TabCount - 1);
+				for (int i = 0; i < tabs.Count; i++)
+					if (i < strip.TabCount) strip.TabPages[i].Text = tabs[i].Caption;
+					else strip.TabPages.Add(tabs[i].Caption);
+				if (tabs.SelectedIndex >= 0) strip.SelectedIndex = tabs.SelectedIndex;
+				// the control's view keeps a margin on that side, and the strip stands in it
+				int size = tabs.Count == 0 ? 0 : strip.ItemSize.Height + 4, w = view.ClientSize.Width, h = view.ClientSize.Height;
+				switch (rt.Orientation)
+				{
+					case MultiTabMziControlOrientation.Bottom:
+						Place(view, strip, TabAlignment.Bottom, new Padding(0, 0, 0, size), new Rectangle(0, h - size, w, size), AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right); break;
+					case MultiTabMziControlOrientation.Left:
+						Place(view, strip, TabAlignment.Left, new Padding(size, 0, 0, 0), new Rectangle(0, 0, size, h), AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Bottom); break;
+					case MultiTabMziControlOrientation.Right:
+						Place(view, strip, TabAlignment.Right, new Padding(0, 0, size, 0), new Rectangle(w - size, 0, size, h), AnchorStyles.Right | AnchorStyles.Top | AnchorStyles.Bottom); break;
+					default:
+						Place(view, strip, TabAlignment.Top, new Padding(0, size, 0, 0), new Rectangle(0, 0, w, size), AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right); break;
+				}
+				syncing = false;
+			};
+			strip.SelectedIndexChanged += delegate { if (!syncing) rt.SelectedIndex = strip.SelectedIndex; };
+			rt.TabsData.SelectedIndexChanged += delegate { sync(); };
+			rt.TabsChanged += delegate { sync(); };
+			rt.PropertyChanged += delegate { sync(); };
+			view.Controls.Add(strip);
+			view.Controls.SetChildIndex(strip, 0);
+			sync();
+		}
+
+		static void Place(Control view, TabControl strip, TabAlignment alignment, Padding margin, Rectangle bounds, AnchorStyles anchor)
+		{
+			strip.Alignment = alignment;
+			view.Padding = margin;
+			strip.Bounds = bounds;
+			strip.Anchor = anchor;
 		}
 
 		private void Activate(TabPage selected)

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Aoc.Core;
 using Aoc.CoreClient;
+using Infragistics.Win.UltraWinTabControl;
 using Solvelin.Ace.UI;
 using Xunit;
 using static Ace.Tests.Ui;
@@ -78,6 +79,22 @@ namespace Ace.Tests
 			Assert.Equal("מסחר", g.TabsData.SelectedTabData.Caption);
 			Assert.Equal(new[] { "updatetime", "name", "Last", "PercentChange" }, g.TabColumns.Take(4).Select(c => c.Symbol));
 			Assert.True(Value(g, g.GetItemByRow(0), "Last") > 0);
+		}
+
+		[Fact]
+		public void AShareSecondTabOnTheHostsStripShowsItsColumns()
+		{
+			using (var shell = new ShellForm())
+			{
+				shell.Show();
+				var g = (FastGrid)shell.OpenControl("FastGrid", "1101011");
+				var strip = (UltraTabSelectionControl)g.Parent.Controls[0];
+				Assert.True(WaitFor(() => strip.TabCount == 2, 8));
+				Assert.Equal("ספר פקודות", strip.TabPages[1].Text);
+				strip.SelectedIndex = 1;
+				Assert.Equal("updatetime,name,bidq,bid,ask,askq,bid2,ask2,last,lasttradetime", string.Join(",", g.TabColumns.Select(c => c.Symbol)).ToLowerInvariant());
+				Assert.True(WaitFor(() => g.DataGrid.ColumnCount == 10, 8));
+			}
 		}
 
 		[Fact]

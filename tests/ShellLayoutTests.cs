@@ -38,6 +38,26 @@ namespace Ace.Tests
 		}
 
 		[Fact]
+		public void AChartOnAnUnselectedTabComesBackWithItsShareAndPeriod()
+		{
+			AceFile.Instance.AceAppData = Path.Combine(Path.GetTempPath(), "ace-tests-" + Guid.NewGuid().ToString("N"));
+			using (var shell = new ShellForm())
+			{
+				shell.Show();
+				var chart = (Chart)shell.OpenControl("Chart", "1106010");
+				chart.MenuClick("", "YearPeriodCommandClick", null);
+				shell.OpenControl("LTRTDetails", "1135557"); // its tab is selected, the chart's is not
+				Assert.True(shell.SaveLayout(ShellForm.LayoutFile));
+
+				shell.LoadLayout(ShellForm.LayoutFile);
+				var restored = shell.OpenControls.OfType<Chart>().Single();
+				Assert.NotSame(chart, restored);
+				Assert.Equal("1106010", restored.GetActiveItem().Symbol);
+				Assert.Equal(ChartPeriodOption.Year, restored.ChartPeriodOption);
+			}
+		}
+
+		[Fact]
 		public void ClosingAFocusedTabShowsTheNextOne()
 		{
 			using (var shell = new ShellForm())

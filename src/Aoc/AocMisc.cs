@@ -43,9 +43,6 @@ namespace Aoc.Mvvm
 	}
 
 	public class FieldChainList : List<FieldChain> { }
-
-	/// <summary>The tab strip a multi-tab control's host shows above it.</summary>
-	public class UltraTabSelectionControl : TabControl { }
 }
 
 namespace Aoc.Windows
