@@ -470,7 +470,8 @@ namespace Solvelin.Ace.UI
 			Cluster.GetNewClusterId(true);
 		}
 
-		protected virtual void HandleDoubleClick(object sender, EventArgs e) { }
+		/// <summary>A double click opens the active item's details window (with Shift, another one).</summary>
+		protected virtual void HandleDoubleClick(object sender, EventArgs e) { ShowItemDialog(GetActiveItem(), (ModifierKeys & Keys.Shift) != 0); }
 
 		/// <summary>A double click sends a quick order (the option set in FastOrderOptions).</summary>
 		public static bool IsDoubleClickFastOrder { get { return DoubleClickBehavior != FastOrderOptions.DoubleClickBehavior.None; } }

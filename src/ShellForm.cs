@@ -183,15 +183,16 @@ namespace Solvelin.Ace.UI
 			}
 		}
 
-		/// <summary>Closes a tab: the next one (or the one before) is shown first, and the focus leaves the closing
-		/// tab (Mono's TabControl fails when a focused page is removed, and shows no page after the selected one goes).</summary>
+		/// <summary>Closes a tab: the next one (or the one before) is shown first, and the focus and the form's active
+		/// control (left inside the page by a message box) leave the closing tab (Mono's TabControl fails when a
+		/// focused page is removed, and shows no page after the selected one goes).</summary>
 		private void Close(TabPage page)
 		{
 			int i = m_Tabs.TabPages.IndexOf(page);
 			if (page == m_Tabs.SelectedTab && m_Tabs.TabCount > 1)
 				m_Tabs.SelectedIndex = i + 1 < m_Tabs.TabCount ? i + 1 : i - 1;
-			if (page.ContainsFocus)
-				m_Catalogue.Focus();
+			if (page.ContainsFocus || page.Contains(ActiveControl))
+				ActiveControl = m_Catalogue;
 			m_Tabs.TabPages.Remove(page);
 			page.Dispose();
 		}
