@@ -1054,12 +1054,17 @@ namespace Solvelin.Ace.UI
 			return m != null && (bool)m.Invoke(this, new object[] { name });
 		}
 
-		/// <summary>A click on the entry runs the command once the menu has closed.</summary>
+		/// <summary>A click on the entry runs the command once the menu has closed (its exception goes to the program's
+		/// handler, as a click handler's does: Mono keeps a BeginInvoke'd one in the async result).</summary>
 		void OnClickRun(ToolStripMenuItem mi, string component, string command)
 		{
 			mi.Click += delegate
 			{
-				if (IsHandleCreated) BeginInvoke((Action)delegate { RunMenuCommand(component, command); });
+				if (IsHandleCreated) BeginInvoke((Action)delegate
+				{
+					try { RunMenuCommand(component, command); }
+					catch (Exception ex) { Application.OnThreadException(ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex); }
+				});
 				else RunMenuCommand(component, command);
 			};
 		}
