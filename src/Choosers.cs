@@ -15,6 +15,7 @@ namespace Solvelin.Ace.UI
 		private readonly TextBox m_Filter = new TextBox { Dock = DockStyle.Top };
 		private readonly ListView m_List = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HideSelection = false };
 		private readonly List<ListViewItem> m_All;
+		private bool m_AsList;
 
 		public ChooserForm(string caption, bool multiSelect, string[] columns, IEnumerable<KeyValuePair<object, string[]>> rows)
 		{
@@ -28,13 +29,15 @@ namespace Solvelin.Ace.UI
 				m_List.Columns.Add(c, 160);
 			m_All = rows.Select(r => new ListViewItem(r.Value) { Tag = r.Key }).ToList();
 			m_List.Items.AddRange(m_All.ToArray());
-			// the rows picked stay picked (and listed) whatever the filter
+			// the rows picked stay picked (and listed) whatever the filter; in the shell's list (ShowAsList) a drag
+			// carries what is selected now, so the filter drops them
 			var picked = new HashSet<ListViewItem>();
 			bool filling = false;
 			m_List.ItemSelectionChanged += (s, e) => { if (filling) return; if (e.IsSelected) picked.Add(e.Item); else picked.Remove(e.Item); };
 			m_Filter.TextChanged += delegate
 			{
 				filling = true;
+				if (m_AsList) { foreach (ListViewItem i in picked) i.Selected = false; picked.Clear(); }
 				m_List.BeginUpdate();
 				m_List.Items.Clear();
 				m_List.Items.AddRange(m_All.Where(i => picked.Contains(i) || i.SubItems.Cast<ListViewItem.ListViewSubItem>()
@@ -70,6 +73,7 @@ namespace Solvelin.Ace.UI
 			FormBorderStyle = FormBorderStyle.None;
 			Dock = DockStyle.Fill;
 			m_Ok.Visible = m_Cancel.Visible = false;
+			m_AsList = true;
 			parent.Controls.Add(this);
 			Show();
 		}
