@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using Easychart.Finance.Objects;
 
@@ -93,6 +94,7 @@ namespace Easychart.Finance
 		internal FormulaBack Copy()
 		{
 			var b = (FormulaBack)MemberwiseClone();
+			b.BackGround = BackGround?.Copy();
 			b.LeftPen = (PenMapper)LeftPen?.Clone(); b.RightPen = (PenMapper)RightPen?.Clone();
 			b.TopPen = (PenMapper)TopPen?.Clone(); b.BottomPen = (PenMapper)BottomPen?.Clone();
 			return b;
@@ -122,6 +124,7 @@ namespace Easychart.Finance
 		{
 			var a = (FormulaAxis)MemberwiseClone();
 			a.Back = Back.Copy(); a.MultiplyBack = MultiplyBack.Copy();
+			a.LabelBrush = LabelBrush?.Copy(); a.MultiplylabelBrush = MultiplylabelBrush?.Copy();
 			a.MajorTick = new FormulaTick { LinePen = (PenMapper)MajorTick.LinePen?.Clone() };
 			a.CursorLabel = (FormulaLabel)CursorLabel?.Clone();
 			return a;
@@ -167,7 +170,14 @@ namespace Easychart.Finance
 			s.SkinName = newName;
 			s.Back = Back.Copy(); s.AxisX = AxisX.Copy(); s.AxisY = AxisY.Copy();
 			s.Colors = (Color[])Colors?.Clone();
-			s.StatisticRowBrushes = (BrushMapper[])StatisticRowBrushes?.Clone();
+			// the pens and brushes are copied too, so that editing the copy leaves this skin as it is
+			Func<PenMapper, PenMapper> pen = p => (PenMapper)p?.Clone();
+			s.StatisticRowBrushes = StatisticRowBrushes?.Select(b => b?.Copy()).ToArray();
+			s.BarBrushes = BarBrushes?.Select(b => b?.Copy()).ToArray(); s.BarPens = BarPens?.Select(pen).ToArray();
+			s.NameBrush = NameBrush?.Copy(); s.BackgroundTextColor = BackgroundTextColor?.Copy(); s.StatisticTitleBrush = StatisticTitleBrush?.Copy();
+			s.AreaSelectedPen = pen(AreaSelectedPen); s.CursorPen = pen(CursorPen); s.Gradient1 = pen(Gradient1); s.Gradient2 = pen(Gradient2);
+			s.StatisticForeColor = pen(StatisticForeColor); s.StatisticFrameColor = pen(StatisticFrameColor);
+			s.StatisticTransparentColor = pen(StatisticTransparentColor); s.StatisticTransparentBackColor = pen(StatisticTransparentBackColor);
 			return s;
 		}
 
@@ -204,6 +214,7 @@ namespace Easychart.Finance.Objects
 		public BrushMapper(Color color) { Color = color; }
 		public Color Color { get; set; }
 		public Brush GetBrush() { return new SolidBrush(Color); }
+		internal BrushMapper Copy() { return (BrushMapper)MemberwiseClone(); }
 		public override string ToString() { return ColorTranslator.ToHtml(Color); }
 	}
 }
