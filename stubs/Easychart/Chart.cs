@@ -104,6 +104,13 @@ namespace Easychart.Finance
 		internal DateTime NextBar(DateTime t, DataCycle c)
 		{
 			DateTime n = c.Next(t);
+			if (c.CycleBase == DataCycleBase.TICK && Dates.Length > 1)
+			{
+				// an empty tick after the data comes as long after the one before as the last day's trades did, on average
+				var d = Dates;
+				int l = d.Length - 1, f = CeilIndex(DateTime.FromOADate(Math.Floor(d[l])));
+				if (f < l) n = t.AddDays(Math.Max((d[l] - d[f]) / (l - f), 1 / 86400.0));
+			}
 			var intra = m_Owner.IntradayInfo;
 			var hol = m_Owner.ExchangeHoliday ?? intra?.ExchangeHoliday;
 			if (!c.IsHist && intra != null && intra.Count > 0)
@@ -237,7 +244,8 @@ namespace Easychart.Finance
 			get
 			{
 				var m = m_Owner.MainAreaNormalTransformType;
-				return m_Owner.ShowAsPercent && (m == MainTransformType.Default || m == MainTransformType.PercentChange || m == MainTransformType.PercentView);
+				// the compared share's percent, or the user's (ShowAsPercent2 with the main series on the percent axis)
+				return (m_Owner.ShowAsPercent || m_Owner.ShowAsPercent2 && m_Owner.IsMainAxisY2) && (m == MainTransformType.Default || m == MainTransformType.PercentChange || m == MainTransformType.PercentView);
 			}
 		}
 
