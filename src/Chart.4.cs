@@ -378,10 +378,10 @@ namespace Solvelin.Ace.UI
                // Yields, Sigma, Duration and HistSpread series cannot be shown as percent; for any
                // other kind percent stays possible.
                bool notPercentPossible = 
-                   hk != HistDataKindDisplay.Yields
-                  && hk != HistDataKindDisplay.Sigma
-                  && hk != HistDataKindDisplay.Duration
-                  && hk != HistDataKindDisplay.HistSpread;
+                   hk == HistDataKindDisplay.Yields
+                  || hk == HistDataKindDisplay.Sigma
+                  || hk == HistDataKindDisplay.Duration
+                  || hk == HistDataKindDisplay.HistSpread;
                // With a compare study present, MarketValue, PBVRatio and PERatio are switched back
                // to percent-possible here. Because notPercentPossible is already false for them,
                // this resets it only for the listed cases.

@@ -219,6 +219,22 @@ namespace Ace.Tests
 			shell.Close();
 		}
 
+		/// <summary>"הצג באחוזים" on a share's daily chart has the chart show its prices in percent (a share's prices
+		/// allow it; yields, sigma, duration and spread do not).</summary>
+		[Fact]
+		public void PercentSettingShowsADailyShareInPercent()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			ShellForm shell;
+			Chart chart = OpenChart(out shell);
+			ChartWinControl plot = chart.Controls.OfType<ChartWinControl>().Single();
+			Assert.True(Pump(() => plot.Symbol == Share));
+			chart.MenuClick("", "DayIntervalCommand", null);
+			chart.ShowAsPercent = true;
+			Assert.True(plot.ShowAsPercent2 && plot.IsMainAxisY2);
+			shell.Close();
+		}
+
 		[Fact]
 		public void CompareFormulasLineUpTheComparedCloseByDate()
 		{
