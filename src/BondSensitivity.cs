@@ -28,6 +28,14 @@ class BondSensitivity : AceRTControlBase
 	{
 		this.InitializeComponent();
 		this.InitializeLRTControls();
+		// Mono's TableLayoutPanel does not mirror for RightToLeft (the book rows' LTPanels do): mirror the headers and the computed row
+		if (Type.GetType("Mono.Runtime") != null) foreach (TableLayoutPanel p in new[] { tableLayoutPanel4, PanelResult })
+		{
+			ColumnStyle[] styles = p.ColumnStyles.Cast<ColumnStyle>().Reverse().ToArray();
+			p.ColumnStyles.Clear();
+			foreach (ColumnStyle cs in styles) p.ColumnStyles.Add(cs);
+			foreach (Control c in p.Controls) p.SetColumn(c, p.ColumnCount - 1 - p.GetColumn(c));
+		}
 		InitButtonsResource();
 		this.AutoScroll = true;
 		this.IsSingleItem = true;
@@ -887,14 +895,14 @@ class BondSensitivity : AceRTControlBase
         this.tableLayoutPanel4.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 58F));
         this.tableLayoutPanel4.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 58F));
         this.tableLayoutPanel4.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 58F));
-        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn3, 0, 0);
-        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn2, 0, 0);
-        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn5, 0, 0);
-        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn4, 0, 0);
-        this.tableLayoutPanel4.Controls.Add(this.m_TextPChange, 0, 0);
+        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn3, 5, 0);
+        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn2, 4, 0);
+        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn5, 7, 0);
+        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn4, 6, 0);
+        this.tableLayoutPanel4.Controls.Add(this.m_TextPChange, 1, 0);
         this.tableLayoutPanel4.Controls.Add(this.m_TextRate, 0, 0);
-        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn1, 0, 0);
-        this.tableLayoutPanel4.Controls.Add(this.m_TextQuantity, 0, 0);
+        this.tableLayoutPanel4.Controls.Add(this.m_TextColumn1, 3, 0);
+        this.tableLayoutPanel4.Controls.Add(this.m_TextQuantity, 2, 0);
         this.tableLayoutPanel4.Location = new System.Drawing.Point(40, 61);
         this.tableLayoutPanel4.Name = "tableLayoutPanel4";
         this.tableLayoutPanel4.RowCount = 1;
@@ -1553,6 +1561,7 @@ void InitSkinGroupControls()
 	m_SkinTextControls.Add(m_TextColumn4);
 	m_SkinTextControls.Add(m_TextColumn5);
 	
+	m_SkinTextControls.Add(m_lblTrade);
 	m_SkinTextControls.Add(m_lblBuy1);	
 	m_SkinTextControls.Add(m_lblBuy2);
 	m_SkinTextControls.Add(m_lblBuy3);	
