@@ -739,7 +739,6 @@ namespace Solvelin.Ace.UI
 
              AxisXField = CoreClient.GetFieldInfo("market_value");
              AxisYField = CoreClient.GetFieldInfo("PercentChange");
-             AxisYField = new FieldInfo();
         }
 
         private void SetColumn(int index, FieldInfo column)

@@ -77,5 +77,18 @@ namespace Ace.Tests
 			Assert.Equal("0,K;-0,K", FieldGraphHelper.GetRecommendedFormat(0, 2000000));
 			Assert.Equal("0,,M;-0,,M", FieldGraphHelper.GetRecommendedFormat(0, 5e8));
 		}
+
+		[Fact]
+		public void TheChangeOnTheDefaultGraphsAxisAndPointLabelsShowsAsAPercent()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			var graph = new FieldsGraphControl { SmartLabelInfo = LabelDataInfo.NameAxisY };
+			MziControlHelper.Start(graph, null, null);
+			var chart = graph.Controls.OfType<System.Windows.Forms.DataVisualization.Charting.Chart>().Single();
+			Assert.True(WaitFor(() => chart.Series.Count > 0 && chart.Series[0].Points.Count > 1));   // the ta25 members, market value across, change (0.00%) up
+			Assert.Equal("1.50%", 0.015.ToString(chart.ChartAreas["Default"].AxisY.LabelStyle.Format));
+			Assert.All(chart.Series[0].Points, p => Assert.Matches(@"^-?\d+\.\d\d% :", p.Label));
+			graph.Dispose();
+		}
 	}
 }
