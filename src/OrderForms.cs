@@ -134,20 +134,23 @@ namespace Solvelin.Ace.UI
 		readonly AccountEditControl m_Account = new AccountEditControl();
 		readonly SecurityEditControl m_Security = new SecurityEditControl();
 		readonly OrderTypeEditControl m_Type = new OrderTypeEditControl();
-		readonly NumericUpDown m_Amount = new NumericUpDown { Maximum = 1000000000, Width = 90 };
-		readonly NumericUpDown m_Rate = new NumericUpDown { Maximum = 100000000, DecimalPlaces = 2, Width = 90 };
+		readonly NumericUpDown m_Amount = new NumericUpDown { Maximum = 1000000000, Width = 90, RightToLeft = RightToLeft.No };
+		readonly NumericUpDown m_Rate = new NumericUpDown { Maximum = 100000000, DecimalPlaces = 2, Width = 90, RightToLeft = RightToLeft.No };
 		readonly OrdersGrid m_Basket = new OrdersGrid { Dock = DockStyle.Fill };
 		readonly LTRTBook m_Book;
 
 		public OrderFeedBigControl()
 		{
-			var bar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, RightToLeft = RightToLeft.Yes };
+			// Mono's FlowLayoutPanel does not mirror for RightToLeft: there it flows right to left itself
+			var bar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, RightToLeft = RightToLeft.Yes,
+				FlowDirection = Type.GetType("Mono.Runtime") != null ? FlowDirection.RightToLeft : FlowDirection.LeftToRight };
 			var add = new Button { Text = "הוסף לסל", AutoSize = true };
 			var send = new Button { Text = "שדר הכל", AutoSize = true };
 			add.Click += delegate { AddToBasket(); };
 			send.Click += delegate { m_Basket.Context = Context; m_Basket.TransmitAll(); };
 			bar.Controls.AddRange(new Control[] { m_Account, m_Security, m_Type, new Label { Text = "כמות", AutoSize = true }, m_Amount,
 				new Label { Text = "שער", AutoSize = true }, m_Rate, add, send });
+			bar.SetFlowBreak(m_Type, true); // quantity and rate start their own row, each label beside its box
 			m_Book = new LTRTBook(this) { Dock = DockStyle.Top };
 			Controls.Add(m_Basket);
 			Controls.Add(m_Book);
