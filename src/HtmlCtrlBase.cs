@@ -137,11 +137,12 @@ namespace Solvelin.Ace.UI
 			return url;
 		}
 
-		/// <summary>Loads the page for the item (the page is ready again when it says so).</summary>
+		/// <summary>Loads the page for the item (the page is ready again when it says so, and its templates are pushed to it again).</summary>
 		public void DoItemNavigate(Item it)
 		{
 			m_HtmlSymbol = (object)it == null ? "" : it.FullSymbol;
 			m_HtmlReady = false;
+			lock (m_SyncObj) m_ppdPushed.Clear();	// the new page gets its templates anew
 			browser_.Navigate(GetUrl(it) ?? "about:blank");
 		}
 
@@ -372,7 +373,6 @@ namespace Solvelin.Ace.UI
 		protected override void OnContextChanged(Context newContext)
 		{
 			base.OnContextChanged(newContext);
-			lock (m_SyncObj) m_ppdPushed.Clear();
 			DoItemNavigate(new Item(m_HtmlSymbol));
 		}
 	}

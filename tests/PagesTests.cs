@@ -59,6 +59,16 @@ namespace Ace.Tests
 		}
 
 		[Fact]
+		public void PageGivenASecondSecurityShowsThatSecuritysLiveRow()
+		{
+			var page = Open<FundComposition>("5122222");
+			WaitFor(() => page.Browser.ShownText.Contains("\n5122222 | "), "live row of the first fund");
+			page.SetItem(new Item("5111111"));
+			WaitFor(() => page.Browser.ShownText.Contains("\n5111111 | "), "live row of the second fund");
+			page.Dispose();
+		}
+
+		[Fact]
 		public void HodekSendsTheCoresHodekAnswerWrapped()
 		{
 			var h = Open<HodekControl>(Share);
