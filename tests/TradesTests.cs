@@ -11,7 +11,7 @@ using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
-	/// <summary>The sort rules of the trades table: by a column either way, ties in arrival order, and back to
+	/// <summary>The sort rules of the trades table: by a column either way, ties in arrival order in the sort's direction, and back to
 	/// arrival order when the sort is cleared.</summary>
 	public class TradesTests
 	{
@@ -27,13 +27,25 @@ namespace Ace.Tests
 		static int[] Order(TradeRowList list) { return list.Select(r => r.LastTrade).ToArray(); }
 
 		[Fact]
-		public void SortingByAmountOrdersTheRowsEitherWayAndKeepsTiesInArrivalOrder()
+		public void SortingByAmountOrdersTheRowsEitherWayWithTiesInArrivalOrderInTheSortsDirection()
 		{
 			TradeRowList list = Trades(300, 100, 500, 100, 200);
 			list.Sort(SortOrder.Ascending, TradeRowSortType.TradeVolume);
 			Assert.Equal(new[] { 2, 4, 5, 1, 3 }, Order(list));
 			list.Sort(SortOrder.Descending, TradeRowSortType.TradeVolume);
-			Assert.Equal(new[] { 3, 1, 5, 2, 4 }, Order(list));
+			Assert.Equal(new[] { 3, 1, 5, 4, 2 }, Order(list));   // descending: ascending reversed, ties too
+		}
+
+		[Fact]
+		public void TradesOfOneSecondComeNewestFirstAsTheyArrive()
+		{
+			var list = new TradeRowList();
+			for (int i = 0; i < 3; i++)
+			{
+				list.AddTrade(new TradeInfoEx { Time = DateTime.Today.AddHours(10), Rate = 100, Volume = 10, TradeStage = Aoc.Core.TradeStage.CONTINUOUS_TRADING });
+				list.Sort(SortOrder.Descending, TradeRowSortType.TradeTime);   // as the table sorts on each new trade
+			}
+			Assert.Equal(new[] { 3, 2, 1 }, Order(list));
 		}
 
 		[Fact]

@@ -66,10 +66,10 @@ namespace Aoc.Misc
 				default: key = r => r.LastTrade; break;
 			}
 			int sign = order == SortOrder.Descending ? -1 : 1;
-			// stable: ties keep arrival order
+			// ties by arrival, in the sort's direction (descending is ascending reversed: newest first)
 			var sorted = new List<KeyValuePair<int, TradeRow>>();
 			for (int i = 0; i < Count; i++) sorted.Add(new KeyValuePair<int, TradeRow>(i, this[i]));
-			sorted.Sort((a, b) => { int c = sign * key(a.Value).CompareTo(key(b.Value)); return c != 0 ? c : a.Key.CompareTo(b.Key); });
+			sorted.Sort((a, b) => { int c = key(a.Value).CompareTo(key(b.Value)); return sign * (c != 0 ? c : a.Value.LastTrade.CompareTo(b.Value.LastTrade)); });
 			Clear();
 			foreach (var kv in sorted) Add(kv.Value);
 		}
