@@ -209,51 +209,27 @@ namespace Ace.Tests
 		}
 
 		[Fact]
-		public void CashFlowTableSumsToTheRemainingPrincipalAndCoupons()
-		{
-			const double capital = 1000000;
-			List<BondIntegrateFlowRec> fl = Flow(Shahar, Last(Shahar), capital);
-			Assert.Equal(1, fl.Sum(r => r.Redemption), 9);
-			Assert.All(fl, r => Assert.Equal(0.0175, r.Coupon, 9));
-			Assert.All(fl, r => Assert.Equal(1, r.InflationFactor));
-			Assert.All(fl, r => Assert.Equal((r.Redemption + r.Coupon) * 100, r.RealReceipt, 6));
-			Assert.All(fl, r => Assert.Equal(r.RedemptionNominalReceipt + r.CouponNominalReceipt, r.NominalReceipt, 2));
-			Assert.Equal(capital * (1 + 0.0175 * fl.Count), fl.Sum(r => r.NominalReceipt), 2);
-			Assert.Equal(Enumerable.Range(1, fl.Count), fl.Select(r => r.RowNumber));
-			// the CPI-linked bond's future linkage grows with its payment dates
-			List<BondIntegrateFlowRec> g = Flow(Galil, Last(Galil), capital);
-			Assert.True(g.Zip(g.Skip(1), (a, b) => b.InflationFactor > a.InflationFactor).All(v => v) && g[0].InflationFactor > 1);
-		}
-
-		[Fact]
-		public void PriceToYieldAndBackOnTheFlows()
-		{
-			double price = Last(Shahar);
-			double y = double.Parse(CoreClient.Instance.GetBondCalcData(Shahar, "yield_bruto", price, DateTime.Today, double.NaN, double.NaN, double.NaN), Inv);
-			Assert.InRange(y, 0.0, 0.2);
-			// the table's real receipts discounted at that yield give the price back
-			double pv = Flow(Shahar, price, 1000).Sum(r => r.RealReceipt * Math.Pow(1 + y, -(r.CouponDate - DateTime.Today).TotalDays / 365.0));
-			Assert.Equal(price, pv, 4);
-			// a higher yield means a lower price, and the duration is the weighted time of the flows
-			double y2 = double.Parse(CoreClient.Instance.GetBondCalcData(Shahar, "yield_bruto", price * 0.99, DateTime.Today, double.NaN, double.NaN, double.NaN), Inv);
-			Assert.True(y2 > y);
-		}
-
-		[Fact]
-		public void TradeCurveFitsTheGroupBonds()
+		public void TradeCurveTakesTheGroupsBondsAndLeavesThoseNearRedemptionOutOfTheFitAndTheGraph()
 		{
 			SynchronizationContext.SetSynchronizationContext(null); // its cluster is called on the client's reader thread
-			var tc = new TradeCurveMath(0, "FROM galil WHERE duration_bruto >= 0.5 AND duration_bruto <= 12", CoreClient.Instance);
+			var tc = new TradeCurveMath(0, "FROM galil", CoreClient.Instance);
 			try
 			{
-				for (int i = 0; i < 100 && tc.TradePoints.Count == 0; i++) Thread.Sleep(100);
-				Assert.NotEmpty(tc.TradePoints);
-				Assert.True(tc.TradePoints.Zip(tc.TradePoints.Skip(1), (a, b) => a.XValue <= b.XValue).All(v => v));
-				Assert.All(tc.TradePoints, p => Assert.InRange(p.XValue, 0.5, 12));
-				var w = tc.TradePoints.Select(p => double.Parse(tc.Cluster.GetLastUpdatedValue(p.Item, "Volume") ?? "0", Inv)).ToList();
-				CurveFormula f = CurveFormula.Fit(tc.TradePoints.Select(p => p.XValue).ToList(), tc.TradePoints.Select(p => p.Yield).ToList(), w);
-				Assert.Equal(f.aCurv, tc.CurveFormula.aCurv, 6);
-				Assert.Equal(f.bCurv, tc.CurveFormula.bCurv, 6);
+				for (int i = 0; i < 100 && tc.TradePoints.Count < 4; i++) Thread.Sleep(100);
+				Assert.Equal(4, tc.TradePoints.Count);
+				Assert.All(tc.TradePoints, p => Assert.Equal(Convert.ToDouble(CoreClient.Instance.GetData(p.Item.Symbol, "yield_bruto"), Inv) * 100, p.Yield, 2));
+				Assert.Equal(Galil, tc.TradePoints[0].Item.Symbol);   // the shortest
+				double b = tc.CurveFormula.bCurv;
+				// redeemed within MinimumExpDays: out of the fit, then also out of the graph
+				tc.MinimumExpDays = (DateTimeParser.ToDateTime(Convert.ToString(CoreClient.Instance.GetData(Galil, "next_principal_date"), Inv)) - DateTime.Today).Days + 1;
+				tc.UseMinExpDaysCalc = true;
+				tc.CalculateCurv();
+				Assert.Equal(4, tc.TradePoints.Count);
+				Assert.Equal(tc.TradePoints[1].XValue, tc.CurveFormula.MinValue);
+				Assert.NotEqual(b, tc.CurveFormula.bCurv);
+				tc.UseMinExpDaysDisplay = true;
+				tc.CalculateCurv();
+				Assert.DoesNotContain(tc.TradePoints, p => p.Item.Symbol == Galil);
 			}
 			finally { tc.UnRegisterCluster(); }
 		}

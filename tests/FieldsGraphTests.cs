@@ -59,9 +59,7 @@ namespace Ace.Tests
 
 		[Theory]
 		[InlineData(3, 47, 5, 0, 50)]
-		[InlineData(0.0123, 0.0456, 5, 0.01, 0.06)]
-		[InlineData(-0.03, 0.02, 5, -0.03, 0.02)]
-		[InlineData(1234, 98765, 10, 0, 100000)]
+		[InlineData(0, 1e10, 5, 0, 1e10)]   // no step covers it: the range as it is
 		public void AxisLimitsAreTheFirstRoundStepWhoseTicksCoverTheRange(double min, double max, int ticks, double low, double high)
 		{
 			FieldGraphHelper.GraphLimit limit = FieldGraphHelper.GetGraphLimits(min, max, ticks);

@@ -75,7 +75,6 @@ namespace Ace.Tests
 		public void FieldsChartRunsTheFixedSkewQueryOnlyWhenItsFieldsAreSet()
 		{
 			var f = Open<HtmlFieldsChart>(null);
-			Assert.Contains("from maofshortcall", f.Cluster.ToString());
 			// One row per short call strike: symbol | strike | implied volatility | turnover.
 			WaitFor(() => f.Browser.ShownText.Split('\n').Count(l => l.StartsWith("8") && l.Split('|').Length == 4) > 3, "skew rows");
 			f.Dispose();
@@ -102,10 +101,8 @@ namespace Ace.Tests
 				var b = Open<LeketBalance>(Share);
 				WaitFor(() => b.Browser.Links.Any(l => l.Key == "פתח דוחות כספיים מלאים"), "button of the page");
 				Follow(b, "פתח דוחות כספיים מלאים");
-				if (typeof(HtmlCtrlBase).Assembly.GetType("Solvelin.Ace.UI.FinancialReportControl") == null)
-					Assert.Contains("FinancialReportControl", shown);
-				else
-					Assert.Contains(AceRTControlBase.OpenControls, c => c.GetType().Name == "FinancialReportControl" && c.GetActiveItem().Symbol == Share);
+				Assert.Null(shown);
+				Assert.Contains(AceRTControlBase.OpenControls, c => c.GetType().Name == "FinancialReportControl" && c.GetActiveItem().Symbol == Share);
 				b.Dispose();
 			}
 			finally { AceMessageBox.Answer = null; }

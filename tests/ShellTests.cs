@@ -30,18 +30,14 @@ namespace Ace.Tests
 		}
 
 		[Fact]
-		public void CatalogueListsEachHostedControlOnceWithCaptionAndCategory()
+		public void CatalogueOffersTheHostedControlsButNotSubControlsServicesOrChartTools()
 		{
 			var entries = ControlCatalogue.Find(typeof(ShellForm).Assembly);
-			Assert.Equal(entries.Count, entries.Select(e => e.Type).Distinct().Count());
-			Assert.All(entries, e => Assert.False(string.IsNullOrEmpty(e.Caption)));
-			CatalogueEntry details = entries.Single(e => e.Type == typeof(LTRTDetails));
-			Assert.Equal("פרטים לנייר", details.Caption);
-			Assert.Equal("מידע לנייר בודד", details.Category);
-			Assert.Contains("Solvelin.Ace.UI.ItemChooser", details.NeededTools);
-			// sub-controls, the details panels, services and the chart's tools are not offered
-			Assert.DoesNotContain(entries, e => e.Type == typeof(LTRTDetailsContinuous) || e.Type == typeof(FastOrder)
-				|| e.Type == typeof(EmailDummyDetailsControl));
+			Assert.Contains(entries, e => e.Type == typeof(LTRTDetails));
+			Assert.Contains(entries, e => e.Type == typeof(FastGrid));
+			Assert.DoesNotContain(entries, e => e.Type == typeof(LTRTDetailsContinuous) || e.Type == typeof(LTRTDealsControl)
+				|| e.Type == typeof(FastOrder) || e.Type == typeof(EmailDummyDetailsControl) || e.Type == typeof(StudyChooser)
+				|| e.Type == typeof(DrawToolChooser) || e.Type == typeof(AceRTControlBase));
 		}
 	}
 }

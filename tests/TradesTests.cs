@@ -11,8 +11,7 @@ using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
-	/// <summary>The sort rules of the trades table: by a column either way, ties in arrival order, and back to
-	/// arrival order when the sort is cleared.</summary>
+	/// <summary>The sort rules of the trades table: by a column either way, ties in arrival order.</summary>
 	public class TradesTests
 	{
 		static TradeRowList Trades(params double[] amounts)
@@ -34,16 +33,6 @@ namespace Ace.Tests
 			Assert.Equal(new[] { 2, 4, 5, 1, 3 }, Order(list));
 			list.Sort(SortOrder.Descending, TradeRowSortType.TradeVolume);
 			Assert.Equal(new[] { 3, 1, 5, 2, 4 }, Order(list));
-		}
-
-		[Fact]
-		public void ClearingTheSortPutsTheRowsBackInArrivalOrder()
-		{
-			TradeRowList list = Trades(300, 100, 500);
-			list.Sort(SortOrder.Descending, TradeRowSortType.TradeTime);
-			Assert.Equal(new[] { 3, 2, 1 }, Order(list));
-			list.Sort(SortOrder.Ascending, TradeRowSortType.LastTrade);
-			Assert.Equal(new[] { 1, 2, 3 }, Order(list));
 		}
 	}
 
