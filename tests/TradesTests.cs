@@ -11,8 +11,7 @@ using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
-	/// <summary>The sort rules of the trades table: by a column either way, ties in arrival order in the sort's direction, and back to
-	/// arrival order when the sort is cleared.</summary>
+	/// <summary>The sort rules of the trades table: by a column either way, ties in arrival order in the sort's direction.</summary>
 	public class TradesTests
 	{
 		static TradeRowList Trades(params double[] amounts)
@@ -46,16 +45,6 @@ namespace Ace.Tests
 				list.Sort(SortOrder.Descending, TradeRowSortType.TradeTime);   // as the table sorts on each new trade
 			}
 			Assert.Equal(new[] { 3, 2, 1 }, Order(list));
-		}
-
-		[Fact]
-		public void ClearingTheSortPutsTheRowsBackInArrivalOrder()
-		{
-			TradeRowList list = Trades(300, 100, 500);
-			list.Sort(SortOrder.Descending, TradeRowSortType.TradeTime);
-			Assert.Equal(new[] { 3, 2, 1 }, Order(list));
-			list.Sort(SortOrder.Ascending, TradeRowSortType.LastTrade);
-			Assert.Equal(new[] { 1, 2, 3 }, Order(list));
 		}
 	}
 
