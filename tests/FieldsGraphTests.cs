@@ -10,8 +10,8 @@ using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
-	/// <summary>The fields graph's data: the cluster's rows in, the points out (X, Y by two fields); then its axis limits.
-	/// (The control itself draws with MS Chart, which Mono's System.Windows.Forms.DataVisualization does not implement.)</summary>
+	/// <summary>The fields graph's data: the cluster's rows in, the points out (X, Y by two fields); its axis limits and
+	/// formats.</summary>
 	[Collection("core")]
 	public class FieldsGraphTests
 	{
