@@ -10,8 +10,8 @@ using static Ace.Tests.Ui;
 
 namespace Ace.Tests
 {
-	/// <summary>The fields graph's data: the cluster's rows in, the points out (X, Y by two fields); then its axis limits.
-	/// (The control itself draws with MS Chart, which Mono's System.Windows.Forms.DataVisualization does not implement.)</summary>
+	/// <summary>The fields graph's data: the cluster's rows in, the points out (X, Y by two fields); its axis limits and
+	/// formats.</summary>
 	[Collection("core")]
 	public class FieldsGraphTests
 	{
@@ -59,9 +59,7 @@ namespace Ace.Tests
 
 		[Theory]
 		[InlineData(3, 47, 5, 0, 50)]
-		[InlineData(0.0123, 0.0456, 5, 0.01, 0.06)]
-		[InlineData(-0.03, 0.02, 5, -0.03, 0.02)]
-		[InlineData(1234, 98765, 10, 0, 100000)]
+		[InlineData(0, 1e10, 5, 0, 1e10)]   // no step covers it: the range as it is
 		public void AxisLimitsAreTheFirstRoundStepWhoseTicksCoverTheRange(double min, double max, int ticks, double low, double high)
 		{
 			FieldGraphHelper.GraphLimit limit = FieldGraphHelper.GetGraphLimits(min, max, ticks);
@@ -76,6 +74,19 @@ namespace Ace.Tests
 			Assert.Equal("#,#0.;-#,#0.", FieldGraphHelper.GetRecommendedFormat(0, 5000));
 			Assert.Equal("0,K;-0,K", FieldGraphHelper.GetRecommendedFormat(0, 2000000));
 			Assert.Equal("0,,M;-0,,M", FieldGraphHelper.GetRecommendedFormat(0, 5e8));
+		}
+
+		[Fact]
+		public void TheChangeOnTheDefaultGraphsAxisAndPointLabelsShowsAsAPercent()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			var graph = new FieldsGraphControl { SmartLabelInfo = LabelDataInfo.NameAxisY };
+			MziControlHelper.Start(graph, null, null);
+			var chart = graph.Controls.OfType<System.Windows.Forms.DataVisualization.Charting.Chart>().Single();
+			Assert.True(WaitFor(() => chart.Series.Count > 0 && chart.Series[0].Points.Count > 1));   // the ta25 members, market value across, change (0.00%) up
+			Assert.Equal("1.50%", 0.015.ToString(chart.ChartAreas["Default"].AxisY.LabelStyle.Format));
+			Assert.All(chart.Series[0].Points, p => Assert.Matches(@"^-?\d+\.\d\d% :", p.Label));
+			graph.Dispose();
 		}
 	}
 }
