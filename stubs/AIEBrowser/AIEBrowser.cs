@@ -42,7 +42,9 @@ namespace Solvelin.AIEBrowser
 		readonly List<Box> m_Boxes = new List<Box>();
 		readonly List<List<List<string>>> m_Tables = new List<List<List<string>>>();
 		readonly List<List<List<string>>> m_Open = new List<List<List<string>>>();
-		readonly FlowLayoutPanel m_View = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, RightToLeft = RightToLeft.Yes };
+		// Mono's FlowLayoutPanel does not mirror for RightToLeft: there the runs flow right to left themselves
+		readonly FlowLayoutPanel m_View = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, RightToLeft = RightToLeft.Yes,
+			FlowDirection = Type.GetType("Mono.Runtime") != null ? FlowDirection.RightToLeft : FlowDirection.LeftToRight };
 
 		/// <summary>The page's lines in a panel that scrolls them (and keeps its place as they change).</summary>
 		public AIEBrowser()
