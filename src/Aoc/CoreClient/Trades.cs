@@ -67,11 +67,10 @@ namespace Aoc.Misc
 			}
 			int sign = order == SortOrder.Descending ? -1 : 1;
 			// ties by arrival, in the sort's direction (descending is ascending reversed: newest first)
-			var sorted = new List<KeyValuePair<int, TradeRow>>();
-			for (int i = 0; i < Count; i++) sorted.Add(new KeyValuePair<int, TradeRow>(i, this[i]));
-			sorted.Sort((a, b) => { int c = key(a.Value).CompareTo(key(b.Value)); return sign * (c != 0 ? c : a.Value.LastTrade.CompareTo(b.Value.LastTrade)); });
+			var sorted = new List<TradeRow>(this);
+			sorted.Sort((a, b) => { int c = key(a).CompareTo(key(b)); return sign * (c != 0 ? c : a.LastTrade.CompareTo(b.LastTrade)); });
 			Clear();
-			foreach (var kv in sorted) Add(kv.Value);
+			AddRange(sorted);
 		}
 	}
 }
