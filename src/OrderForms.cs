@@ -202,7 +202,7 @@ namespace Solvelin.Ace.UI
 		}
 	}
 
-	/// <summary>Asks the user to confirm a new order (its details shown).</summary>
+	/// <summary>Asks the user to confirm a new order (its details shown; the security by the name given, else the core's).</summary>
 	public class AddOrderDialog
 	{
 		string m_Symbol, m_Name;
@@ -213,7 +213,7 @@ namespace Solvelin.Ace.UI
 		public decimal Rate { get; set; }
 		public string ChangePct { get; set; }
 		public double ValueNis { get; set; }
-		public void SetSymbol(string symbol, string name) { m_Symbol = symbol; m_Name = name; }
+		public void SetSymbol(string symbol, string name) { m_Symbol = symbol; m_Name = string.IsNullOrEmpty(name) ? Aoc.CoreClient.CoreClient.Instance.GetItemName(symbol) : name; }
 
 		public DialogResult ShowDialog()
 		{

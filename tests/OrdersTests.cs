@@ -75,16 +75,21 @@ namespace Ace.Tests
 			return new string(m.Split(' ').First(w => w.All(char.IsDigit) && w.Length > 0).ToArray());
 		}
 
-		/// <summary>Enters an order on the order entry page (the page's fields, then its send link).</summary>
+		/// <summary>Enters an order on the order entry page (the page's fields, then its send link), for the share typed
+		/// into the page of another security; the confirmation names the share.</summary>
 		HtmlOrderFeed Enter(string op, double amount, double rate)
 		{
 			var feed = Open<HtmlOrderFeed>(null, "account:" + Acc);
-			feed.SetItem(new Item(Share), null);
+			feed.SetItem(new Item("1105012"), null);
 			WaitFor(() => feed.Browser.ShownText.Contains("[amount]"), "order form on the page");
+			feed.Browser.SetInput("symbol", Share);
 			feed.Browser.SetInput("op", op);
 			feed.Browser.SetInput("amount", amount.ToString(CultureInfo.InvariantCulture));
 			feed.Browser.SetInput("rate", rate.ToString(CultureInfo.InvariantCulture));
+			int shown = m_Shown.Count;
 			Follow(feed, "שלח הוראה");
+			string confirm = m_Shown.Skip(shown).FirstOrDefault(x => x.StartsWith("אישור הוראה"));
+			if (confirm != null) Assert.Contains(CoreClient.Instance.GetItemName(Share) + " (" + Share + ")", confirm);
 			return feed;
 		}
 

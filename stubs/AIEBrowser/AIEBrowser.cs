@@ -46,11 +46,24 @@ namespace Solvelin.AIEBrowser
 		readonly FlowLayoutPanel m_View = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, RightToLeft = RightToLeft.Yes,
 			FlowDirection = Type.GetType("Mono.Runtime") != null ? FlowDirection.RightToLeft : FlowDirection.LeftToRight };
 
-		/// <summary>The page's lines in a panel that scrolls them (and keeps its place as they change).</summary>
+		/// <summary>The page's lines in a panel that scrolls them (and keeps its place as they change). The page reads right
+		/// to left: it starts at the panel's right edge, and what is shown keeps its distance from the page's right end.</summary>
 		public AIEBrowser()
 		{
 			var scroll = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
 			scroll.Controls.Add(m_View);
+			int fromRight = 0;
+			scroll.Scroll += (s, e) => fromRight = m_View.Width - scroll.ClientSize.Width + scroll.AutoScrollPosition.X;
+			EventHandler keep = (s, e) =>
+			{
+				m_View.MinimumSize = new Size(scroll.ClientSize.Width, 0);
+				scroll.PerformLayout();
+				scroll.AutoScrollPosition = new Point(m_View.Width - scroll.ClientSize.Width - fromRight, -scroll.AutoScrollPosition.Y);
+			};
+			// after the panel's own layout, which would put the view back where it stood
+			EventHandler later = (s, e) => { if (IsHandleCreated) BeginInvoke(keep, s, e); };
+			scroll.ClientSizeChanged += later;
+			m_View.SizeChanged += later;
 			Controls.Add(scroll);
 		}
 

@@ -303,6 +303,7 @@ namespace Stubs.CoreServer
 		public DateTime PrevTradingDay(Sec s, DateTime d) { do d = d.AddDays(-1); while (!IsTradingDay(s, d)); return d; }
 		public TimeSpan OpenTime(Sec s) { return s.Exchange == "intl" ? new TimeSpan(16, 30, 0) : new TimeSpan(9, 30, 0); }
 		public TimeSpan CloseTime(Sec s) { return s.Exchange == "intl" ? new TimeSpan(23, 0, 0) : new TimeSpan(17, 25, 0); }
+		public bool InSession(Sec s, DateTime t) { return IsTradingDay(s, t.Date) && t.TimeOfDay >= OpenTime(s) && t.TimeOfDay <= CloseTime(s); }
 
 		public static double TickSize(Sec s, double p)
 		{
@@ -320,7 +321,7 @@ namespace Stubs.CoreServer
 			for (DateTime t = Today.AddHours(8); t <= now; t = t.AddMinutes(1))
 			{
 				TickResult res = new TickResult();
-				foreach (Sec s in All.Where(x => IsPrimary(x) && IsTradingDay(x, Today) && t.TimeOfDay >= OpenTime(x) && t.TimeOfDay <= CloseTime(x)))
+				foreach (Sec s in All.Where(x => IsPrimary(x) && InSession(x, t)))
 					if (r.NextDouble() < 0.7) Move(s, t, r, res);
 				if (res.Changed.Count > 0) Propagate(t, r, res, 3);
 			}
@@ -328,12 +329,12 @@ namespace Stubs.CoreServer
 
 		static bool IsPrimary(Sec s) { return s.Kind == "share" || s.Kind == "bond" || s.Kind == "currency" || s.Kind == "foreign"; }
 
-		/// <summary>One live step: a few securities trade, then indexes, derivatives, curves and orders follow.</summary>
+		/// <summary>One live step: a few securities in their session trade, then indexes, derivatives, curves and orders follow.</summary>
 		public TickResult Tick(DateTime t)
 		{
 			TickResult res = new TickResult();
-			List<Sec> prim = All.Where(IsPrimary).ToList();
-			for (int i = 0; i < 3; i++) Move(prim[m_Rng.Next(prim.Count)], t, m_Rng, res);
+			List<Sec> prim = All.Where(x => IsPrimary(x) && InSession(x, t)).ToList();
+			for (int i = 0; i < 3 && prim.Count > 0; i++) Move(prim[m_Rng.Next(prim.Count)], t, m_Rng, res);
 			Propagate(t, m_Rng, res, 2);
 			m_Cache.Clear();
 			return res;
@@ -406,7 +407,7 @@ namespace Stubs.CoreServer
 			}
 			List<Sec> ders = All.Where(x => x.IsDerivative && res.Changed.Contains(x.Und)).ToList();
 			foreach (Sec o in ders) { Requote(o, Theo(o, t)); o.UpdTime = t; res.Changed.Add(o); }
-			List<Sec> tradable = All.Where(x => x.IsDerivative && !double.IsNaN(x.Bid[0]) && x.Expiry >= Today).ToList();
+			List<Sec> tradable = All.Where(x => x.IsDerivative && !double.IsNaN(x.Bid[0]) && x.Expiry >= Today && InSession(x, t)).ToList();
 			for (int i = 0; i < derivTrades && tradable.Count > 0; i++)
 			{
 				Sec o = tradable[r.Next(tradable.Count)];

@@ -118,7 +118,7 @@ namespace Stubs.CoreServer
 		void Execute(Order o, DateTime t, TickResult res)
 		{
 			Sec s = Get(o.Symbol);
-			if (!o.Open || !s.HasBook) return;
+			if (!o.Open || !s.HasBook || !InSession(s, t)) return;
 			bool buy = o.Op == "buy";
 			double px = buy ? s.Ask[0] : s.Bid[0], q = buy ? s.AskQ[0] : s.BidQ[0];
 			if (double.IsNaN(px) || o.SubOp != "market" && o.SubOp != "mtfu" && (buy ? px > o.Rate : px < o.Rate)) return;

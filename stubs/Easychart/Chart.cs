@@ -41,6 +41,8 @@ namespace Easychart.Finance
 		internal Rectangle Plot, AxisYRect, AxisXRect;
 		internal double Lo, Hi, Lo2, Hi2;
 		internal bool Scaled;
+		/// <summary>The format of the Y axis labels, which the crosshair's label takes too.</summary>
+		internal string AxisFormat;
 
 		internal double T(double v) { return !Scaled ? v : Scale == ScaleType.Log ? (v > 0 ? Math.Log10(v) : double.NaN) : Scale == ScaleType.SquareRoot ? (v >= 0 ? Math.Sqrt(v) : double.NaN) : v; }
 		internal double InvT(double t) { return !Scaled ? t : Scale == ScaleType.Log ? Math.Pow(10, t) : Scale == ScaleType.SquareRoot ? t * t : t; }
@@ -540,6 +542,7 @@ namespace Easychart.Finance
 						: !string.IsNullOrEmpty(m_Owner.AxisYFormat) && a == MainArea ? m_Owner.AxisYFormat : stepFmt;
 					// the item's format where it tells the ticks apart, else as many decimals as the tick step needs
 					if (ticks.Select(v => v.ToString(fmt)).Distinct().Count() < ticks.Count) fmt = stepFmt;
+					a.AxisFormat = fmt;
 					foreach (double v in ticks)
 					{
 						float y = a.ToY(v);
@@ -593,7 +596,7 @@ namespace Easychart.Finance
 					{
 						g.DrawLine(p, ma.Plot.Left, mouseY, ma.Plot.Right, mouseY);
 						double v = ma.FromY(mouseY);
-						CursorLabel(g, skin?.AxisY.CursorLabel, yFont, Fmt(v, null), new PointF(ma.AxisYRect.Left + 1, mouseY - yFont.Height / 2f));
+						CursorLabel(g, skin?.AxisY.CursorLabel, yFont, Fmt(v, ma.AxisFormat), new PointF(ma.AxisYRect.Left + 1, mouseY - yFont.Height / 2f));
 					}
 				}
 				var xa = Areas.LastOrDefault(r => !r.AxisXRect.IsEmpty);
