@@ -29,7 +29,7 @@ class BondSensitivity : AceRTControlBase
 		this.InitializeComponent();
 		this.InitializeLRTControls();
 		// Mono's TableLayoutPanel does not mirror for RightToLeft (the book rows' LTPanels do): mirror the headers and the computed row
-		if (Type.GetType("Mono.Runtime") != null) foreach (TableLayoutPanel p in new[] { tableLayoutPanel4, PanelResult })
+		if (Aoc.Misc.Misc.IsMono) foreach (TableLayoutPanel p in new[] { tableLayoutPanel4, PanelResult })
 		{
 			ColumnStyle[] styles = p.ColumnStyles.Cast<ColumnStyle>().Reverse().ToArray();
 			p.ColumnStyles.Clear();

@@ -101,8 +101,8 @@ namespace Solvelin.Ace.UI
 			{
 				m_PendingMessages.Clear();
 				m_ppdPushed.Clear();
-				// The account and the order (none: empty) and the account's holding of the security, which the order
-				// form shows and sends.
+				// The account and the order (none: empty) and the account's holding of the security, which the
+				// order form shows and sends.
 				string account = Context == null ? null : Context["account"];
 				ArrayResponse held = string.IsNullOrEmpty(account) ? null : CoreClient.GetManyFields(m_HtmlSymbol, "simamount", Context.Symbol);
 				Send("order.account", "", new { account = account ?? "", id = Context == null ? "" : Context["id"] ?? "", held = held == null || held.Error.Length > 0 ? "0" : held.Values[0] });

@@ -58,14 +58,12 @@ namespace Solvelin.Ace.UI
 
 		protected override void OnPaint(PaintEventArgs e) { if (!Paint(this, e)) base.OnPaint(e); }
 
-		static readonly bool s_Mono = Type.GetType("Mono.Runtime") != null;
-
 		/// <summary>Under Mono a label draws no text taller than its box, and the layouts' boxes are (14 pixels,
 		/// with a 3D border for the values): there the box is drawn here and the text centred on it, unclipped.
 		/// False elsewhere (the label paints itself).</summary>
 		internal static bool Paint(Label l, PaintEventArgs e)
 		{
-			if (!s_Mono) return false;
+			if (!Aoc.Misc.Misc.IsMono) return false;
 			Rectangle r = l.ClientRectangle;
 			if (l.BorderStyle == BorderStyle.Fixed3D) ControlPaint.DrawBorder3D(e.Graphics, r, Border3DStyle.SunkenOuter);
 			else if (l.BorderStyle == BorderStyle.FixedSingle) ControlPaint.DrawBorder(e.Graphics, r, l.ForeColor, ButtonBorderStyle.Solid);

@@ -143,7 +143,7 @@ namespace Solvelin.Ace.UI
 		{
 			// Mono's FlowLayoutPanel does not mirror for RightToLeft: there it flows right to left itself
 			var bar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, RightToLeft = RightToLeft.Yes,
-				FlowDirection = Type.GetType("Mono.Runtime") != null ? FlowDirection.RightToLeft : FlowDirection.LeftToRight };
+				FlowDirection = Aoc.Misc.Misc.IsMono ? FlowDirection.RightToLeft : FlowDirection.LeftToRight };
 			var add = new Button { Text = "הוסף לסל", AutoSize = true };
 			var send = new Button { Text = "שדר הכל", AutoSize = true };
 			add.Click += delegate { AddToBasket(); };

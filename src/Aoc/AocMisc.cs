@@ -10,6 +10,9 @@ namespace Aoc.Misc
 {
 	public static class Misc
 	{
+		/// <summary>The program runs on Mono, whose WinForms lays out, mirrors and paints some controls otherwise.</summary>
+		public static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
+
 		/// <summary>A number from a database value or text (invariant, then current culture); NaN if none.</summary>
 		public static double ConvertToDouble(object value)
 		{

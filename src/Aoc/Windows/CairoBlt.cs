@@ -21,7 +21,7 @@ namespace Aoc.Windows
 		[DllImport(Cairo)] static extern int cairo_image_surface_get_height(IntPtr s);
 		[DllImport(Cairo)] static extern int cairo_image_surface_get_stride(IntPtr s);
 
-		static bool s_Unavailable = Type.GetType("Mono.Runtime") == null;
+		static bool s_Unavailable = !Aoc.Misc.Misc.IsMono;
 
 		/// <summary>Copies the w×h rectangle at (sx,sy) to (x,y) on the same surface; false when it can't.</summary>
 		public static bool Copy(IntPtr hdc, int x, int y, int w, int h, IntPtr src, int sx, int sy)
