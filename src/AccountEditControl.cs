@@ -17,9 +17,12 @@ namespace Solvelin.Ace.UI
         private void SetAccount(TorenAccount acc)
         {
             m_Account = acc;
-            // A null account is stored, but the text box keeps its previous text.
+            // A null account is stored and the text box is cleared.
             if (ReferenceEquals(acc, null))
+            {
+                m_AccountTextBox.Text = string.Empty;
                 return;
+            }
 
             // A left-to-right mark before the id and a right-to-left mark before the name keep the
             // number's direction inside the right-to-left box.
