@@ -15,10 +15,12 @@ namespace Solvelin.Ace.UI
     /// </summary>
     public class AceMessage
     {
+        private readonly DateTime _received = DateTime.Now;
+
         public DateTime Received
         {
-            // Read fresh each call, so two reads differ; local time, not UTC.
-            get { return DateTime.Now; }
+            // Captured once when the message is created; local time, not UTC.
+            get { return _received; }
         }
     }
 }
