@@ -731,7 +731,7 @@ namespace Solvelin.Ace.UI
             if (m_HitItem != null)
             {
                 command = new AceSimpleCommand(Locale.GetString("מחק נייר " + m_HitItem.Item.Symbol),
-                    "Solvelin.Ace.UI.Resources.delete.png;Mzi", this, "DeleteItem", null);
+                    "Solvelin.Ace.UI.Resources.delete.png;Mzi", this, "DeleteItem", m_HitItem.Item);
                 ret.Add(command);
             }
 

@@ -83,6 +83,25 @@ namespace Ace.Tests
 			shell.Close();
 		}
 
+		[Fact]
+		public void DeleteSecurityOnTheRightClickMenuTakesTheSecurityUnderThePointerOut()
+		{
+			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+			var shell = new ShellForm();
+			shell.Show();
+			var ticker = (AceTicker)shell.OpenControl("AceTicker", Share);
+			ticker.SuspendMode = TickerSuspendMode.MouseDown;
+			ticker.ChooserResult(null, CoreClient.Instance.GetItem(Share2));
+			Assert.True(WaitFor(() => Displayed(ticker).Any(i => i.Item.Symbol == Share && i.Size.Width > 0)), "shown");
+			TickerItem shown = Displayed(ticker).First(i => i.Item.Symbol == Share && i.Size.Width > 0);
+			var press = new MouseEventArgs(MouseButtons.Right, 1, shown.Location.X + 2, shown.Location.Y + 2, 0);
+			typeof(Control).GetMethod("OnMouseDown", Private).Invoke(ticker, new object[] { press });
+			ticker.GetCurrentCommands(null).Single(c => c.Caption == "מחק נייר " + Share).Execute();
+			Assert.DoesNotContain(ticker.Cluster.Elements, e => e.Symbol == Share);
+			Assert.Contains(ticker.Cluster.Elements, e => e.Symbol == Share2);
+			shell.Close();
+		}
+
 		static TickerItem Quote(string symbol)
 		{
 			var ti = new TickerItem(new Item(symbol));
