@@ -135,13 +135,13 @@ namespace Solvelin.Ace.UI
 							{
 								try
 								{
-									// A value that cannot be converted is stored as its raw
-									// string. An empty string stays DBNull for non-string columns.
+									// A value that cannot be converted is stored as DBNull.
+									// An empty string stays DBNull for non-string columns.
 									oFieldVal = Convert.ChangeType(sa[j], columnDataType);
 								}
 								catch
 								{
-									oFieldVal = s;
+									oFieldVal = DBNull.Value;
 								}
 							}
 						}
@@ -159,9 +159,11 @@ namespace Solvelin.Ace.UI
 			}
 			catch
 			{
-				// A build failure only sets Error; the client callback is not invoked in this
-				// case.
+				// A build failure sets Error and reports it to the client callback.
 				Error = "fail to build AocDay table";
+				DataTable = null;
+				if (m_Client != null)
+					m_Client.DataReceived(null, Error);
 			}
 		}
 
