@@ -118,9 +118,7 @@ namespace Solvelin.Ace.UI
 		/// </summary>
 		private void CreateBuffer()
 		{
-			if (m_BufferedGraphics != null) {
-				m_BufferedGraphics.Dispose();
-			}
+			System.Drawing.BufferedGraphics oldBuffer	= m_BufferedGraphics;
 
 			try {
 				m_BufferedContext.MaximumBuffer	= new System.Drawing.Size(m_Parent.Width + MaxStringWidth, m_Parent.Height);
@@ -128,8 +126,12 @@ namespace Solvelin.Ace.UI
 				if (m_ScrollerDirection == ScrollerDirection.Right) {
 					offs						= -MaxStringWidth;
 				}
-				m_BufferedGraphics				= m_BufferedContext.Allocate(m_Parent.CreateGraphics(),
+				System.Drawing.BufferedGraphics newBuffer	= m_BufferedContext.Allocate(m_Parent.CreateGraphics(),
                     new System.Drawing.Rectangle(offs, 0, m_Parent.Width + MaxStringWidth, m_Parent.Height));
+				if (oldBuffer != null) {
+					oldBuffer.Dispose();
+				}
+				m_BufferedGraphics				= newBuffer;
 
 				m_BufferedGraphics.Graphics.ResetTransform();
 			}
