@@ -269,7 +269,11 @@ namespace Solvelin.Ace.UI
             bool res = true;
             // Lines equal to one already present are silently dropped when their item is already
             // known.
-            if (!m_ItemsCache.ContainsKey(i))
+            if (i == null)
+            {
+                // Lines without an item are not counted.
+            }
+            else if (!m_ItemsCache.ContainsKey(i))
             {
                 m_ItemsCache.Add(i, 0);
             }
@@ -288,15 +292,15 @@ namespace Solvelin.Ace.UI
         }
 
         /// <summary>
-        /// A count of 0 or 1 removes the item, since 0 stands for a single line.
+        /// A count of 0 removes the item, since 0 stands for a single line.
         /// </summary>
         protected override void RemoveItem(int index)
         {
             var bl = this[index];
             int count;
-            if (m_ItemsCache.TryGetValue(bl.Item, out count))
+            if (bl.Item != null && m_ItemsCache.TryGetValue(bl.Item, out count))
             {
-                if (count <= 1)
+                if (count <= 0)
                 {
                     m_ItemsCache.Remove(bl.Item);
                 }
@@ -319,7 +323,11 @@ namespace Solvelin.Ace.UI
             }
             var i = item.Item;
             bool res = true;
-            if (!m_ItemsCache.ContainsKey(i))
+            if (i == null)
+            {
+                // Lines without an item are not counted.
+            }
+            else if (!m_ItemsCache.ContainsKey(i))
             {
                 m_ItemsCache.Add(i, 0);
             }
