@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Xml.Serialization;
 using Easychart.Finance;
 
@@ -345,13 +346,13 @@ namespace Solvelin.Ace.UI
             }
             
             Double val;
-            if (!Double.TryParse(newVal, out val))
+            if (!Double.TryParse(newVal, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val))
             {
                 return false;
             }
 
             Double min, max;
-            if (!Double.TryParse(p.MinValue, out min) || !Double.TryParse(p.MaxValue, out max))
+            if (!Double.TryParse(p.MinValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out min) || !Double.TryParse(p.MaxValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out max))
             {
                 return false;
             }
