@@ -3410,7 +3410,7 @@ void CalculateColumn5Value(double rate, bool isvariable, bool ismakam)
 		{
 			val = 0;
 		}
-		val = val - tyield;
+		val = val / 100.0 - tyield;
 	}
 	
 	m_Column5Result.Text = GetFormattedValue(fi, val);
@@ -3441,10 +3441,10 @@ void Calculate()
 		Item item = m_MainItem;
 		
 		double userrate;
-		// An early return inside try skips the reset at the end and leaves
-		// m_IsOnInternalCalculation set to true. After that, every later Calculate and yield or
-		// price handler returns at once.
+		// An unparsable price ends the calculation early, clearing m_IsOnInternalCalculation
+		// first so later calculations and handlers still run.
 		if(!double.TryParse(m_RateInput.Text, out userrate)){
+			m_IsOnInternalCalculation = false;
 			return;
 		}
 		m_RateResult.Text = GetFormattedValue(m_LastTrade, userrate);

@@ -69,6 +69,11 @@ namespace Ace.Tests
 				rate.Text = "99.00";
 				double y99 = double.Parse(CoreClient.Instance.GetBondCalcData(Shahar, "yield_bruto", 99, DateTime.Today, double.NaN, double.NaN, double.NaN), Inv);
 				Assert.True(WaitFor(() => yield.Text == (y99 * 100).ToString("0.00", Inv) + "%"), yield.Text);
+				// a price typed with its percent sign, which the calculation can't read, stops no later one
+				rate.Text = "98%";
+				rate.Text = "98.00";
+				double y98 = double.Parse(CoreClient.Instance.GetBondCalcData(Shahar, "yield_bruto", 98, DateTime.Today, double.NaN, double.NaN, double.NaN), Inv);
+				Assert.True(WaitFor(() => yield.Text == (y98 * 100).ToString("0.00", Inv) + "%"), yield.Text);
 			}
 		}
 
