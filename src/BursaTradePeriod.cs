@@ -56,8 +56,8 @@ namespace Solvelin.Ace.UI
             }
 
             int tyepCode = GetItemTypeCode(item.Symbol);
-            // Codes listed below map to ISR. Code 0, from missing data, and every unlisted code
-            // fall through to Unknown.
+            // Codes listed below map to ISR, Unknown (the currencies) or US. Code 0, from missing
+            // data, and every unlisted code fall through to Unknown.
             switch (tyepCode)
             {
                 case 15:
@@ -77,11 +77,13 @@ namespace Solvelin.Ace.UI
                 case 23:
                 case 24:
                 case 26:
+                    return ItemExchangeType.Unknown;
+
                 case 49:
                 case 50:
                 case 51:
                 case 53:
-                    return ItemExchangeType.Unknown;
+                    return ItemExchangeType.US;
             }
             return ItemExchangeType.Unknown;
         }
