@@ -320,7 +320,7 @@ namespace Solvelin.Ace.UI
             nList.AddRange(ItemList);
             ItemInfo itemInfo = CoreClient.GetItemInfo(newItem.Symbol);
             // Chain items cannot be charted, so the chooser rejects them.
-            if (itemInfo.IsChain)
+            if (itemInfo == null || itemInfo.IsChain)
                 return false;
             if (previousItem == null)
             {
