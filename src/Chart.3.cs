@@ -298,7 +298,7 @@ namespace Solvelin.Ace.UI
             {
                 if (isHistCycle)
                     return "{OPEN}:פתיחה {HIGH}:גבוה {LOW}:נמוך {CLOSE}:סגירה {D:yyyy-MM-dd}";
-                else return "{OPEN}:פתיחה {HIGH}:גבוה {LOW}:נמוך {CLOSE}:סגירה {D:yyyy-MM-dd hh:mm:ss}";
+                else return "{OPEN}:פתיחה {HIGH}:גבוה {LOW}:נמוך {CLOSE}:סגירה {D:yyyy-MM-dd HH:mm:ss}";
             }
             else
             {
@@ -308,7 +308,7 @@ namespace Solvelin.Ace.UI
 
                 if (isHistCycle)
                     return item.Name + " {CLOSE} {D:yyyy-MM-dd}";
-                else return item.Name + " {CLOSE} {D:yyyy-MM-dd hh:mm:ss}";
+                else return item.Name + " {CLOSE} {D:yyyy-MM-dd HH:mm:ss}";
             }
         }
         #endregion
@@ -529,7 +529,10 @@ namespace Solvelin.Ace.UI
             using (TimedLock.Lock(m_StudiesManager))
             {
                 if (m_Chart.BackgroundText == m_LastTimeoutBackGroundText)
+                {
                     m_TimeoutData = false;
+                    m_Chart.BackgroundText = String.Empty;
+                }
             }
         }
         /// <summary>
