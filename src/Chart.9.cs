@@ -494,10 +494,14 @@ namespace Solvelin.Ace.UI
 		private void UpdateGraphTypeToolStrip()
 		{
 			int index;
-			// A render type with no entry in the map rebuilds the menu once. If it is still
+			// A render type with no entry in an empty map builds the menu once. If it is still
 			// missing, the toolbar is left unchanged.
 			if(!m_StockRenderTypeToIndex.TryGetValue(GraphType, out index))
 			{
+				if(m_StockRenderTypeToIndex.Count > 0)
+				{
+					return;
+				}
 				InitGraphTypeToolStrip();
 				if(!m_StockRenderTypeToIndex.TryGetValue(GraphType, out index))
 				{
