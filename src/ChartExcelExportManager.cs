@@ -29,7 +29,7 @@ namespace Solvelin.Ace.UI
         private string ValueToString(double v)
         {
             if (double.IsNaN(v)) return string.Empty;
-            return v.ToString();
+            return v.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         }
 
