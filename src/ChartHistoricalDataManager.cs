@@ -365,6 +365,12 @@ namespace Solvelin.Ace.UI
 				{
 					return;
 				}
+				// Updates from the item's main user are left to the main series.
+				IAocHistUser mainUser;
+				if (m_SqlList.TryGetValue(item, out mainUser) && mainUser == user)
+				{
+					return;
+				}
 				// The stored user is replaced with the one that sent the update.
 				m_ExtraList[dummy] = user;
 				// Points are cleared before being added so a full reload does not leave duplicate
@@ -753,6 +759,7 @@ namespace Solvelin.Ace.UI
         /// </summary>
         private static Dictionary<ItemInfo, Dictionary<string, ItemInfo>> m_DummyItemsList = new Dictionary<ItemInfo, Dictionary<string, ItemInfo>>();
 		private static Dictionary<ItemInfo, ItemInfo> m_DummyToItem = new Dictionary<ItemInfo, ItemInfo>();
+		private static readonly object m_DummyLock = new object();
 
 		private static ItemInfo CreateDummyItem(string symbol, string caption, ItemInfo baseItem)
 		{
@@ -764,6 +771,8 @@ namespace Solvelin.Ace.UI
 		{
 			// The id is lower-cased so ids that differ only in case give one dummy item.
 			id = id.ToLower();
+			lock (m_DummyLock)
+			{
 			Dictionary<string, ItemInfo> curr;
 			if (!m_DummyItemsList.TryGetValue(item, out curr))
 			{
@@ -792,14 +801,18 @@ namespace Solvelin.Ace.UI
 			}
 
 			return rv;
+			}
 		}
 
 		public static ItemInfo DummyToRealItem(ItemInfo dummy)
 		{
 			ItemInfo rv;
-			if (dummy == null || !m_DummyToItem.TryGetValue(dummy, out rv))
+			lock (m_DummyLock)
 			{
-				return null;
+				if (dummy == null || !m_DummyToItem.TryGetValue(dummy, out rv))
+				{
+					return null;
+				}
 			}
 			return rv;
 		}
