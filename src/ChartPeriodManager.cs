@@ -520,7 +520,7 @@ namespace Solvelin.Ace.UI
         {
             // A window of TotalBars bars is built ending at the last loaded bar. If there is too
             // little data, it is anchored at index 0, like the Auto branch.
-            if (ShowFixedBarsNumber == false || m_Chart.Chart.DataProvider == null)
+            if (ShowFixedBarsNumber == false || TotalBars < 1 || m_Chart.Chart.DataProvider == null)
                 return;
 
             // Data is bound immediately, so DataProvider.Count and index lookups use the current
