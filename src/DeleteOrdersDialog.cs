@@ -14,7 +14,19 @@ namespace Solvelin.Ace.UI
         {
             InitializeComponent();
             
-            // The dialog is styled now and again on every later skin change.
+            // The dialog is styled now and again on every later skin change while it is shown.
+            MziGui.Application.CurrentSkinChanged += HandleCurrentSkinChanged;
+            OnSkinChanged();
+            FormClosed += (s, e) => MziGui.Application.CurrentSkinChanged -= HandleCurrentSkinChanged;
+            Disposed += (s, e) => MziGui.Application.CurrentSkinChanged -= HandleCurrentSkinChanged;
+            VisibleChanged += HandleVisibleChanged;
+        }
+
+        private void HandleVisibleChanged(object sender, EventArgs e)
+        {
+            if (!Visible || IsDisposed)
+                return;
+            MziGui.Application.CurrentSkinChanged -= HandleCurrentSkinChanged;
             MziGui.Application.CurrentSkinChanged += HandleCurrentSkinChanged;
             OnSkinChanged();
         }
