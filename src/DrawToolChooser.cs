@@ -294,6 +294,12 @@ namespace Solvelin.Ace.UI
                     // Detach from the page so it no longer calls into a disposed control.
                     m_Page.ActiveControlChanged -= new EventHandler(m_Page_ActiveControlChanged);
                 }
+                // Unhook from the chart so it no longer refreshes this control.
+                bindChart(null);
+                // The tool panel and property grid belong to the chart, so detach them before
+                // the base disposes child controls.
+                this.splitContainer1.Panel1.Controls.Remove(m_ToolPanel);
+                this.splitContainer1.Panel2.Controls.Remove(m_PropGrid);
             }
             base.Dispose(disposing);
         }
