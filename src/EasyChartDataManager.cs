@@ -158,7 +158,7 @@ namespace Solvelin.Ace.UI{
                 if (m_ChartItemPointsDpDictionary.ContainsKey(item))
                     return true;
                 m_ChartItemPointsDpDictionary.Add(item, new EasyChartDataProvider(this, item));
-                m_SymbolToItem.Add(item.Symbol, item);
+                m_SymbolToItem.Add(item.Symbol.ToLower(), item);
                 return true;
             }
         }
@@ -184,9 +184,12 @@ namespace Solvelin.Ace.UI{
         public bool RemovePointAt(ItemInfo item, int index)
         {
             EasyChartDataProvider cidp = null;
-            if (!m_ChartItemPointsDpDictionary.TryGetValue(item, out cidp))
-                return false;
-            return cidp.RemovePointAt(index);
+            using (TimedLock.Lock(m_ChartItemPointsDpDictionary))
+            {
+                if (!m_ChartItemPointsDpDictionary.TryGetValue(item, out cidp))
+                    return false;
+                return cidp.RemovePointAt(index);
+            }
         }
 
         /// <summary>
@@ -231,7 +234,7 @@ namespace Solvelin.Ace.UI{
                     return false;
 
                 m_ChartItemPointsDpDictionary.Remove(item);
-                m_SymbolToItem.Remove(item.Symbol);
+                m_SymbolToItem.Remove(item.Symbol.ToLower());
                 return true;
             }
         }
