@@ -352,9 +352,9 @@ namespace Solvelin.Ace.UI
                     }
                     string bareField = f;
                     bareField -= (rx)"-\\s*$" / "";
-                    // The search starts at index 1, so an entry at index 0 is never replaced in
-                    // place. If the field sits only at index 0, it is appended instead.
-                    for (int i = 1; i < Cluster.SortFields.Count; i++)
+                    // The search starts at index 0, so the primary entry is also replaced in
+                    // place.
+                    for (int i = 0; i < Cluster.SortFields.Count; i++)
                     {
                         string existing = Cluster.SortFields[i];
                         existing -= (rx)"-\\s*$" / "";
