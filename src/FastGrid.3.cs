@@ -186,13 +186,16 @@ namespace Solvelin.Ace.UI
         }
         protected override bool SetItemChooserData(Item previousItem, Item newItem)
         {
-			// Batch mode is not ended when the base call fails, because of the early return above.
+			// Batch mode is ended on every path, including when the base call fails.
 			this.StartBatchMode();
 
 				bool containerEmpty = this.IsItemClusterEmpty();
 			
 				if (!base.SetItemChooserData(previousItem, newItem))
+				{
+					this.EndBatchMode();
 					return false;
+				}
 
 				// Default tabs are added only on the first move from an empty cluster to a
 				// non-empty one, and only while the layout still holds just the defaults. This
@@ -519,7 +522,10 @@ namespace Solvelin.Ace.UI
         {
 
             // This selects another cell so that a pending edit is taken out of edit mode before
-            // the values are read. It throws when the grid has no rows or no columns.
+            // the values are read. A grid with no rows or no columns has nothing to send.
+            if (DataGrid.Rows.Count == 0 || DataGrid.Columns.Count == 0)
+                return;
+
             DataGrid.Rows[0].Cells[0].Selected = true;
 
             // collect data for transmitting
@@ -1024,6 +1030,8 @@ namespace Solvelin.Ace.UI
 			// estimated from the grid's height divided by the row height, which must be non-zero.
 			if (lastRow < 0)
 				lastRow = (m_DataGridView.Height - m_DataGridView.ColumnHeadersHeight) / m_ActualRowsHeight;
+			if (firstRow < 0)
+				firstRow = 0;
 
 			for (int i = firstRow; i < lastRow && i < m_DataGridView.RowCount; i++)
 			{
