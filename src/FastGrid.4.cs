@@ -244,7 +244,7 @@ namespace Solvelin.Ace.UI
             if (targetItem is ItemHeader)
                 return;
 
-            if (srcRowIndex < 0 || targetRowIndex < 0)
+            if (srcRowIndex < 0 || targetRowIndex < 0 || srcRowIndex == targetRowIndex)
                 return;
 
 
@@ -265,7 +265,11 @@ namespace Solvelin.Ace.UI
                     continue;
 
                 if (item is ItemFooter)
+                {
+                    if (i == targetRowIndex)
+                        items.Add(srcItem);
                     continue;
+                }
 
                 if (i == targetRowIndex)
                 {
@@ -405,7 +409,7 @@ namespace Solvelin.Ace.UI
             // current columns, so the whole row can be dropped elsewhere.
             if (hitTest.Type == DataGridViewHitTestType.RowHeader)
             {
-                if (!data.Contains(item))
+                if ((object)item != null && !data.Contains(item))
                     data.Add(item);
 
                 FieldInfoList columns = this.TabColumns.Clone() as FieldInfoList;

@@ -126,6 +126,34 @@ namespace Ace.Tests
 			Assert.True(WaitFor(() => g.Cluster.GetItems().Count > 0 && g.Cluster.GetItems().All(i => i is ClientItem), 8), "headers or totals left");
 		}
 
+		[Fact]
+		public void ARowDraggedOntoTheTotalsRowGoesLastInTheList()
+		{
+			FastGrid g = OpenGrid("Volume");
+			g.ShowTotals = g.GrandTotal = true;
+			using (var form = new Form { Width = 800, Height = 900 })
+			{
+				g.Dock = DockStyle.Fill;
+				form.Controls.Add(g);
+				form.Show();
+				DataGridView grid = g.DataGrid;
+				Assert.True(WaitFor(() => grid.RowCount > 3 && g.GetItemByRow(grid.RowCount - 1) is ItemFooter, 8));
+				int count = Enumerable.Range(0, grid.RowCount).Count(r => !(g.GetItemByRow(r) is ItemFooter));   // the list's shares
+				Item first = g.GetItemByRow(0);
+				// the first row dragged within the grid and dropped on the totals row
+				System.Drawing.Rectangle from = grid.GetCellDisplayRectangle(1, 0, false), to = grid.GetCellDisplayRectangle(1, grid.RowCount - 1, false);
+				var data = new DataObject();
+				data.SetData(g);
+				data.SetData(typeof(DataGridView.HitTestInfo), grid.HitTest(from.X + 3, from.Y + 3));
+				data.SetData(typeof(Item), first);
+				System.Drawing.Point at = grid.PointToScreen(new System.Drawing.Point(to.X + 3, to.Y + 3));
+				typeof(FastGrid).GetMethod("HandleDragDrop", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(g, new object[] { grid, new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move) });
+				Assert.Equal(count, g.Cluster.Elements.Count);
+				Assert.Equal(first.Symbol, g.Cluster.Elements.Last().Symbol);
+			}
+		}
+
 		static GridFilterControl FilterStrip(FastGrid g)
 		{
 			Type t = typeof(FastGrid).Assembly.GetType("Solvelin.Ace.UI.GridFilterToolStrip");
