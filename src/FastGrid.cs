@@ -802,7 +802,7 @@ namespace Solvelin.Ace.UI
 			foreach (int rowIdx in GetVisibleRowsByItem(cd.Item))
 				m_DataGridView.InvalidateRow(rowIdx);
 
-			CellData curr = m_DataGridView.CurrentCell.Tag as CellData;
+			CellData curr = m_DataGridView.CurrentCell != null ? m_DataGridView.CurrentCell.Tag as CellData : null;
 			if (curr != null)
 			{
 				// Editing starts at once only for an editable, non-link cell on a data row.
