@@ -227,19 +227,19 @@ namespace Solvelin.Ace.UI {
 		/// available in this instance of the helper
 		/// </summary>
 		public void DoFilterValues() {
-			if (FilteredList != null) {
-				FilteredList.Clear();
-			} else {
-				FilteredList = new FieldGraphItemList();
-			}
-			// Ranges restart at NaN so that the first kept row sets them. If no row survives, all
-			// four stay NaN.
-			m_NaNOrZeroCount = 0;
-			m_MinX = double.NaN;
-			m_MaxX = double.NaN;
-			m_MinY = double.NaN;
-			m_MaxY = double.NaN;
 			using (TimedLock.Lock(m_ItemInfoList)) {
+				if (FilteredList != null) {
+					FilteredList.Clear();
+				} else {
+					FilteredList = new FieldGraphItemList();
+				}
+				// Ranges restart at NaN so that the first kept row sets them. If no row survives, all
+				// four stay NaN.
+				m_NaNOrZeroCount = 0;
+				m_MinX = double.NaN;
+				m_MaxX = double.NaN;
+				m_MinY = double.NaN;
+				m_MaxY = double.NaN;
 				for (int index = 0; index < m_ItemInfoList.Count; ++index) {
 					FieldsGraphItem info = m_ItemInfoList[index];
 					if (info == null || info.Item == null) continue;
@@ -335,7 +335,7 @@ namespace Solvelin.Ace.UI {
 			// Resize before applying cells so every row index in this batch has a slot. New slots
 			// have a null Item and are skipped by the filter until their column 0 cell arrives.
 			SetItemsCount(newRowsCount);
-			if (newRowsCount == 0) return; //we are done here
+			if (newRowsCount == 0) { DoFilterValues(); return; } //we are done here
 			using (TimedLock.Lock(m_ItemInfoList)) {
 				foreach (ClusterCellUpdate dataRow in updates.Cells) {
 					// Row 0 is the template, so cluster row n is stored at list index n-1.
