@@ -284,13 +284,13 @@ namespace Solvelin.Ace.UI
 					m_AvailableReportSections = list;
 				}
 
-				// Setting ReportSection here does not trigger a second load, because the list
-				// already holds the new value or the value is Undefined.
+				// The field is set directly here, so no second load starts; the property change
+				// is raised on the UI thread, in OnDataReceived.
 				if (m_AvailableReportSections == null ||
 					m_AvailableReportSections.Count < 1)
-					ReportSection = ReportSection.Undefined;
+					m_ReportSection = ReportSection.Undefined;
 				else if (!m_AvailableReportSections.Contains(ReportSection))
-					ReportSection = AvailableReportSections[0];
+					m_ReportSection = AvailableReportSections[0];
 			}
 
 			if (m_AvailableReportSections == null)
@@ -357,6 +357,7 @@ namespace Solvelin.Ace.UI
 			{
 				m_AvailableReportSectionsChanged = false;
 				OnAvailableReportSectionsChanged();
+				OnPropertyChanged();
 			}
 		}
 	
