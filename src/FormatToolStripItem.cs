@@ -109,7 +109,7 @@ namespace Solvelin.Ace.UI
             }
             // if column formatter is custom
             // add a custom format item for it
-            if (column != null && column.Formatter != null && !String.IsNullOrEmpty(column.Formatter.FormatString) && !selected && global != null && global.Formatter != null && column.Formatter.FormatString != global.Formatter.FormatString)
+            if (column != null && column.Formatter != null && !String.IsNullOrEmpty(column.Formatter.FormatString) && !selected && (global == null || global.Formatter == null || column.Formatter.FormatString != global.Formatter.FormatString))
             {
                 ToolStripMenuItem mi = CreateMenuItem();
                 string txt = column.Formatter.FormatString;
