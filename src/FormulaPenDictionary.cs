@@ -97,7 +97,7 @@ namespace Solvelin.Ace.UI
         {
             if (bs == null)
                 return null; 
-            return GetStudyNamePens(bs.Name);
+            return GetStudyNamePens(bs.Name.ToUpper());
         }
 
         #region ICloneable Members
