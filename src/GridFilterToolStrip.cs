@@ -226,6 +226,7 @@ namespace Solvelin.Ace.UI
 			if (fieild == null) return v;
 
 			if (!(v is double)) return v;
+			if ((double)v <= double.MinValue || (double)v >= double.MaxValue) return v;
 
 			double factor = GetFactorFromFormat(fieild.Formatter);
 
