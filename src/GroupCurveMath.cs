@@ -353,9 +353,10 @@ namespace Solvelin.Ace.UI
 
       Set<double> tmpList = new Set<double>();
       double min = CurveMath.CurveFormula.MinValue;
-      // The upper bound is LastValue, which reads TradeMath even when CurveMath is the historical
-      // curve, so TradeMath must not be null here.
-      double max = LastValue;
+      // The upper bound is the formula maximum of CurveMath, widened right when the last shown
+      // trade point lies further.
+      double max = CurveMath.CurveFormula.MaxValue;
+      if (tradePoints.Count > 0 && tradePoints[tradePoints.Count - 1].XValue > max) max = tradePoints[tradePoints.Count - 1].XValue;
 
       // Creates point colection (tmpList)
       for (int k = 0; k < tradePoints.Count; k++)
