@@ -199,7 +199,9 @@ namespace Solvelin.Ace.UI
             Dictionary<string, object> param = fastJSON.JSON.Instance.Parse(orderJson) as Dictionary<string, object>;
             string symbol = Convert.ToString(param["seccode"]);
             string account = Convert.ToString(param["account"]);
-            string order = Convert.ToString(param["order"]);
+            object orderVal;
+            param.TryGetValue("order", out orderVal);
+            string order = Convert.ToString(orderVal);
             string viewType = Convert.ToString(param["viewType"]);
             if (string.IsNullOrEmpty(symbol) || string.IsNullOrEmpty(account) || string.IsNullOrEmpty(viewType))
             {
