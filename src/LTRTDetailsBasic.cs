@@ -118,7 +118,10 @@ namespace Solvelin.Ace.UI
 
 			// The old control is disposed before being replaced so it stops receiving updates.
 			if( m_DetailsBase != null )
+			{
+				m_SelectedViewMode = m_DetailsBase.SelectedViewMode;
 				m_DetailsBase.Dispose();
+			}
 
 			newControl.AceParentControl = this;
 			newControl.IsSingleItem = true;

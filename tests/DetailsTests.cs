@@ -58,6 +58,15 @@ namespace Ace.Tests
 				share.AceParentControl.SetItem(CoreClient.Instance.GetItem(Share2));
 				Assert.Same(share, share.AceParentControl.Controls.OfType<LTRTDetailsBase>().Single());
 				AssertShowsValue(share, Share2, "Base");
+				// the percent view chosen on the share's panel stays through an index's panel and back
+				var percent = (RadioButton)typeof(LTRTDetailsContinuous).GetField("percentRadioButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(share);
+				percent.Checked = true;
+				var details = share.AceParentControl;
+				details.SetItem(CoreClient.Instance.GetItem(Index));
+				Assert.True(WaitFor(() => details.Controls.OfType<LTRTDetailsIndexes>().Any()));
+				details.SetItem(CoreClient.Instance.GetItem(Share));
+				Assert.True(WaitFor(() => details.Controls.OfType<LTRTDetailsContinuous>().Any()));
+				Assert.Equal(ViewMode.Percent, details.Controls.OfType<LTRTDetailsContinuous>().Single().SelectedViewMode);
 
 				string option = FirstOption();
 				LTRTDetailsBase opt = Open(form, option);
