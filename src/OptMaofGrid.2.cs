@@ -1055,13 +1055,18 @@ namespace Solvelin.Ace.UI
             Item line = buy ? call : put;
 
             string action = buy ? "buy" : "sell";
-            // Convert.ToDecimal and Convert.ToInt32 throw on text that is not a number.
-            decimal prcBuy = Convert.ToDecimal(callCluster.GetLastUpdatedValue(call,new Field("ask")));
-            decimal prcSell = Convert.ToDecimal(putCluster.GetLastUpdatedValue(put, new Field("bid")));
+            // Text that is not a number leaves the order untransmitted.
+            decimal prcBuy, prcSell;
+            if (!decimal.TryParse(callCluster.GetLastUpdatedValue(call,new Field("ask")), out prcBuy))
+                return true;
+            if (!decimal.TryParse(putCluster.GetLastUpdatedValue(put, new Field("bid")), out prcSell))
+                return true;
             // The amount field name is built from the action, giving
             // underlying_synthetic_buy_amount or underlying_synthetic_sell_amount. The order size
             // is capped at contractPanel.MaxAmount.
-            int num = Convert.ToInt32(callCluster.GetLastUpdatedValue(call, new Field("underlying_synthetic_"+action+"_amount")));
+            int num;
+            if (!int.TryParse(callCluster.GetLastUpdatedValue(call, new Field("underlying_synthetic_"+action+"_amount")), out num))
+                return true;
             int maxNum = contractPanel.MaxAmount;
             if (num > maxNum)
                 num = maxNum;
