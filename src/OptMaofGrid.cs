@@ -94,6 +94,7 @@ namespace Solvelin.Ace.UI
             {
                 Items.Add(item);
             }
+            SetCurrentValue();
             {
                 int i = 0;
                 OptionGlobalList.optionBranchList = new string[this.Items.Count];
