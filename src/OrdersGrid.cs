@@ -60,6 +60,7 @@ namespace Solvelin.Ace.UI
 			if (e.Button == System.Windows.Forms.MouseButtons.Right && e.RowIndex >= 0
 				&& e.ColumnIndex >= 0)
 			{
+				m_OrdersGrid.CurrentCell = m_OrdersGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
 				m_OrdersGrid.Rows[e.RowIndex].Selected = true;
 			}
 		}
@@ -96,8 +97,8 @@ namespace Solvelin.Ace.UI
 				string quantity = m_OrdersGrid.Rows[e.RowIndex].Cells["QuantityColumn"].Value.ToString();
 				m_OrdersGrid.Rows[e.RowIndex].Cells["AmountColumn"].Value = GetValueFromQuantity(quantity, rate);
 				
-				// The typed quantity text must convert to a decimal. CellValidating only
-				// guarantees this for non-empty input.
+				// The typed quantity text must convert to a decimal. CellValidating
+				// guarantees this and rejects emptied input.
 				op.Amount = Convert.ToDecimal(quantity);
 			}
 			
@@ -160,13 +161,21 @@ namespace Solvelin.Ace.UI
 		void m_OrdersGrid_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
 		{
 			int colIndex = m_OrdersGrid.CurrentCell.ColumnIndex;
-			// Skips the text columns (0-2), the computed amount column (6) and the check-box
-			// columns (7-9). Only columns 3 to 5, quantity, rate and percent, must parse as a
-			// decimal; an empty value is let through.
-			if (colIndex == 0 || colIndex == 1 || colIndex == 2 || colIndex == 6 || colIndex == 7 || colIndex == 8 || colIndex == 9)
+			// Skips the text columns (0-2) and the check-box columns (7-9). Only columns 3 to 6,
+			// quantity, rate, percent and amount, must parse as a decimal; a value the user
+			// empties is rejected.
+			if (colIndex == 0 || colIndex == 1 || colIndex == 2 || colIndex == 7 || colIndex == 8 || colIndex == 9)
 				return;
 			if (e.FormattedValue.ToString() == String.Empty)
+			{
+				// A cell left as it was passes: a rate of 0 shows empty.
+				if (m_OrdersGrid.IsCurrentCellDirty)
+				{
+					m_OrdersGrid.CancelEdit();
+					e.Cancel = true;
+				}
 				return;
+			}
 			if (m_OrdersGrid.Rows[e.RowIndex].IsNewRow)
 				return;
 			decimal temp;
@@ -236,7 +245,7 @@ namespace Solvelin.Ace.UI
 			int rowIndex = m_OrdersGrid.Rows.Add(account.AccountName, m_SelectedItem.Name, p.SubOp, p.Amount, rate, percent, amount, @short, p.IsJumbo);
 
 			m_OrdersGrid.Rows[rowIndex].Cells["AccountColumn"].Tag = account;
-			m_OrdersGrid.Rows[rowIndex].Cells["SecurityColumn"].Tag = item;
+			m_OrdersGrid.Rows[rowIndex].Cells["SecurityColumn"].Tag = m_SelectedItem;
 			m_OrdersGrid.Rows[rowIndex].Tag = p;
 			SetStyle(rowIndex, p.Op);
 		}
