@@ -295,15 +295,16 @@ namespace Solvelin.Ace.UI
         {
             // Locking the dictionary serializes loads, so two threads asking for the same company
             // issue one query; a Refresh swaps in a new dictionary and thus a new lock object.
-            lock (m_CompanyBalancesTables)
+            Dictionary<int, DataTable> tables = m_CompanyBalancesTables;
+            lock (tables)
             {
                 if (!IsValidCompanyId(companyId))
                 {
                     return null;
                 }
-                if (m_CompanyBalancesTables.ContainsKey(companyId))
+                if (tables.ContainsKey(companyId))
                 {
-                    return m_CompanyBalancesTables[companyId];
+                    return tables[companyId];
                 }
                 Logger.WriteLine("SADataProvider.GetCompanyBalanceTable() - start");
                 // Failed loads are not cached, so the next call tries the query again.
@@ -313,7 +314,7 @@ namespace Solvelin.Ace.UI
                     Logger.WriteError("SADataProvider.GetCompanyBalanceTable() - returned null for {0}", companyId);
                     return null;
                 }
-                m_CompanyBalancesTables.Add(companyId, balTable);
+                tables.Add(companyId, balTable);
                 Logger.WriteLine("SADataProvider.GetCompanyBalanceTable() - end");
                 return balTable;
             }
@@ -453,7 +454,7 @@ namespace Solvelin.Ace.UI
         internal DateTime GetCpiDate(int companyId)
         {
             DataTable balTable = GetCompanyBalanceTable(companyId);
-            if (balTable == null)
+            if (balTable == null || balTable.Rows.Count == 0)
             {
                 // DateTime.MinValue marks both a missing table and an unparsable date.
                 return DateTime.MinValue;
@@ -470,7 +471,7 @@ namespace Solvelin.Ace.UI
         internal DateTime GetBalDate(int companyId)
         {
             DataTable balTable = GetCompanyBalanceTable(companyId);
-            if (balTable == null)
+            if (balTable == null || balTable.Rows.Count == 0)
             {
                 return DateTime.MinValue;
             }
