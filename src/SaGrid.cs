@@ -149,7 +149,7 @@ namespace Solvelin.Ace.UI
             if (e.KeyCode == Keys.Left || e.KeyCode == Keys.Right)
             {
                 SaGridRow row = (SaGridRow)CurrentRow;
-                row.Expanded = (e.KeyCode == Keys.Left);
+                if (row != null) { row.Expanded = (e.KeyCode == Keys.Left); }
             }
         }
 
@@ -188,7 +188,7 @@ namespace Solvelin.Ace.UI
             for (int iCol = m_FirstValColIndex; iCol < this.Columns.Count; iCol++)
             {
                 double totalVal;
-                if (row.Cells[iCol].Value != DBNull.Value && false == double.TryParse(row.Cells[iCol].Value.ToString(), out totalVal))
+                if (row.Cells[iCol].Value != DBNull.Value && true == double.TryParse(row.Cells[iCol].Value.ToString(), out totalVal))
                 {
                     CalcInternalPercent(row, iCol, totalVal);
                     ((SaValueCell)row.Cells[iCol]).CalculatedValue = (double)1;
@@ -198,6 +198,15 @@ namespace Solvelin.Ace.UI
 
         private void CalcInternalPercent(SaGridRow row, int colIndex, double totalVal)
         {
+        }
+
+        private int FindValColumn(int qtr)
+        {
+            for (int i = m_FirstValColIndex; i < Columns.Count; i++)
+            {
+                if (Convert.ToInt32(Columns[i].Tag) == qtr) { return i; }
+            }
+            return -1;
         }
 
         /// <summary>
@@ -213,7 +222,8 @@ namespace Solvelin.Ace.UI
                 {
                     int qtr = (int)Columns[iCol].Tag;
                     int prevQtr = (int)(qtr - 4);
-                    if (false == this.Columns.Contains(prevQtr.ToString()) || (row.Cells[iCol].Value == DBNull.Value) || (row.Cells[prevQtr.ToString()].Value == DBNull.Value))
+                    int prevCol = FindValColumn(prevQtr);
+                    if (prevCol < 0 || (row.Cells[iCol].Value == DBNull.Value) || (row.Cells[prevCol].Value == DBNull.Value))
                     {
                         ((SaValueCell)row.Cells[iCol]).CalculatedValue = (double)0;
                     }
@@ -225,7 +235,7 @@ namespace Solvelin.Ace.UI
                         if (dataType != null && dataType != typeof(DateTime) && dataType != typeof(String))
                         {
                             double mCurrVal = Convert.ToDouble(row.Cells[iCol].Value);
-                            double mBaseVal = Convert.ToDouble(row.Cells[prevQtr.ToString()].Value);
+                            double mBaseVal = Convert.ToDouble(row.Cells[prevCol].Value);
 
                             if (mBaseVal == 0 || mCurrVal == 0)
                             {
@@ -971,7 +981,7 @@ namespace Solvelin.Ace.UI
                     }
                 }
             }
-            string str = ValFormatter.ToString(value, type, width);
+            string str = formatter.ToString(value, type, width);
             if (hasStance)
             {
                 // A left-to-right mark keeps a number's sign and digits in order when the
