@@ -272,10 +272,12 @@ namespace Solvelin.Ace.UI
             List<TickerItemBase> displayed = new List<TickerItemBase>(m_DisplayList.Count);
             foreach(TickerItemBase ti in m_DisplayList)
             {
-                // Only items whose top-left corner is still at a non-negative position are kept
-                // and drawn again from the start; items that have scrolled off the left or top are
-                // dropped.
-                if (ti.Location.X >= 0 && ti.Location.Y >= 0)
+                // Only items that have not yet scrolled off the far side are kept and drawn again
+                // from the start: for Left, a top-left corner at a non-negative position; for Right,
+                // a top-left corner still before the control's right or bottom edge.
+                if (ScrollerDirection == ScrollerDirection.Left
+                    ? (ti.Location.X >= 0 && ti.Location.Y >= 0)
+                    : (ti.Location.X < m_ParentControl.Width && ti.Location.Y < m_ParentControl.Height))
                     displayed.Add(ti);
             }
 
@@ -502,6 +504,8 @@ namespace Solvelin.Ace.UI
                 // Measuring uses the same field style as drawing, so that the size matches the
                 // drawn text.
                 DrawStyle dr = m_ParentControl.GetDrawStyle("", col, ti.Stance(col.FullSymbol));
+                if (dr == null)
+                    continue;
                 if (this.m_ScrollerAlignment == ScrollerAlignment.Parallel)
                     indent = string.Empty;
                 
@@ -839,6 +843,7 @@ namespace Solvelin.Ace.UI
                 // In RTL mode the stair indent moves leftward.
                 if((fst.FormatFlags & StringFormatFlags.DirectionRightToLeft) == StringFormatFlags.DirectionRightToLeft)
                     sign = -1;
+                float baseX = p.X;
             
                 foreach(FieldInfo col in m_ParentControl.FieldInfoList)
                 {
@@ -858,7 +863,7 @@ namespace Solvelin.Ace.UI
                             SizeF s = new SizeF(0.0f, 0.0f);
                             if(m_ScrollerAlignment == ScrollerAlignment.Stairs)
                                 s = g.MeasureString(indent, dr.Font);
-                            p.X += sign * s.Width;
+                            p.X = baseX + sign * s.Width;
                             if(m_ScrollerAlignment == ScrollerAlignment.Parallel
                                 && m_ScrollerOrientation == ScrollerOrientation.Vertical)
                             {
