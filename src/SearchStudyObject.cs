@@ -126,10 +126,13 @@ namespace Solvelin.Ace.UI
 
         private void SetMarkerValues()
         {
-            // A search that found nothing leaves the marker's location, tooltip and visibility as
-            // they were.
+            // A search that found nothing hides the marker and clears its tooltip.
             if (!m_SearchStudy.IsAnyFounded)
+            {
+                m_ToolTip.SetToolTip(m_Label, Hint);
+                this.Enabled = false;
                 return;
+            }
 
             m_Label.Location = GetResultPointPoz();
             m_ToolTip.SetToolTip(m_Label, Hint);
