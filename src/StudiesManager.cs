@@ -404,10 +404,10 @@ namespace Solvelin.Ace.UI
                 // study always gets the three-part form, for example ITEMCP(ABC,0).
                 if (!TryGetItemBaseRate(symbol, out baseRate, isHist) || double.IsNaN(baseRate))
                     baseRate = 0.0;
-                // The number is formatted with the current culture, so a rate of 1.5 can be
-                // written as "1,5". That comma would then sit inside the study's own
-                // comma-separated parameters.
-                newParam = baseRate.ToString();
+                // The number is formatted with the invariant culture, so a rate of 1.5 is always
+                // written as "1.5" and adds no comma to the study's own comma-separated
+                // parameters.
+                newParam = baseRate.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             string studyFName = string.Format("{0}({1})", newStudyName, symbol);
