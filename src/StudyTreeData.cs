@@ -281,7 +281,7 @@ namespace Solvelin.Ace.UI
                             for (int j = 0; j < xmlNode2.ChildNodes.Count; ++j)
                             {
                                 StudyInfo s = GetStudyInfo(xmlNode2.ChildNodes[j]);
-                                if (s != null && !m_BlackList.Contains(s.StudyName.ToUpper()))
+                                if (s != null && s.StudyName != null && !m_BlackList.Contains(s.StudyName.ToUpper()))
                                 {
                                     // check on real study exists with that type name
                                     string t = s.StudyType.ToUpper();
