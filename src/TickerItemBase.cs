@@ -186,9 +186,11 @@ namespace Solvelin.Ace.UI {
         internal int LastItemId {
             get {
                 int id = 0;
-                foreach (TickerItemBase v in this) {
-                    if (id < v.Id)
-                        id = v.Id;
+                lock (this) {
+                    foreach (TickerItemBase v in this) {
+                        if (id < v.Id)
+                            id = v.Id;
+                    }
                 }
                 return id;
             }
@@ -202,14 +204,16 @@ namespace Solvelin.Ace.UI {
             List<TickerItem> lTi = new List<TickerItem>();
 
             TickerItem ti;
-            foreach (TickerItemBase ed in this) {
-                ti = ed as TickerItem;
-                if (ti != null && ti.Item.Equals(item))
-                    lTi.Add(ti);
-            }
+            lock (this) {
+                foreach (TickerItemBase ed in this) {
+                    ti = ed as TickerItem;
+                    if (ti != null && ti.Item.Equals(item))
+                        lTi.Add(ti);
+                }
 
-            foreach (TickerItem iti in lTi)
-                this.Remove(iti);
+                foreach (TickerItem iti in lTi)
+                    this.Remove(iti);
+            }
         }
 
         #endregion
