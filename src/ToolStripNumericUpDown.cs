@@ -25,8 +25,10 @@ namespace Solvelin.Ace.UI
         {
             m_MziControl = c;
             m_PropertyInfo = pi;
-            // Set before subscribing to ValueChanged so the initial value is not written back. A
-            // value outside the NumericUpDown range, 0 to 100 by default, throws.
+            // Set before subscribing to ValueChanged so the initial value is not written back. The
+            // NumericUpDown range covers the whole Int32 range so any integer value fits.
+            NumericUpDown.Minimum = int.MinValue;
+            NumericUpDown.Maximum = int.MaxValue;
             NumericUpDown.Value = Convert.ToInt32(m_PropertyInfo.GetValue(m_MziControl, null));
             m_MziControl.PropertyChanged += new EventHandler(m_MziControl_PropertyChanged);
             this.NumericUpDown.ValueChanged += new EventHandler(NumericUpDown_ValueChanged);

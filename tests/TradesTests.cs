@@ -92,6 +92,11 @@ namespace Ace.Tests
 			string[] lines = csv.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
 			Assert.Equal(grid.RowCount + 3, lines.Length);   // a title, the headers, a line a trade, the totals
 			Assert.StartsWith("סה\"כ", lines.Last());
+
+			// more last trades than the tool bar's box first held (100), as the properties dialog sets them
+			table.TopTradesNumber = 150;
+			var box = MziControlView.GetMziControlView(table).ToolBarCollection.SelectMany(b => b.Items.OfType<AceToolStripIntegerUpDown>()).Single();
+			Assert.Equal(150m, box.NumericUpDown.Value);
 			shell.Close();
 		}
 
