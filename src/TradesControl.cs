@@ -1778,7 +1778,7 @@ namespace Solvelin.Ace.UI
 					if(null != base_ti)
 					  e.Value = row.Rate - base_ti.Rate;
 					else
-					  e.Value = row.Rate - (row.Rate*(1 - row.RateChange));
+					  e.Value = row.Rate - (row.Rate/(1 + row.RateChange));
 					break;
 				case m_PrevRateChangeIndex:
 					e.Value = row.PrevRateChange;
@@ -2239,7 +2239,7 @@ namespace Solvelin.Ace.UI
 			using (TimedLock.Lock(m_DataGridView))
 			{
 				m_TradesChanged = true;
-				m_TotalRefresh = TotalRefresh;
+				m_TotalRefresh = m_TotalRefresh || TotalRefresh;
 				// The first update after an item change is drawn at once instead of waiting up to
 				// one timer interval; later updates only set flags for HandleGuiTimer.
 				if (m_MainItemFirstChanged)
