@@ -479,9 +479,9 @@ namespace Solvelin.Ace.UI
                     c = this.ForeColor;
                 m_FormulaToolStrip.ForeColor = c;
             }
-            // The trade-only controls are enabled only when the selected curve is historical, or
+            // The trade-only controls are enabled only when the selected curve is not historical, or
             // when no graph exists.
-            SetTradeParamsEnabled(isHist);
+            SetTradeParamsEnabled(!isHist);
         }
 
         private void SetTradeParamsEnabled(bool enabled)
@@ -1168,9 +1168,9 @@ namespace Solvelin.Ace.UI
             // waits a full interval.
             if (m_LastUpdateTime == DateTime.MinValue)
                 m_LastUpdateTime = DateTime.Now;
-            // Curves are recalculated at most once every UpdateSeconds. A pending request is
-            // dropped until that interval passes, while redraw requests are served on every tick.
-            NeedCalculateCurv(m_NeedCalculateCurv && 
+            // Curves are recalculated at least once every UpdateSeconds. A pending request is
+            // kept and served on the next tick, as are redraw requests.
+            NeedCalculateCurv(m_NeedCalculateCurv || 
                 (DateTime.Now - m_LastUpdateTime).TotalSeconds >= this.UpdateSeconds);
             bool redoCurv = false, redrawCurv = false;
             // The dirty flags are read and cleared together under the lock, then the work runs
@@ -2036,8 +2036,8 @@ namespace Solvelin.Ace.UI
                 double d = nssp.zcDiscount(i);
                 if( double.IsNaN(d) || d == 0 )
                     continue;
-                // The discount factor becomes an annualised percent yield as (d^(1/t) - 1) * 100.
-                // For example, d = 0.9 at t = 2 gives about 5.41. At t = 0 the exponent would
+                // The growth factor exp(y·t) becomes an annualised percent yield as (d^(1/t) - 1) * 100.
+                // For example, d = exp(0.1) at t = 2 gives about 5.13. At t = 0 the exponent would
                 // divide by zero, so the raw discount is plotted there unchanged.
                 if (i != 0)
                     d = (Math.Pow(d, 1 / i) - 1) * 100;
