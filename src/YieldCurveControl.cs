@@ -311,6 +311,8 @@ namespace Solvelin.Ace.UI
 				for (int i = 0; i < m_Groups.Count; i++)
 				{
 					var group = m_Groups[i];
+					if (group.p == null)
+						continue;
 					double val = group.NsValue(Convert.ToDouble(dur));
 					if (!double.IsNaN(val))
 						row[i+1] = val / 100;

@@ -190,6 +190,11 @@ namespace Ace.Tests
 				var past = Tuple.Create("gov_ils_fix", d.ToString("dd/MM/yyyy"));
 				Assert.True(WaitFor(() => ps.ContainsKey(past) && ps[past].beta2 != 0));
 				Assert.Equal(double.Parse(CoreClient.Instance.GetKnownRate("9996380", d), Inv) - 100, ps[past].beta0, 6);
+				// a group whose date's parameters have not arrived: its export column stays empty
+				Field<List<NsGroup>>(c, "m_Groups").Add(new NsGroup { id = "gov_cpi", date = "01/01/2000" });
+				table = (DataTable)c.GetType().GetMethod("CreateTableForExport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+				Assert.True((bool)c.GetType().GetMethod("FillTableForExport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { table }));
+				Assert.True(table.Rows[49].IsNull(table.Columns.Count - 1));
 			}
 		}
 
