@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using Easychart.Finance;
 
 using Aoc;
@@ -524,15 +525,15 @@ namespace Solvelin.Ace.UI
                 if (bs.Params[i].ParamType == FormulaParamType.Number) 
                 {
                     Double min, max, val;
-                    if (!Double.TryParse(bs.Params[i].Value, out val))
+                    if (!Double.TryParse(bs.Params[i].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val))
                     {
                         return false; 
                     }
-                    if (!Double.TryParse(bs.Params[i].MinValue, out min))
+                    if (!Double.TryParse(bs.Params[i].MinValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out min))
                     {
                         return false;
                     }
-                    if (!Double.TryParse(bs.Params[i].MaxValue, out max))
+                    if (!Double.TryParse(bs.Params[i].MaxValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out max))
                     {
                         return false;
                     }

@@ -22,6 +22,7 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.Windows.Forms;
 using Solvelin.Ace;
 
@@ -69,7 +70,7 @@ namespace Solvelin.Ace.UI
 				{
 					double val;
 					string errMsg = null;
-					if(!double.TryParse(txt.Text, out val))
+					if(!double.TryParse(txt.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val))
 					{
 						errMsg = "ערך פרמטר לא חוקי, הכנס ערך מספרי";
 					}
@@ -79,8 +80,8 @@ namespace Solvelin.Ace.UI
 						double minV, maxV;
 						// A bound that does not parse as a number turns off the range check. Both
 						// bounds must parse for the check to run.
-						var mini = double.TryParse(fp.MinValue, out minV);
-						var maxi = double.TryParse(fp.MaxValue, out maxV);
+						var mini = double.TryParse(fp.MinValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out minV);
+						var maxi = double.TryParse(fp.MaxValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out maxV);
 
 						if (mini && maxi && (val < minV || val > maxV))
 						{
