@@ -704,7 +704,7 @@ namespace Solvelin.Ace.UI
        /// </summary>
        public ChartDataCycle GetPeriodFixedBarsMatchCycle()
        {
-           if (!this.FixedBarsNumber || m_Chart.Chart.DataProvider == null)
+           if (!this.FixedBarsNumber || m_ChartPeriodManager.TotalBars < 1 || m_Chart.Chart.DataProvider == null)
                return m_ChartDataCycle;
            ChartPointInfo cpi = m_IntradayManager.DataManager.GetLastPoint(this.MainItem);
            if (cpi == null) return m_ChartDataCycle;
