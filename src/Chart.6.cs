@@ -112,7 +112,7 @@ namespace Solvelin.Ace.UI
             this.m_Chart.MouseWheelMode = Easychart.Finance.Win.MouseWheelMode.mwm_Scroll;
             this.m_Chart.Name = "m_Chart";
             this.m_Chart.NativeContextMenu = false;
-            this.m_Chart.PriceLabelFormat = "{OPEN}:פתיחה {HIGH}:גבוה {LOW}:נמוך {CLOSE}:סגירה {D:yyyy-MM-dd hh:mm dddd}";
+            this.m_Chart.PriceLabelFormat = "{OPEN}:פתיחה {HIGH}:גבוה {LOW}:נמוך {CLOSE}:סגירה {D:yyyy-MM-dd HH:mm dddd}";
             this.m_Chart.ResetYAfterXChanged = false;
             this.m_Chart.ScaleType = Easychart.Finance.ScaleType.NormalScale;
             this.m_Chart.ShowAsPercent = false;
