@@ -49,7 +49,7 @@ namespace Solvelin.Ace.UI
                     // field.
                     if (dt.Rows[row][col] != DBNull.Value)
                     {
-                        str = dt.Rows[row][col].ToString();
+                        str = Convert.ToString(dt.Rows[row][col], System.Globalization.CultureInfo.InvariantCulture);
                     }
                     sb.Append(str);
                     sb.Append(comma);
@@ -116,7 +116,7 @@ namespace Solvelin.Ace.UI
             dt.Columns.Add(dc);
             for (int i = 0; i < xval.Count; i++)
             {
-                string name = xval[i].ToString();
+                string name = xval[i].ToString(System.Globalization.CultureInfo.InvariantCulture);
                 // Equal values from different series share a column; duplicates are skipped here.
                 if (!dt.Columns.Contains(name))
                 {
@@ -191,9 +191,9 @@ namespace Solvelin.Ace.UI
                     row[dt.Columns[i].ColumnName] = series.LegendText;
                     continue;
                 }
-                // Column names are the ToString of rounded doubles, so parsing with the same
-                // culture recovers the value.
-                double colIndex = double.Parse(dt.Columns[i].ColumnName);
+                // Column names are the invariant ToString of rounded doubles, so parsing with the
+                // invariant culture recovers the value.
+                double colIndex = double.Parse(dt.Columns[i].ColumnName, System.Globalization.CultureInfo.InvariantCulture);
                 for (int j = 0; j < points.Count; j++)
                 {
                     double dataIndex = ToFixedDouble(points[j].XValue);
