@@ -6,7 +6,7 @@ namespace Solvelin.Ace.UI
 	/// <summary>Members the Chart parts use that the framework base does not give in that form.</summary>
 	public partial class Chart
 	{
-		/// <summary>Link kinds as Chart.2 names them (Sync.kItem); a nested type, so calls of the base's
+		/// <summary>Link kinds as Chart.ControlEvents names them (Sync.kItem); a nested type, so calls of the base's
 		/// Sync(kind) still find the method.</summary>
 		private static class Sync
 		{

@@ -138,7 +138,7 @@ namespace Solvelin.Ace
 
 namespace Mzi
 {
-	/// <summary>The same attribute under its Mzi name (OptMaofGrid.2.cs).</summary>
+	/// <summary>The same attribute under its Mzi name (OptMaofGrid.cs).</summary>
 	public class MziControlAttribute : Solvelin.Ace.UI.MziControlAttribute
 	{
 		public MziControlAttribute(bool internalControl) : base(internalControl) { }

@@ -1,5 +1,5 @@
 // Namespaces that only the security-details files (LTRTDetails*, LTRTBook, ...) import and take no type from;
-// the TASE variant LTRTDetailsContinuous.4.cs imports most of them.
+// the TASE variant LTRTDetailsContinuous.Designer.cs imports most of them.
 namespace TASE.ClientLib.AFManagers { }
 namespace TASE.CommLib.ManagerControls { }
 namespace TASE.CommLib.Messages.Serializables { }

@@ -1,5 +1,5 @@
 namespace Mzi
 {
-	/// <summary>The tool strip a control promotes to its host's bar (OptMaofGrid.cs names it).</summary>
+	/// <summary>The tool strip a control promotes to its host's bar (OptMaofGridSupport.cs names it).</summary>
 	public class PromoteToolStrip : System.Windows.Forms.ToolStrip { }
 }

@@ -1,5 +1,5 @@
 // Namespaces the chart files import but take no type from (declaring one twice elsewhere is harmless).
-// ICoreBase (Chart.3 casts the control's core client to it) is the core client's interface under another name.
+// ICoreBase (Chart.DataAndStudies casts the control's core client to it) is the core client's interface under another name.
 global using ICoreBase = Aoc.CoreClient.ICoreClient;
 
 namespace AceControls.Properties { }
@@ -23,6 +23,6 @@ namespace Solvelin.GlobalRes.Core { }
 namespace Solvelin.GlobalRes.Staff { }
 namespace Solvelin.Ace.Sql
 {
-	// Chart.4 aliases Aocs to this nested class and uses nothing of it.
+	// Chart.SkinAndSettings aliases Aocs to this nested class and uses nothing of it.
 	public class AceSqlManager { public static class Statics { } }
 }
