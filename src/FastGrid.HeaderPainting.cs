@@ -22,7 +22,6 @@ using Aoc.CoreClient;
 using Aoc.Excel;
 
 using Aoc.Core;
-using Aoc.CoreClient;
 
 
 namespace Solvelin.Ace.UI {
