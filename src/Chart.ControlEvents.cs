@@ -185,16 +185,15 @@ namespace Solvelin.Ace.UI
             // Only the sign of the wheel delta is used, so one notch and a fast multi-notch spin
             // both move MouseWheelCandels bars. A delta of -240 gives -MouseWheelCandels.
             int candels = Math.Sign(e.Delta) * MouseWheelCandels;
-            // The flag names are crossed: ctrlKeyPress holds the Alt state and altKeyPress holds
-            // the Control state. The mode passed on is 1 when neither or both are held, 0 for
-            // Control alone, and 2 for Alt alone.
-            bool ctrlKeyPress = ((ModifierKeys & System.Windows.Forms.Keys.Alt) != 0);
-            bool altKeyPress = ((ModifierKeys & System.Windows.Forms.Keys.Control) != 0);
+            // The mode passed on is 1 when neither or both are held, 0 for Control alone, and 2
+            // for Alt alone.
+            bool altKeyPress = ((ModifierKeys & System.Windows.Forms.Keys.Alt) != 0);
+            bool ctrlKeyPress = ((ModifierKeys & System.Windows.Forms.Keys.Control) != 0);
             int isLeftRightInvert = 1;
             if (ctrlKeyPress || altKeyPress)
             {
                 if (altKeyPress != ctrlKeyPress)
-                    isLeftRightInvert = altKeyPress ? 0 : 2;
+                    isLeftRightInvert = ctrlKeyPress ? 0 : 2;
             }
             m_Chart.ChangeChartBarsView(isLeftRightInvert, candels);
             m_ChartPeriodManager.SaveCurrentBarsView();
@@ -498,12 +497,11 @@ namespace Solvelin.Ace.UI
             int candels = MouseWheelCandels;
 
             bool shiftKeyPress = ((keyData & Keys.Shift) != 0);
-            // As in the mouse wheel handler, ctrlKeyPress reads Alt and altKeyPress reads Control.
             // The mode is 0 for Control alone, 2 for Alt alone and 1 otherwise.
-            bool ctrlKeyPress = ((keyData & Keys.Alt) != 0);
-            bool altKeyPress = ((keyData & Keys.Control) != 0);
+            bool altKeyPress = ((keyData & Keys.Alt) != 0);
+            bool ctrlKeyPress = ((keyData & Keys.Control) != 0);
 
-            Logger.WriteLine("keydata={0} - {1},{2},{3},{4}, {5}", keyData, shiftKeyPress, ctrlKeyPress, altKeyPress, keyData & Keys.Right, (keyData & Keys.Right));
+            Logger.WriteLine("keydata={0} - {1},{2},{3},{4}, {5}", keyData, shiftKeyPress, altKeyPress, ctrlKeyPress, keyData & Keys.Right, (keyData & Keys.Right));
             bool recalculated = false;
 
             switch (keyData)
@@ -530,7 +528,7 @@ namespace Solvelin.Ace.UI
                         {
                             int isLeftRightInvert = 1;
                             if (altKeyPress != ctrlKeyPress)
-                                isLeftRightInvert = altKeyPress ? 0 : 2;
+                                isLeftRightInvert = ctrlKeyPress ? 0 : 2;
                             m_Chart.ChangeChartBarsView(isLeftRightInvert, candels);
                             recalculated = true;
                         }
@@ -552,7 +550,7 @@ namespace Solvelin.Ace.UI
                         {
                             int isLeftRightInvert = 1;
                             if (altKeyPress != ctrlKeyPress)
-                                isLeftRightInvert = altKeyPress ? 0 : 2;
+                                isLeftRightInvert = ctrlKeyPress ? 0 : 2;
                             m_Chart.ChangeChartBarsView(isLeftRightInvert, candels * -1);
                             recalculated = true;
                         }

@@ -527,14 +527,14 @@ namespace Solvelin.Ace.UI
             // data.
             m_Chart.TryImmediateBindData();
 
-            int globalendindex = TotalBars;
+            int barCount = TotalBars;
             int endindex = m_Chart.Chart.DataProvider.Count - 1;
 
-            int startindex = endindex - globalendindex + 1;
+            int startindex = endindex - barCount + 1;
             if (startindex < 0)
             {
                 startindex = 0;
-                endindex = globalendindex - 1;
+                endindex = barCount - 1;
             }
 
             SetStartTimeValue(m_Chart.Chart.IndexToDate(startindex));

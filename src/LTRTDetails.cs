@@ -217,7 +217,7 @@ namespace Solvelin.Ace.UI
 				return;
 			m_UpdatedItems.Clear();
 			string symbol = null, extreme = null;
-			double max = double.NaN;
+			double extremeValue = double.NaN;
 			foreach( ClusterValue v in values.Cells )
 			{
 				if( v.Column == 0 )
@@ -226,16 +226,16 @@ namespace Solvelin.Ace.UI
 					continue;
 				}
 				object val = Formatter.Convert( v.Value, typeof(double) );
-				if( val != null && !double.IsNaN( (double)val ) && (extreme == null || CompareVal( (double)val, max )) )
+				if( val != null && !double.IsNaN( (double)val ) && (extreme == null || CompareVal( (double)val, extremeValue )) )
 				{
 					extreme = symbol;
-					max = (double)val;
+					extremeValue = (double)val;
 				}
 			}
 			// with no member valued yet, the search is tried again on the next timer tick
 			m_NeedUpdate = extreme == null;
 			if( extreme != null )
-				ShowExtremeItem( CoreClient.GetItemInfo( extreme ) ?? new ItemInfo( extreme, extreme ), max );
+				ShowExtremeItem( CoreClient.GetItemInfo( extreme ) ?? new ItemInfo( extreme, extreme ), extremeValue );
 			OnCaptionChanged();
 		}
 
@@ -253,7 +253,7 @@ namespace Solvelin.Ace.UI
 				return;
 			// Starts from the current item's value so only updates beating it move the running
 			// extreme.
-			double max = (double) m_CurrentValue;
+			double extremeValue = m_CurrentValue;
 			double val;
 			ItemInfo extreme = null;
 			Item[] updated = new Item[m_UpdatedItems.Count];
@@ -273,14 +273,14 @@ namespace Solvelin.Ace.UI
 						FindExtremeValuedItem();
 						return;
 					}
-				if( CompareVal( val, max ) )
+				if( CompareVal( val, extremeValue ) )
 				{
-					max = val;
+					extremeValue = val;
 					extreme = item;
 				}
 			}
 			if( extreme != null )
-				ShowExtremeItem( extreme, max );
+				ShowExtremeItem( extreme, extremeValue );
 		}
 
 		/// <summary>

@@ -217,8 +217,8 @@ namespace Solvelin.Ace.UI
 		private readonly Label m_Title = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleRight, AutoEllipsis = true };
 		private readonly Panel m_Header = new Panel { Dock = DockStyle.Top, Height = 26 };
 		private readonly ToolStripDropDownButton m_Bars = new ToolStripDropDownButton("סרגלי כלים");
-		private readonly Label m_Busy = new Label { Text = "טוען...", AutoSize = true, Visible = false, BackColor = Color.LightYellow };
-		private bool m_Busy2;
+		private readonly Label m_BusyLabel = new Label { Text = "טוען...", AutoSize = true, Visible = false, BackColor = Color.LightYellow };
+		private bool m_IsBusy;
 
 		public MziArticle(Control control)
 		{
@@ -246,8 +246,8 @@ namespace Solvelin.Ace.UI
 			};
 			m_Bars.Visible = view.ToolBarCollection.Count > 0;
 			Controls.Add(m_Header);
-			Controls.Add(m_Busy);
-			m_Busy.BringToFront();
+			Controls.Add(m_BusyLabel);
+			m_BusyLabel.BringToFront();
 			var rt = control as AceRTControlBase;
 			if (rt != null)
 			{
@@ -279,13 +279,13 @@ namespace Solvelin.Ace.UI
 		/// <summary>Shows "loading" over the article.</summary>
 		public bool BusyIndicator
 		{
-			get { return m_Busy2; }
+			get { return m_IsBusy; }
 			set
 			{
-				m_Busy2 = value;
-				m_Busy.Visible = value;
-				m_Busy.Location = new Point((Width - m_Busy.Width) / 2, (Height - m_Busy.Height) / 2);
-				if (value) m_Busy.BringToFront();
+				m_IsBusy = value;
+				m_BusyLabel.Visible = value;
+				m_BusyLabel.Location = new Point((Width - m_BusyLabel.Width) / 2, (Height - m_BusyLabel.Height) / 2);
+				if (value) m_BusyLabel.BringToFront();
 			}
 		}
 

@@ -158,7 +158,7 @@ namespace Solvelin.Ace.UI
             {
                 DataRow drNew = retTable.NewRow();
                 DPField fldProp = dr["FieldProperties"] as DPField;
-                Formatter valFragmenter = dr["ValFormatter"] as Formatter;
+                Formatter valFormatter = dr["ValFormatter"] as Formatter;
 
                 foreach (DataColumn dc in quartersTable.Columns)
                 {
@@ -166,8 +166,8 @@ namespace Solvelin.Ace.UI
                     // check if it's a bad formatted ACC_Field (val==null)
                     // or if it's not ACC_Field (val!=null)
                     // or if it's not a double value
-                    if (fldProp == null || valFragmenter == null || !fldProp.IsAccField
-                         || (valFragmenter.GetDataType() != typeof(double)))
+                    if (fldProp == null || valFormatter == null || !fldProp.IsAccField
+                         || (valFormatter.GetDataType() != typeof(double)))
                     {
                         drNew[dc.ColumnName] = dr[dc.ColumnName];
                     }
@@ -204,11 +204,11 @@ namespace Solvelin.Ace.UI
                             continue;
                         }
                         double fromVal = Aoc.Misc.Misc.ConvertToDouble(dr[dc.ColumnName]);
-                        double fromCol = Aoc.Misc.Misc.ConvertToDouble(dr[subCol]);
+                        double subVal = Aoc.Misc.Misc.ConvertToDouble(dr[subCol]);
                         object val = "";
                         // If either value is not a number the cell is an empty string rather than
                         // a partial result.
-                        if (!double.IsNaN(fromVal) && !double.IsNaN(fromCol))  {val = fromVal - fromCol; }
+                        if (!double.IsNaN(fromVal) && !double.IsNaN(subVal))  {val = fromVal - subVal; }
 
                         drNew[dc.ColumnName] = val;
                     }
@@ -237,7 +237,7 @@ namespace Solvelin.Ace.UI
 			{
 				DataRow drNew = retTable.NewRow();
 				DPField fldProp = dr["FieldProperties"] as DPField;
-				Formatter valFragmenter = dr["ValFormatter"] as Formatter;
+				Formatter valFormatter = dr["ValFormatter"] as Formatter;
 
 				foreach (DataColumn dc in quartersTable.Columns)
 				{
@@ -245,8 +245,8 @@ namespace Solvelin.Ace.UI
 					// check if it's a bad formatted ACC_Field (val==null)
 					// or if it's not ACC_Field (val!=null)
 					// or if it's not a double value
-					if (fldProp == null || valFragmenter == null || !fldProp.IsAccField
-						 || (valFragmenter.GetDataType() != typeof(double)))
+					if (fldProp == null || valFormatter == null || !fldProp.IsAccField
+						 || (valFormatter.GetDataType() != typeof(double)))
 					{
 						drNew[dc.ColumnName] = dr[dc.ColumnName];
 						continue;
@@ -260,10 +260,10 @@ namespace Solvelin.Ace.UI
 					}
 
 					// Stete the current value
-					double ttt = Aoc.Misc.Misc.ConvertToDouble(dr[dc.ColumnName]);
+					double currVal = Aoc.Misc.Misc.ConvertToDouble(dr[dc.ColumnName]);
 					// A non-numeric current value gives DBNull, not an empty string as in
 					// CalcQuarterdata.
-					if (double.IsNaN(ttt))
+					if (double.IsNaN(currVal))
 					{
 						drNew[dc.ColumnName] = DBNull.Value;
 						continue;
@@ -310,7 +310,7 @@ namespace Solvelin.Ace.UI
 					}
 
 					double remain = lastYearV - currColV;
-					drNew[dc.ColumnName] = ttt + remain;
+					drNew[dc.ColumnName] = currVal + remain;
 
 				}
 				retTable.Rows.Add(drNew);
