@@ -1115,7 +1115,7 @@ namespace Solvelin.Ace.UI
         {
             foreach (FieldInfo F in FieldInfoList)
             {
-                if (((string)F.Symbol).Equals(id, StringComparison.OrdinalIgnoreCase))
+                if (F.Symbol.Equals(id, StringComparison.OrdinalIgnoreCase))
                 {
                     return F;
                 }

@@ -336,7 +336,7 @@ namespace Solvelin.Ace.UI
 			}
 			// The item's own context takes priority; the dialog's context symbol is used only when
 			// the item has none.
-			m_Context = (string)item.GetContextString();
+			m_Context = item.GetContextString();
 			if(string.IsNullOrEmpty(m_Context))
 			{
 				m_Context = context.Symbol;

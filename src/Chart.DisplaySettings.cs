@@ -300,12 +300,7 @@ namespace Solvelin.Ace.UI
             get { return m_Chart.ScaleType; }
             set
             {
-                ScaleType s = value;
-                // The local s folds Percent into Linear but is never used afterwards. The
-                // comparison and the assignment both use the raw value, so Percent is stored as
-                // given.
-                if ( s == ScaleType.Percent )
-                    s = ScaleType.Linear;
+                // Percent is stored as given.
                 if ( value == m_Chart.ScaleType )
                     return;
                 m_Chart.ScaleType = value;
@@ -323,10 +318,9 @@ namespace Solvelin.Ace.UI
                     return;
                 m_ChartDataManager = value;
                 // The managers are re-read from the intraday and historical wrappers, not taken
-                // from the new value. They are cast to DataManagerBase and throw if they are of
-                // another type.
-                m_Chart.IntraDataManager = (DataManagerBase)m_IntradayManager.DataManager;
-                m_Chart.HistoryDataManager = (DataManagerBase)m_HistManager.DataManager;
+                // from the new value.
+                m_Chart.IntraDataManager = m_IntradayManager.DataManager;
+                m_Chart.HistoryDataManager = m_HistManager.DataManager;
             }
         }
         #endregion

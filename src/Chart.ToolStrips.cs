@@ -351,8 +351,6 @@ namespace Solvelin.Ace.UI
 				string str = DataKindToString(hdkd);
 				ToolStripMenuItem itm = new ToolStripMenuItem(str);
 				DataKindToolStrip.DropDownItems.Add(itm);
-				// index is assigned here and never read.
-				int index = DataKindToolStrip.DropDownItems.Count;
 				itm.Tag = hdkd;
 				if(hdkd == HistDataKind)
 				{
@@ -826,7 +824,6 @@ namespace Solvelin.Ace.UI
 				menu.ImageScaling = this.ChartPeriodOptionToolStrip.ImageScaling;
 				menu.ForeColor = fclr;
 				ChartPeriodOptionToolStrip.DropDownItems.Add(menu);
-				int index = ChartPeriodOptionToolStrip.DropDownItems.Count;
 			}
 		}
 

@@ -76,8 +76,9 @@ namespace Solvelin.Ace.UI
 			
 			bool first = true;
 
-			// The first pass writes the header row; line 170 then steps i back so the same start
-			// bar is written again as data. Without that step the first visible bar would be lost.
+			// The first pass writes the header row; the i -= 1 at the loop's end then steps i back
+			// so the same start bar is written again as data. Without that step the first visible
+			// bar would be lost.
 			for (int i = start; i <= end; i++)
 			{
                 // Header and data rows share one loop so that the formula columns below are
@@ -153,8 +154,7 @@ namespace Solvelin.Ace.UI
                                 {
                                     if (data.ParentFormula.Params.Count > 0)
                                     {
-                                        string caption = data.ParentFormula.Params[0].Value;
-                                        cap = caption;
+                                        cap = data.ParentFormula.Params[0].Value;
                                     }
                                 }
                                 else if (data.Name == null)

@@ -161,8 +161,7 @@ namespace Solvelin.Ace.UI
 				pens[idx] = new PenMapper(c);
 			}
 
-			c = (Color)pens[idx].Color;
-			return c;
+			return pens[idx].Color;
 		}
 
 		/// <summary>

@@ -910,7 +910,7 @@ namespace Solvelin.Ace.UI{
             {
                 for (int i = 0; i < list.Count; i++)
                 {
-                    m_Points.AddPoint((ChartPointInfo)list[i]);
+                    m_Points.AddPoint(list[i]);
                 }
             }
             OnPointsChanged();

@@ -232,7 +232,7 @@ namespace Solvelin.Ace.UI
 
 		public void AddNewOrderRow(OrderParams p, TorenAccount account, Aoc.Core.Item item, decimal rate)
 		{
-			m_SelectedItem = CoreClient.GetItemInfo(item.Symbol as string, "");
+			m_SelectedItem = CoreClient.GetItemInfo(item.Symbol, "");
 			string percent = GetPercentFromRate(rate.ToString());
 			string amount = GetValueFromQuantity(p.Amount.ToString(),rate.ToString());
 			bool @short = false;

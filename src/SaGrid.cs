@@ -191,7 +191,7 @@ namespace Solvelin.Ace.UI
                 if (row.Cells[iCol].Value != DBNull.Value && true == double.TryParse(row.Cells[iCol].Value.ToString(), out totalVal))
                 {
                     CalcInternalPercent(row, iCol, totalVal);
-                    ((SaValueCell)row.Cells[iCol]).CalculatedValue = (double)1;
+                    ((SaValueCell)row.Cells[iCol]).CalculatedValue = 1d;
                 }
             }
         }
@@ -221,11 +221,11 @@ namespace Solvelin.Ace.UI
                 for (int iCol = m_FirstValColIndex; iCol < this.Columns.Count; iCol++)
                 {
                     int qtr = (int)Columns[iCol].Tag;
-                    int prevQtr = (int)(qtr - 4);
+                    int prevQtr = qtr - 4;
                     int prevCol = FindValColumn(prevQtr);
                     if (prevCol < 0 || (row.Cells[iCol].Value == DBNull.Value) || (row.Cells[prevCol].Value == DBNull.Value))
                     {
-                        ((SaValueCell)row.Cells[iCol]).CalculatedValue = (double)0;
+                        ((SaValueCell)row.Cells[iCol]).CalculatedValue = 0d;
                     }
                     else
                     {
@@ -239,7 +239,7 @@ namespace Solvelin.Ace.UI
 
                             if (mBaseVal == 0 || mCurrVal == 0)
                             {
-                                ((SaValueCell)row.Cells[iCol]).CalculatedValue = (double)0;
+                                ((SaValueCell)row.Cells[iCol]).CalculatedValue = 0d;
                             }
                             else
                             {

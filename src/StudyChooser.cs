@@ -626,10 +626,7 @@ namespace Solvelin.Ace.UI {
 		}
 
 		public static Chart GetCurrentChartControl(Control control) {
-			Chart chart = GetCurrentMziControl(control) as Chart;
-			if (chart == null)
-				return null;
-			return (Chart)chart;
+			return GetCurrentMziControl(control) as Chart;
 		}
 
 		private void m_SearchBox_MouseClick(object sender, MouseEventArgs e) {

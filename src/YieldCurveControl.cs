@@ -1467,14 +1467,12 @@ namespace Solvelin.Ace.UI
 
         private TradeCurveMath GetDefaultTradeCurvMath(long gcode, string clusterString)
         {
-            TradeCurveMath tc = new TradeCurveMath(gcode, clusterString, this.CoreClient);
-            return tc;
+            return new TradeCurveMath(gcode, clusterString, this.CoreClient);
         }
 
         private HistCurveMath GetDefaultHistCurvMath(long gcode, CurveYieldKind yield, string period)
         {
-            var hcm = new HistCurveMath(gcode, yield, period);
-            return hcm;
+            return new HistCurveMath(gcode, yield, period);
         }
 
         private GroupCurveMath CreateMathManager(long gcode, string clusterString, string caption)
@@ -1693,7 +1691,7 @@ namespace Solvelin.Ace.UI
             // All four ARGB bytes are random, so the alpha can also vary.
             byte[] b = new byte[4];
             m_RandomColor.NextBytes(b);
-            return Color.FromArgb((int)b[0], (int)b[1], (int)b[2], (int)b[3]);
+            return Color.FromArgb(b[0], b[1], b[2], b[3]);
         }
 
         private Color SeriesToColor(string id)
