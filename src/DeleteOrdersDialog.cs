@@ -14,9 +14,7 @@ namespace Solvelin.Ace.UI
         {
             InitializeComponent();
             
-            // The dialog is styled now and again on every later skin change while it is shown.
-            MziGui.Application.CurrentSkinChanged += HandleCurrentSkinChanged;
-            OnSkinChanged();
+            // The dialog is styled when it is shown, and again on every skin change while it is shown.
             FormClosed += (s, e) => MziGui.Application.CurrentSkinChanged -= HandleCurrentSkinChanged;
             Disposed += (s, e) => MziGui.Application.CurrentSkinChanged -= HandleCurrentSkinChanged;
             VisibleChanged += HandleVisibleChanged;
