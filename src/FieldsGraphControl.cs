@@ -271,6 +271,7 @@ namespace Solvelin.Ace.UI
                 {
                     m_FieldGraphHelper.ClearCluster();
                     UpdateInnerCluster(m_VerticalBaseLineCollection);
+                    UpdateInnerCluster(m_HorizontalBaseLineCollection);
                 }
 
                 SetColumn(m_Y2AxisColumnIndex, m_FieldGraphHelper.AxisY2Field);
@@ -899,10 +900,13 @@ namespace Solvelin.Ace.UI
                 AxisY2Field = CoreClient.GetFieldInfo(m_LayoutAxisY2Field);
 
             // Ranges are applied after the fields because each field setter resets its axis range
-            // to the default text.
-            AxisXRange = m_LayoutAxisXRange;
-            AxisYRange = m_LayoutAxisYRange;
+            // to the default text, and once the flag is back on, so that the setters apply them.
+            // Only a range the layout gave is applied; an axis without one keeps its display.
             m_AfterLayout = true;
+            if (!string.IsNullOrEmpty(m_LayoutAxisXRange))
+                AxisXRange = m_LayoutAxisXRange;
+            if (!string.IsNullOrEmpty(m_LayoutAxisYRange))
+                AxisYRange = m_LayoutAxisYRange;
             // Base lines from the layout are loaded into the inner cluster only once the layout is
             // complete.
             UpdateInnerCluster();
@@ -1093,10 +1097,11 @@ namespace Solvelin.Ace.UI
 
         void OnImageDrageOver(DragEventArgs drgevent)
         {
-            Field field = drgevent.Data.GetData(typeof(Field)) as Field;
+            FieldInfo field = drgevent.Data.GetData(typeof(FieldInfo)) as FieldInfo;
             Item item = drgevent.Data.GetData(typeof(Item)) as Item;
 
-            // The icons accept a drop only when it carries both a Field and an Item.
+            // The icons accept a drop only when it carries both a FieldInfo and an Item, as the
+            // drop reads them.
             if (field != null && item != null)
             {
                 drgevent.Effect = DragDropEffects.Copy;
@@ -1381,9 +1386,9 @@ namespace Solvelin.Ace.UI
             if (htr.ChartElementType == ChartElementType.DataPoint && htr.Series != null)
                 m_SelectedSeries = htr.Series;
 
-            // PointIndex is the index in the main series, which maps directly to the helper's item
-            // list.
-            FieldsGraphItem fgi = m_FieldGraphHelper.GetIndexInfo(htr.PointIndex);
+            // The point carries its item, because the second series skips items without a Y2
+            // value and its indexes do not follow the helper's item list.
+            FieldsGraphItem fgi = ((DataPoint)htr.Object).Tag as FieldsGraphItem;
 
             if (fgi == null || fgi.Item == null)
                 return;
@@ -2041,8 +2046,8 @@ namespace Solvelin.Ace.UI
             for (i = 0; i < items.Count; i++)
             {
                 FieldsGraphItem fgi = items[i];
-                // Invalid or infinite coordinates are plotted at 0 rather than dropped, so the
-                // point count matches the item list and GetIndexInfo(PointIndex) stays aligned.
+                // Invalid or infinite coordinates are plotted at 0 rather than dropped, so every
+                // item keeps its point on the main series.
                 if (!IsValidDouble(fgi.XValue))
                     fgi.XValue = 0;
                 if (!IsValidDouble(fgi.YValue))
@@ -2054,7 +2059,7 @@ namespace Solvelin.Ace.UI
                 string text;
 
                 DataPoint dp = new DataPoint(fgi.XValue, fgi.YValue);
-                
+                dp.Tag = fgi;
                 if (ShowSmartLabel)
                 {
                     dp.Label = text = GetLabelText(fgi);
@@ -2066,10 +2071,12 @@ namespace Solvelin.Ace.UI
                 }
                 ls.Points.Add(dp);
                 // The second series gets a point only when its Y2 value is a valid double, so its
-                // point indexes can fall out of step with the main series.
+                // point indexes can fall out of step with the main series; each point is tagged
+                // with its item.
                 if (ls2 != null && IsValidDouble(fgi.Y2Value))
                 {
                     dp = new DataPoint(fgi.XValue, fgi.Y2Value);
+                    dp.Tag = fgi;
                     if (ShowSmartLabel)
                     {
                         dp.Label = text = GetLabelText(fgi, true);
@@ -2488,8 +2495,7 @@ namespace Solvelin.Ace.UI
                 return ret;
             if (htr.ChartElementType == ChartElementType.DataPoint || htr.ChartElementType == ChartElementType.DataPointLabel)
             {
-                int index = htr.PointIndex;
-                FieldsGraphItem fgi = m_FieldGraphHelper.GetIndexInfo(index);
+                FieldsGraphItem fgi = ((DataPoint)htr.Object).Tag as FieldsGraphItem;
                 if (fgi == null || fgi.Item == null)
                     return ret;
                 string y = GetFormattedValue(m_FieldGraphHelper.AxisYFormatter,fgi.YValue);
@@ -2537,9 +2543,7 @@ namespace Solvelin.Ace.UI
             {
                 if (hitTest.ChartElementType == ChartElementType.DataPoint || hitTest.ChartElementType == ChartElementType.DataPointLabel)
                 {
-                    int index = hitTest.PointIndex;
-
-                    m_DragedGraphItem = m_FieldGraphHelper.GetIndexInfo(index);
+                    m_DragedGraphItem = ((DataPoint)hitTest.Object).Tag as FieldsGraphItem;
 
                 }
 
@@ -2593,6 +2597,10 @@ namespace Solvelin.Ace.UI
             agg.AxisXLogarithmicDisplay = AxisXLogarithmicDisplay;
             agg.SmartLabelInfo = SmartLabelInfo;
             agg.FilterType = FilterType;
+            // The fields come first, because their setters clear the base lines and ranges.
+            agg.AxisXField = AxisXField;
+            agg.AxisYField = AxisYField;
+            agg.AxisY2Field = AxisY2Field;
             agg.HorizontalBaseLineCollection = this.HorizontalBaseLineCollection.Clone() as BaseLineInfoCollection;
             agg.VerticalBaseLineCollection = this.VerticalBaseLineCollection.Clone() as BaseLineInfoCollection;
             agg.AxisXRange = AxisXRange;
@@ -2601,8 +2609,6 @@ namespace Solvelin.Ace.UI
             agg.UpdateFilteredClusterSeconds = UpdateFilteredClusterSeconds;
             agg.UseFieldsFormatForAxis = UseFieldsFormatForAxis;
             agg.DisplayStaticticLegend = DisplayStaticticLegend;
-            agg.AxisXField = AxisXField;
-            agg.AxisYField = AxisYField;
             agg.SuspendProperties = false;
             agg.m_FieldGraphHelper.ClearUpdates();
             agg.UpdateChart();

@@ -86,6 +86,13 @@ namespace Ace.Tests
 			Assert.True(WaitFor(() => chart.Series.Count > 0 && chart.Series[0].Points.Count > 1));   // the ta25 members, market value across, change (0.00%) up
 			Assert.Equal("1.50%", 0.015.ToString(chart.ChartAreas["Default"].AxisY.LabelStyle.Format));
 			Assert.All(chart.Series[0].Points, p => Assert.Matches(@"^-?\d+\.\d\d% :", p.Label));
+			// a range typed on the tool bar comes back with the saved layout
+			graph.AxisYRange = "-0.05,0.05";
+			var again = new FieldsGraphControl();
+			again.LoadFromXmlElement(graph.GetXmlElement(new System.Xml.XmlDocument()));
+			MziControlHelper.Start(again, null, null);
+			Assert.Equal("-0.05,0.05", again.AxisYRange);
+			again.Dispose();
 			graph.Dispose();
 		}
 	}

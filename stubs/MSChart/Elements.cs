@@ -117,6 +117,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 		public Color LabelForeColor { get; set; } = Color.Empty;
 		public Color LabelBorderColor { get; set; } = Color.Empty;
 		public Font Font { get; set; }
+		public object Tag { get; set; }
 		internal RectangleF LabelRect;       // where its label was last drawn
 	}
 
