@@ -194,40 +194,39 @@ namespace Solvelin.Ace
             if (string.IsNullOrEmpty(symbol) || dk == HistSqlDataKind.None) return;
 
             List<SqlDataKindInf> l = null;
+            bool findit = false;
 
-            // Only the lookup runs under the lock; the count update and removals below run after
-            // it is released.
+            // The lookup, the count update and the removals run under one lock; the event is
+            // raised after it is released.
             using (TimedLock.Lock(m_RequiredTypes))
             {                
                 if (!m_RequiredTypes.TryGetValue(symbol, out l))
                     return;
-            }             
 
-            bool findit = false;
-
-            for (int i = 0; i < l.Count; i++)
-            {
-                SqlDataKindInf dki = l[i];
-
-                if (dki.DataKind == dk)
+                for (int i = 0; i < l.Count; i++)
                 {
-                    // Count drops by one per removed study; e.g. from 2 to 1 the kind stays and no
-                    // event is raised.
-                    dki.Ref--;
+                    SqlDataKindInf dki = l[i];
 
-                    if (dki.Ref < 1)
+                    if (dki.DataKind == dk)
                     {
-                        l.RemoveAt(i);
+                        // Count drops by one per removed study; e.g. from 2 to 1 the kind stays and no
+                        // event is raised.
+                        dki.Ref--;
 
-                        // Symbol key is dropped once its last kind goes, so GetSymbolRequiredTypes
-                        // returns null for it.
-                        if (l.Count == 0) m_RequiredTypes.Remove(symbol);
+                        if (dki.Ref < 1)
+                        {
+                            l.RemoveAt(i);
 
-                        findit = true;
+                            // Symbol key is dropped once its last kind goes, so GetSymbolRequiredTypes
+                            // returns null for it.
+                            if (l.Count == 0) m_RequiredTypes.Remove(symbol);
+
+                            findit = true;
+                        }
+
+                        // Kinds are unique per symbol, so the first match is the only one.
+                        break;
                     }
-
-                    // Kinds are unique per symbol, so the first match is the only one.
-                    break;
                 }
             }
 
