@@ -49,8 +49,9 @@ namespace Solvelin.Ace.UI
             //for example 'TA_BondOffers' or 'TA_StockOffers'
             //in this case, only the proper quantity field/symbol should work
             string xPath = "//Field[@Symbol = '" + symbol + "']";
-            // If the definitions file failed to load, DocumentElement is null and this line
-            // throws.
+            // If the definitions file failed to load, there is no node for any field.
+            if (m_XMLDocument.DocumentElement == null)
+                return null;
             XmlNode node = m_XMLDocument.DocumentElement.SelectSingleNode(xPath);
             return node;
         }
@@ -146,7 +147,7 @@ namespace Solvelin.Ace.UI
             // The data is read with no context here, unlike the quantity fields, which are read
             // with Context.
             object obj = CoreClient.GetData(item, fld, null);
-            if (obj == null)
+            if (obj == null || CoreResult.IsCoreError(obj))
                 return 0;
             rate = Convert.ToDecimal(obj);
             return rate;
