@@ -362,9 +362,7 @@ namespace Solvelin.Ace.UI
            bool old = this.m_ShowAsPercent;
            this.m_ShowAsPercent = b;
            bool hist = IsHistCycle;
-           // Reads m_StudiesManager before the null check below, so a null manager throws here
-           // rather than being skipped.
-           bool compareSumback = m_StudiesManager.HasCompareStudy(0);
+           bool compareSumback = m_StudiesManager != null && m_StudiesManager.HasCompareStudy(0);
            if (m_StudiesManager != null)
                m_StudiesManager.SetPercentView(m_ShowAsPercent || compareSumback, hist);
            if (!hist && m_ShowAsPercent)
