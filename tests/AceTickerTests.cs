@@ -44,6 +44,7 @@ namespace Ace.Tests
 			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 			var shell = new ShellForm();
 			shell.Show();
+			shell.Width = 250;   // narrower than two items: the strip scrolls without waiting for the market's next trades
 			var ticker = (AceTicker)shell.OpenControl("AceTicker", Share);
 			ticker.SuspendMode = TickerSuspendMode.None;   // the pointer may rest on the window
 			ticker.ChooserResult(null, CoreClient.Instance.GetItem(Share2));
@@ -64,6 +65,8 @@ namespace Ace.Tests
 					return cur != null && cur.Location.X != x;
 				}), d + ": moves");
 				Assert.Equal(d == TickerDirection.Left, first.Location.X < x);
+				// the scroll runs to its end before the strip turns, so the item that it brings in is laid out again
+				Assert.True(WaitFor(() => !(bool)typeof(Scroller).GetField("m_InScroll", Private).GetValue(ScrollerOf(ticker))), d + ": ends");
 			}
 
 			ticker.TickerDirection = TickerDirection.Up;
