@@ -231,7 +231,7 @@ namespace Ace.Tests
 				Assert.Equal(Galil, tc.TradePoints[0].Item.Symbol);   // the shortest
 				double b = tc.CurveFormula.bCurv;
 				// redeemed within MinimumExpDays: out of the fit, then also out of the graph
-				tc.MinimumExpDays = (DateTimeParser.ToDateTime(Convert.ToString(CoreClient.Instance.GetData(Galil, "next_principal_date"), Inv)) - DateTime.Today).Days + 1;
+				tc.MinimumExpDays = (DateTimeParser.ToDateTime(CoreClient.Instance.GetData(Galil, "next_principal_date")) - DateTime.Today).Days + 1;
 				tc.UseMinExpDaysCalc = true;
 				tc.CalculateCurv();
 				Assert.Equal(4, tc.TradePoints.Count);

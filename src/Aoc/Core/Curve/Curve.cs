@@ -343,7 +343,9 @@ namespace Aoc.Core.Curve
 				case "3M": date = t.AddMonths(-3); return true;
 				case "1Y": date = t.AddYears(-1); return true;
 			}
-			return DateTime.TryParseExact(period ?? "", "dd-MM-yy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+			CultureInfo c = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			c.DateTimeFormat.Calendar.TwoDigitYearMax = t.Year;   // a picked date is a past one: its year is of the hundred up to this one
+			return DateTime.TryParseExact(period ?? "", "dd-MM-yy", c, DateTimeStyles.None, out date);
 		}
 	}
 }
